@@ -1,0 +1,5 @@
+public enum EItemMaterial
+{
+    Metal,
+    Wood
+}

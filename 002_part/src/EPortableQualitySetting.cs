@@ -1,0 +1,10 @@
+public enum EPortableQualitySetting
+{
+    None = 0,
+    Low,
+    Medium,
+    High,
+    HighAA,
+    VeryHigh,
+    Count
+}

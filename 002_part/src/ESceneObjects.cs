@@ -1,0 +1,10 @@
+public enum ESceneObjects
+{
+    Tarantula,
+    ScavengeCameraTutorial,
+    ScavengePointTutorial,
+    ScavangePOIPointer,
+    CombatCamera,
+    ScavengeGrabController,
+    SCENE_OBJECTS_COUNT
+}

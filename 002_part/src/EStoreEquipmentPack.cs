@@ -1,0 +1,6 @@
+public enum EStoreEquipmentPack {
+    None,
+    Free, 
+    Super,
+    Elite
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IInputHandler
+{
+    void HandleInput(InputCrawl inputCrawl, out InputRouter.InputResponse response);
+}

@@ -1,0 +1,1 @@
+public enum StateMachineInputExclusivity { Never, Always, IfNotDefaultState, UseStateMetadata };
