@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class DeathDomeDailyData : MonoBehaviour
+public class DeathDomeDailyData : MonoBehaviour, ISaveable
 {
     private static DeathDomeDailyData instance = null;
     public static DeathDomeDailyData Instance

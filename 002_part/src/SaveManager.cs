@@ -7,7 +7,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Core;
 
 // Manages the loading and saving of game data.

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class blood_squirt
+{
+	public GameObject prefab;
+}

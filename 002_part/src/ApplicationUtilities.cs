@@ -1,0 +1,57 @@
+using System;
+using UnityEngine;
+
+// The game's view of the device it runs on.
+public class ApplicationUtilities : MonoBehaviour
+{
+	private const string kUserIDKey = "UserID";
+
+	private static ApplicationUtilities instance = null;
+	public static ApplicationUtilities Instance
+	{
+		get
+		{
+			if(instance == null && !HasShutdown)
+			{
+				instance = FindObjectOfType(typeof(ApplicationUtilities)) as ApplicationUtilities;
+			}
+			return instance;
+		}
+	}
+
+	public static bool HasShutdown
+	{
+		get;
+		private set;
+	}
+
+	// True on a phone, false in the editor.
+	public static bool OnPlatform()
+	{
+		return !Application.isEditor;
+	}
+
+	public static string PersistentDataPath
+	{
+		get { return Application.persistentDataPath; }
+	}
+
+	// This device's ID, made once and kept.
+	public static string UserID
+	{
+		get
+		{
+			if(!PlayerPrefs.HasKey(kUserIDKey))
+			{
+				PlayerPrefs.SetString(kUserIDKey, Guid.NewGuid().ToString());
+				PlayerPrefs.Save();
+			}
+			return PlayerPrefs.GetString(kUserIDKey);
+		}
+	}
+
+	private void OnApplicationQuit()
+	{
+		HasShutdown = true;
+	}
+}

@@ -1,0 +1,5 @@
+// What the gauntlet menu shows of one gauntlet.
+public class CachedGauntletMenuData
+{
+	public int NumFights;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class CodeStats
+{
+	public float[] stat = new float[(int)EStatType.NumStats];
+}

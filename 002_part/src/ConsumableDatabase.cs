@@ -1,0 +1,10 @@
+// Consumables are component records kept in their own table.
+public static class ConsumableDatabase
+{
+	public static DataBundleRecordTable consumableTable = "Consumables";
+
+	public static ComponentData GetComponentData(int uid)
+	{
+		return DataBundleRuntime.Instance.InitializeRecord<ComponentData>(consumableTable, uid.ToString());
+	}
+}

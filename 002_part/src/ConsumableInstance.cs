@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ConsumableInstance
+{
+	public int Uid;
+	public int Count;
+}

@@ -1,0 +1,7 @@
+public enum EArmorSet
+{
+	None,
+	Light,
+	Medium,
+	Heavy
+}

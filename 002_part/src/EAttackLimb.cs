@@ -1,0 +1,5 @@
+public enum EAttackLimb
+{
+	Left,
+	Right
+}

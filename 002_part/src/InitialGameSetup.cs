@@ -1,0 +1,117 @@
+using System.Collections;
+using System.IO;
+using UnityEngine;
+
+// Sits in the first scene: sets the game up once (data, save, the player's state), then loads the menu.
+public class InitialGameSetup : MonoBehaviour
+{
+	public static bool m_Initialized = false;
+	public static GameObject ActiveMenu = null;
+
+	// A new player's equipment: weapon, armor and shield UIDs.
+	public static readonly int[] kStartingEquipmentUIDs = { 100, 200, 300 };
+
+	private static bool m_SettingUp = false;
+
+	IEnumerator Start()
+	{
+		yield return StartCoroutine(SetupGame());
+		Application.LoadLevel(GetMenuSceneName());
+	}
+
+	public static string GetMenuSceneName()
+	{
+		return "MainMenu";
+	}
+
+	public static IEnumerator SetupGame()
+	{
+		while(m_SettingUp)
+		{
+			yield return null;
+		}
+		if(m_Initialized)
+		{
+			yield break;
+		}
+		m_SettingUp = true;
+
+		// The objects that live through every scene.
+		if(GameObject.Find("Immortal") == null)
+		{
+			GameObject immortal = new GameObject("Immortal");
+			DontDestroyOnLoad(immortal);
+			immortal.AddComponent<GlobalData>();
+			immortal.AddComponent<ApplicationUtilities>();
+			immortal.AddComponent<ApplicationSettings>();
+			immortal.AddComponent<PlayerStats>();
+			immortal.AddComponent<PlayerInventory>();
+			immortal.AddComponent<PlayerEquipped>();
+			immortal.AddComponent<StoreData>();
+			immortal.AddComponent<DeathDomeDailyData>();
+		}
+
+		// The data for the current language.
+		string languageFolder = LanguageConfig.SupportedLanguages[LanguageConfig.LanguageIndex];
+		string srcPath = Application.streamingAssetsPath + "/AssetBundles/" + languageFolder;
+		string destPath = AssetBundleConfig.BundleDataPath + "/" + languageFolder;
+		Directory.CreateDirectory(destPath);
+		foreach(string fileName in new string[] { AssetBundleConfig.DataBundleName, AssetBundleConfig.DataBundleStringList, AssetBundleConfig.BundleAssetInfoName, AssetBundleConfig.BundleAssetList })
+		{
+			if(File.Exists(srcPath + "/" + fileName))
+			{
+				BundleUtils.CopyFile(srcPath + "/" + fileName, destPath + "/" + fileName);
+			}
+		}
+		DataBundleRuntime.Initialize();
+
+		// The save.
+		SaveData saveData = SaveManager.InitializeSave(GlobalData.kSaveName, SaveTarget.Local | SaveTarget.Cloud);
+		SaveManager.AddSaveHandler(GlobalData.kSaveName, GlobalData.Instance);
+		IEnumerator load = SaveManager.Load(GlobalData.kSaveName, SaveTarget.Local);
+		while(load.MoveNext())
+		{
+			yield return load.Current;
+		}
+
+		if(saveData.Result == SaveResult.Success)
+		{
+			PlayerStats.instance.initializeStats(false);
+		}
+		else
+		{
+			Debug.Log("InitialGameSetup: no save found, starting a new player.");
+			StartNewPlayer();
+			SaveManager.Save(GlobalData.kSaveName);
+		}
+
+		m_Initialized = true;
+		m_SettingUp = false;
+	}
+
+	// A new player: starting currency, the starting equipment on, full health.
+	private static void StartNewPlayer()
+	{
+		PlayerInventory.instance.Reset();
+		PlayerEquipped.instance.equipped.Clear();
+		PlayerInventory.instance.currencySoft = (int)CombatNumbersTable.instance.GetValue(ECombatNumber.HeroInventory_StartingSC);
+		PlayerInventory.instance.currencyHard = (int)CombatNumbersTable.instance.GetValue(ECombatNumber.HeroInventory_StartingHC);
+		foreach(int uid in kStartingEquipmentUIDs)
+		{
+			EquipmentInstance item = new EquipmentInstance();
+			item.baseType = EquipmentDatabase.instance.GetEquipmentDataForUID(uid.ToString());
+			item.rarity = EquipmentInstance.kCommonStart;
+			item.level = EquipmentInstance.ItemLevelForRarity(ERarity.Common);
+			item.SetupComponents(ERarity.Common);
+			PlayerInventory.instance.equipment.Add(item);
+			PlayerEquipped.instance.SetCurrentlyEquipped(item);
+		}
+		PlayerStats.instance.Reset();
+	}
+
+	// Brings the player's health in line with the level and equipment after the inventory changed.
+	public static void UpdateCurrencyAndHp()
+	{
+		PlayerStats.instance.initializeStats(false);
+	}
+}

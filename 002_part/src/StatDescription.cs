@@ -1,0 +1,9 @@
+[System.Serializable]
+public class StatDescription
+{
+	public EStatType type;
+	public string StatName;
+	public string StatName2;
+	public float Value;
+	public string ValueText;
+}

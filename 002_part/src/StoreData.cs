@@ -1,0 +1,101 @@
+using System;
+using UnityEngine;
+
+// The player's store state: what was bought, the equipment packs' timers and the cards on show.
+public class StoreData : MonoBehaviour, ISaveable
+{
+	public const int kEquipmentPacks = 2;
+
+	private static StoreData instance = null;
+	public static StoreData Instance
+	{
+		get
+		{
+			if(instance == null)
+			{
+				instance = FindObjectOfType(typeof(StoreData)) as StoreData;
+			}
+			return instance;
+		}
+	}
+
+	public TapJoyPurchaseState purchaseState = TapJoyPurchaseState.TapJoy_None;
+
+	public bool DidPurchaseFreePack = false;
+	public bool m_DidPurchaseNonFreePack = false;
+	public bool m_DidPurchaseCharmSlot = false;
+	public bool m_DidPurchaseScavengedSkullsDoubler = false;
+	public bool m_DidPurchaseExperiencePointsDoubler = false;
+
+	public int m_LastFreePackPurchase_Day = DateTime.Now.Day;
+	public int m_LastFreePackPurchase_Month = DateTime.Now.Month;
+	public int m_LastFreePackPurchase_Year = DateTime.Now.Year;
+
+	// Per pack: second, minute, hour, day, month, year of its last reset.
+	public int[,] m_EquipmentPackDateTimes = NewPackDateTimes();
+
+	// Per pack: the UID and rarity of the equipment card on show (-1 = none).
+	public int[,] m_VisibleEquipmentCards = new int[,] { { -1, -1 }, { -1, -1 } };
+
+	private static int[,] NewPackDateTimes()
+	{
+		DateTime now = DateTime.Now;
+		int[,] dateTimes = new int[kEquipmentPacks, 6];
+		for(int pack = 0; pack < kEquipmentPacks; ++pack)
+		{
+			dateTimes[pack, 0] = now.Second;
+			dateTimes[pack, 1] = now.Minute;
+			dateTimes[pack, 2] = now.Hour;
+			dateTimes[pack, 3] = now.Day;
+			dateTimes[pack, 4] = now.Month;
+			dateTimes[pack, 5] = now.Year;
+		}
+		return dateTimes;
+	}
+
+	public void Save(SaveData sd)
+	{
+		sd.WriteData(DidPurchaseFreePack);
+		sd.WriteData(m_DidPurchaseNonFreePack);
+		sd.WriteData(m_DidPurchaseCharmSlot);
+		sd.WriteData(m_DidPurchaseScavengedSkullsDoubler);
+		sd.WriteData(m_DidPurchaseExperiencePointsDoubler);
+		sd.WriteData(m_LastFreePackPurchase_Day);
+		sd.WriteData(m_LastFreePackPurchase_Month);
+		sd.WriteData(m_LastFreePackPurchase_Year);
+		foreach(int value in m_EquipmentPackDateTimes)
+		{
+			sd.WriteData(value);
+		}
+		foreach(int value in m_VisibleEquipmentCards)
+		{
+			sd.WriteData(value);
+		}
+	}
+
+	public void Load(SaveData sd)
+	{
+		DidPurchaseFreePack = sd.ReadData_Bool();
+		m_DidPurchaseNonFreePack = sd.ReadData_Bool();
+		m_DidPurchaseCharmSlot = sd.ReadData_Bool();
+		m_DidPurchaseScavengedSkullsDoubler = sd.ReadData_Bool();
+		m_DidPurchaseExperiencePointsDoubler = sd.ReadData_Bool();
+		m_LastFreePackPurchase_Day = sd.ReadData_Int();
+		m_LastFreePackPurchase_Month = sd.ReadData_Int();
+		m_LastFreePackPurchase_Year = sd.ReadData_Int();
+		for(int pack = 0; pack < kEquipmentPacks; ++pack)
+		{
+			for(int i = 0; i < 6; ++i)
+			{
+				m_EquipmentPackDateTimes[pack, i] = sd.ReadData_Int();
+			}
+		}
+		for(int pack = 0; pack < kEquipmentPacks; ++pack)
+		{
+			for(int i = 0; i < 2; ++i)
+			{
+				m_VisibleEquipmentCards[pack, i] = sd.ReadData_Int();
+			}
+		}
+	}
+}

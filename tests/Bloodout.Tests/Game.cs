@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the game as the example host does: its levels, a save folder of its own, frames.
+static class Game
+{
+	public static string NewSaveFolder()
+	{
+		string path = Path.Combine(Path.GetTempPath(), "bloodout-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(path);
+		return path;
+	}
+
+	// An empty world with the host's levels.
+	public static void Open(string saveFolder = null)
+	{
+		Engine.PersistentDataPath = saveFolder ?? NewSaveFolder();
+		Engine.Reset();
+		Engine.LevelContent = Levels.Build;
+	}
+
+	// Starts the game in its first scene and runs it until the menu is up.
+	public static void Boot(string saveFolder = null)
+	{
+		Open(saveFolder);
+		InitialGameSetup.m_Initialized = false;
+		Engine.Start("Init");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == InitialGameSetup.GetMenuSceneName(), 300));
+	}
+
+	public static EquipmentInstance Item(int uid, int rarity)
+	{
+		EquipmentInstance item = new EquipmentInstance();
+		item.baseType = EquipmentDatabase.instance.GetEquipmentDataForUID(uid.ToString());
+		item.rarity = rarity;
+		return item;
+	}
+}
