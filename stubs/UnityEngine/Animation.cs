@@ -26,11 +26,6 @@ namespace UnityEngine
 		public float frameRate = 30f;
 		public WrapMode wrapMode;
 		List<AnimationEvent> m_events = new List<AnimationEvent>();
-		public AnimationEvent[] events
-		{
-			get { return m_events.ToArray(); }
-			set { m_events = new List<AnimationEvent>(value); m_events.Sort((a, b) => a.time.CompareTo(b.time)); }
-		}
 		public void AddEvent(AnimationEvent evt) { m_events.Add(evt); m_events.Sort((a, b) => a.time.CompareTo(b.time)); }
 		internal List<AnimationEvent> eventList { get { return m_events; } }
 		internal override Object CloneAsset()
@@ -49,14 +44,8 @@ namespace UnityEngine
 		public float speed = 1f;
 		public WrapMode wrapMode;
 		public bool enabled;
-		public float weight;
 		public int layer;
 		public float length { get { return clip != null ? clip.length : 0f; } }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 		internal AnimationState(AnimationClip clip, string name) { this.clip = clip; this.name = name; wrapMode = clip.wrapMode; }
 	}
 
@@ -112,12 +101,8 @@ namespace UnityEngine
 				if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) StopState(o);
 			m_queue.Clear();
 			s.enabled = true;
-			s.weight = 1f;
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
 		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
 		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
@@ -129,7 +114,7 @@ namespace UnityEngine
 			else m_queue.Add(q);
 			return q;
 		}
-		void StartClone(AnimationState q) { m_playingClones.Add(q); q.enabled = true; q.weight = 1f; }
+		void StartClone(AnimationState q) { m_playingClones.Add(q); q.enabled = true; }
 		public void Stop()
 		{
 			foreach (AnimationState s in All()) StopState(s);
@@ -143,7 +128,6 @@ namespace UnityEngine
 		{
 			s.enabled = false;
 			s.time = 0f;
-			s.weight = 0f;
 			m_playingClones.Remove(s);
 		}
 		public void Sample() { }

@@ -14,12 +14,9 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; }
 		public static string persistentDataPath { get { return Engine.PersistentDataPath; } }
-		public static string dataPath { get { return Engine.DataPath; } }
 		public static string streamingAssetsPath { get { return Path.Combine(Engine.DataPath, "StreamingAssets"); } }
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		// Loads take effect at the end of the frame (at once when called outside the frame loop).
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false, null); }
@@ -37,7 +34,6 @@ namespace UnityEngine
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 	}
 
 	public static class Time
@@ -64,7 +60,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("[Error] ", message); }
 		public static void LogError(object message, Object context) { Write("[Error] ", message); }
 		public static void LogException(Exception exception) { Write("[Exception] ", exception); }
-		public static void LogException(Exception exception, Object context) { Write("[Exception] ", exception); }
 		static void Write(string prefix, object message) { Console.Out.WriteLine(prefix + (message ?? "Null")); }
 	}
 
@@ -97,7 +92,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { return Get(key, "string") ?? defaultValue; }
 		public static bool HasKey(string key) { return Data.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-		public static void DeleteAll() { Data.Clear(); Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(File_));
@@ -108,15 +102,12 @@ namespace UnityEngine
 	// Reads local files at once (file://, jar:file:// or a plain path); there is no network.
 	public sealed class WWW : IDisposable
 	{
-		public readonly string url;
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public WWW(string url)
 		{
-			this.url = url;
 			bytes = new byte[0];
 			string path = url;
 			foreach (string prefix in new[] { "jar:file://", "file://" })
@@ -139,11 +130,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -160,24 +148,18 @@ namespace UnityEngine
 	public static class Input
 	{
 		static List<Touch> next = new List<Touch>(), cur = new List<Touch>();
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), now = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
-		static bool mouseNext, mouseSet, mouseNow, mouseBefore;
+		static HashSet<KeyCode> held = new HashSet<KeyCode>(), now = new HashSet<KeyCode>();
+		static bool mouseNext, mouseSet, mouseNow;
 		static Vector3 mousePos;
 
 		public static int touchCount { get { return cur.Count; } }
 		public static Touch[] touches { get { return cur.ToArray(); } }
 		public static Touch GetTouch(int index) { return cur[index]; }
 		public static bool GetKey(KeyCode key) { return now.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !now.Contains(key) && before.Contains(key); }
-		public static bool GetMouseButton(int button) { return button == 0 && mouseNow; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseNow && !mouseBefore; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseNow && mouseBefore; }
-		public static Vector3 mousePosition { get { return mousePos; } }
 
 		internal static void AddTouch(Vector2 position, TouchPhase phase, int fingerId, Vector2 delta)
 		{
-			next.Add(new Touch { position = position, phase = phase, fingerId = fingerId, deltaPosition = delta, deltaTime = Engine.DeltaTime, tapCount = 1 });
+			next.Add(new Touch { position = position, phase = phase, deltaPosition = delta });
 		}
 		internal static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
 		internal static void SetMouse(Vector3 position, bool button0) { mousePos = position; mouseNext = button0; mouseSet = true; }
@@ -197,14 +179,12 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			cur = new List<Touch>();
-			before = now;
-			mouseBefore = mouseNow;
 			mouseSet = false;
 		}
 		internal static void Reset()
 		{
-			next.Clear(); cur.Clear(); held.Clear(); now.Clear(); before.Clear();
-			mouseNext = mouseSet = mouseNow = mouseBefore = false;
+			next.Clear(); cur.Clear(); held.Clear(); now.Clear();
+			mouseNext = mouseSet = mouseNow = false;
 			mousePos = Vector3.zero;
 		}
 	}

@@ -78,7 +78,7 @@ namespace UnityEngine
 
 		static GameObject Build(JsonElement e, GameObject parent, List<KeyValuePair<Component, JsonElement>> pending)
 		{
-			var go = new GameObject(Str(e, "name", "GameObject")) { tag = Str(e, "tag", "Untagged"), layer = (int)Num(e, "layer", 0) };
+			var go = new GameObject(Str(e, "name", "GameObject")) { tag = Str(e, "tag", "Untagged") };
 			JsonElement v;
 			if (e.TryGetProperty("active", out v)) go.activeSelf = v.GetBoolean();
 			if (parent != null) go.transform.SetParentRaw(parent.transform);

@@ -53,18 +53,18 @@ namespace UnityEngine
 				objects.Clear();
 				foreach (GameObject go in all) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			}
-			coroutines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear(); pendingAwake.Clear(); levels.Clear();
+			coroutines.Clear(); destroys.Clear(); loads.Clear(); pendingAwake.Clear(); levels.Clear();
 			inFrame = inLoad = loading = endPhase = creatingTemplate = false;
 			Input.Reset(); Time.Reset(); Random.seed = 0; Screen.Reset(); RenderSettings.Reset();
-			Application.loadedLevelName = ""; Application.loadedLevel = 0;
+			Application.loadedLevelName = "";
 			PlayerPrefs.Invalidate(); AssetLoader.Clear();
 		}
 
 		// ---- Scene ----
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		class Pending { public Object obj; public MonoBehaviour owner; public string method; public double due; }
-		static readonly List<Pending> invokes = new List<Pending>(), destroys = new List<Pending>();
+		class Pending { public Object obj; public double due; }
+		static readonly List<Pending> destroys = new List<Pending>();
 		class Load { public string level; public bool additive; public AsyncOperation op; }
 		static readonly List<Load> loads = new List<Load>();
 		static readonly List<Component> pendingAwake = new List<Component>();
@@ -176,7 +176,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in scripts)
 				if (!mb.started && CanRun(mb)) { mb.started = true; Call(mb, "Start"); }
 			foreach (MonoBehaviour mb in scripts) if (mb.started && CanRun(mb)) Call(mb, "Update");
-			RunInvokes();
 			TickCoroutines();
 			foreach (Animation a in comps.OfType<Animation>()) if (CanRun(a)) a.Tick(Time.deltaTime);
 			foreach (MonoBehaviour mb in scripts) if (mb.started && CanRun(mb)) Call(mb, "LateUpdate");
@@ -230,7 +229,7 @@ namespace UnityEngine
 				if (mb.enabled && mb.gameObject.activeSelf) Call(mb, "OnDisable");
 				Call(mb, "OnDestroy");
 			}
-			if (mb != null) { StopCoroutines(mb, null); invokes.RemoveAll(i => ReferenceEquals(i.owner, mb)); }
+			if (mb != null) StopCoroutines(mb, null);
 			c.destroyed = true;
 		}
 
@@ -275,7 +274,6 @@ namespace UnityEngine
 			if (!additive)
 			{
 				Application.loadedLevelName = level;
-				Application.loadedLevel = index;
 				Time.sinceLevel = 0;
 			}
 			if (op != null) op.done = true;
@@ -371,7 +369,7 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
-		// ---- Coroutines and Invoke ----
+		// ---- Coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
 		{
 			if (routine == null) return null;
@@ -442,21 +440,6 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray())
 				if (ReferenceEquals(co.owner, owner) && (name == null || co.methodName == name)) { co.done = true; coroutines.Remove(co); }
 		}
-		internal static void Invoke(MonoBehaviour owner, string method, float delay)
-		{
-			invokes.Add(new Pending { owner = owner, method = method, due = Time.t + delay });
-		}
-		static void RunInvokes()
-		{
-			foreach (Pending p in invokes.Where(i => i.due <= Time.t + 1e-6).ToList())
-			{
-				invokes.Remove(p);
-				if (p.owner.destroyed) continue;
-				MethodInfo m = FindMethod(p.owner.GetType(), p.method, false);
-				if (m != null) Invoke(p.owner, m, null);
-				else Debug.LogError("Trying to Invoke method: " + p.owner.GetType().Name + "." + p.method + " couldn't be called.");
-			}
-		}
 
 		// ---- Instantiate: clone the hierarchy, remap references inside it, then Awake ----
 		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
@@ -490,7 +473,7 @@ namespace UnityEngine
 		}
 		static GameObject CloneTree(GameObject src, GameObject parent, Dictionary<object, object> map)
 		{
-			var g = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+			var g = new GameObject(src.name) { tag = src.tag };
 			g.activeSelf = src.activeSelf;
 			map[src] = g;
 			map[src.transform] = g.transform;

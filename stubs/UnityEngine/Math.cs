@@ -6,8 +6,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 
@@ -18,30 +16,17 @@ namespace UnityEngine
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
-		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float InverseLerp(float a, float b, float v) { return a == b ? 0f : Clamp01((v - a) / (b - a)); }
-		public static float MoveTowards(float cur, float target, float maxDelta) { return Abs(target - cur) <= maxDelta ? target : cur + Math.Sign(target - cur) * maxDelta; }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Exp(float f) { return (float)Math.Exp(f); }
-		public static float Log(float f) { return (float)Math.Log(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
-		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
 		public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), 1.1754944E-38f * 8f); }
 	}
 
@@ -50,14 +35,9 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
-		public static Vector2 one { get { return new Vector2(1, 1); } }
-		public static Vector2 up { get { return new Vector2(0, 1); } }
-		public static Vector2 right { get { return new Vector2(1, 0); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
 		public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -84,7 +64,6 @@ namespace UnityEngine
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public float this[int i]
@@ -95,18 +74,9 @@ namespace UnityEngine
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 MoveTowards(Vector3 cur, Vector3 target, float maxDelta)
-		{
-			Vector3 d = target - cur; float m = d.magnitude;
-			return (m <= maxDelta || m == 0f) ? target : cur + d / m * maxDelta;
-		}
-		public static float Angle(Vector3 a, Vector3 b) { return Mathf.Acos(Mathf.Clamp(Dot(a.normalized, b.normalized), -1f, 1f)) * Mathf.Rad2Deg; }
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -161,21 +131,6 @@ namespace UnityEngine
 		static float Norm(float a) { a %= 360f; if (a < 0f) a += 360f; return a; }
 		public static Quaternion Inverse(Quaternion q) { float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w; return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-		public static float Angle(Quaternion a, Quaternion b) { return Mathf.Acos(Mathf.Min(Mathf.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg; }
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t); float s = Dot(a, b) < 0f ? -1f : 1f;
-			return Normalize(new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t, a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t));
-		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t); float d = Dot(a, b);
-			if (d < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-			if (d > 0.9995f) return Lerp(a, b, t);
-			double th = Math.Acos(d), sn = Math.Sin(th);
-			float wa = (float)(Math.Sin((1 - t) * th) / sn), wb = (float)(Math.Sin(t * th) / sn);
-			return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-		}
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{
 			from = from.normalized; to = to.normalized;
@@ -188,15 +143,6 @@ namespace UnityEngine
 			}
 			Vector3 c = Vector3.Cross(from, to);
 			return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
-		}
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
-		{
-			Quaternion q1 = FromToRotation(Vector3.forward, forward);
-			Vector3 right = Vector3.Cross(up, forward);
-			if (right.sqrMagnitude < 1e-8f) return q1;
-			Vector3 wantUp = Vector3.Cross(forward, right);
-			return FromToRotation(q1 * Vector3.up, wantUp) * q1;
 		}
 		static Quaternion Normalize(Quaternion q)
 		{
@@ -230,16 +176,10 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color red { get { return new Color(1, 0, 0); } }
-		public static Color green { get { return new Color(0, 1, 0); } }
-		public static Color blue { get { return new Color(0, 0, 1); } }
 		public static Color white { get { return new Color(1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0); } }
 		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f); } }
-		public static Color cyan { get { return new Color(0, 1, 1); } }
 		public static Color magenta { get { return new Color(1, 0, 1); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color grey { get { return gray; } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
 		public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
 		public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
@@ -258,13 +198,6 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
 		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 
@@ -272,18 +205,10 @@ namespace UnityEngine
 	{
 		public Vector3 center, extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-		public bool Contains(Vector3 p)
-		{
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 		// Slab test; distance along the ray to the entry point (0 when the origin is inside).
 		public bool IntersectRay(Ray ray, out float distance)
 		{

@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
@@ -56,7 +55,6 @@ namespace UnityEngine
 		internal bool activeSelf = true, inScene, dontDestroyOnLoad;
 		readonly Transform m_transform;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -115,7 +113,6 @@ namespace UnityEngine
 		public static GameObject Find(string name) { return Engine.Find(name); }
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return Engine.Live().FirstOrDefault(g => g.tag == tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Live().Where(g => g.tag == tag).ToArray(); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -123,25 +120,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			Engine.Message(new[] { this }, methodName, value, options);
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			var all = new List<GameObject>();
-			Action<GameObject> walk = null;
-			walk = g => { all.Add(g); foreach (Transform c in g.transform) walk(c.gameObject); };
-			walk(this);
-			Engine.Message(all, methodName, parameter, options);
-		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			var all = new List<GameObject>();
-			for (Transform t = m_transform; t != null; t = t.parent) all.Add(t.gameObject);
-			Engine.Message(all, methodName, value, options);
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -177,12 +155,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { gameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName) { gameObject.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { gameObject.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { gameObject.SendMessageUpwards(methodName, value, options); }
 
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Animation animation { get { return gameObject.animation; } }
@@ -212,9 +184,6 @@ namespace UnityEngine
 			return e == null ? null : Engine.StartCoroutine(this, e, methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -245,7 +214,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 		public Vector3 position
 		{
 			get { return m_parent == null ? lp : m_parent.TransformPoint(lp); }
@@ -267,12 +235,6 @@ namespace UnityEngine
 		{
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
-		}
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
 
 		// Setting the parent keeps the world position, rotation and (approximately) scale, as Unity does.
@@ -303,7 +265,6 @@ namespace UnityEngine
 
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public Transform FindChild(string name) { return Find(name); }
 		// Name or "A/B" path below this transform; inactive children are found too.
 		public Transform Find(string name)

@@ -11,8 +11,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main
@@ -54,14 +52,12 @@ namespace UnityEngine
 			get { return m_materials.Length > 0 ? m_materials[0] : null; }
 			set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; m_instanced = false; }
 		}
-		public Material[] sharedMaterials { get { return (Material[])m_materials.Clone(); } set { m_materials = (Material[])value.Clone(); m_instanced = false; } }
 		// As in Unity, .material gives this renderer its own copy of the shared material on first use.
 		public Material material
 		{
 			get { Instance(); return m_materials[0]; }
 			set { sharedMaterial = value; }
 		}
-		public Material[] materials { get { Instance(); return (Material[])m_materials.Clone(); } set { sharedMaterials = value; } }
 		void Instance()
 		{
 			if (m_instanced) return;
@@ -79,27 +75,24 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Shader shader;
-		public int renderQueue = 2000;
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
-			name = source.name; shader = source.shader; renderQueue = source.renderQueue;
+			name = source.name; shader = source.shader;
 			colors = new Dictionary<string, Color>(source.colors);
 			floats = new Dictionary<string, float>(source.floats);
 			textures = new Dictionary<string, Texture>(source.textures);
 		}
 		internal override Object CloneAsset() { return new Material(this); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetColor(string propertyName, Color c) { colors[propertyName] = c; }
 		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
 		public void SetFloat(string propertyName, float v) { floats[propertyName] = v; }
 		public float GetFloat(string propertyName) { float v; return floats.TryGetValue(propertyName, out v) ? v : 0f; }
 		public void SetTexture(string propertyName, Texture t) { textures[propertyName] = t; }
-		public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
 		public bool HasProperty(string propertyName) { return true; }
 	}
 
@@ -122,7 +115,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		// A unit cube around the object, scaled with it; BoxCollider has its own size.
 		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
@@ -150,33 +142,9 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Physics
-	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
-		// Nearest enabled collider of an active object whose world bounds the ray enters.
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
-		{
-			hitInfo = new RaycastHit();
-			bool found = false;
-			foreach (Collider c in Engine.FindObjects(typeof(Collider)))
-			{
-				RaycastHit h;
-				if (((1 << c.gameObject.layer) & layerMask) != 0 && c.Raycast(ray, out h, distance) && (!found || h.distance < hitInfo.distance))
-				{
-					hitInfo = h;
-					found = true;
-				}
-			}
-			return found;
-		}
-	}
-
 	public sealed class ParticleSystem : Component
 	{
 		public Color startColor = Color.white;
-		public float startSize = 1f;
 		public float duration = 1f;
 		public bool loop;
 		public bool playOnAwake = true;
