@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class CombatNumbersTable
@@ -17,35 +18,25 @@ public class CombatNumbersTable
 
 	public DataBundleRecordTable numbersTable = "CombatNumbers";
 
-	private float[] m_values;
-	private bool[] m_found;
-	private bool[] m_warned;
+	private Dictionary<ECombatNumber, float> m_values;
 	private DataBundleRuntime m_loadedFrom = null;
 
 	public float GetValue(ECombatNumber number)
 	{
 		if(m_loadedFrom != DataBundleRuntime.Instance)
 		{
-			LoadValues();
+			m_values = new Dictionary<ECombatNumber, float>();
+			foreach(CombatNumberData data in numbersTable.EnumerateRecords<CombatNumberData>())
+			{
+				m_values[data.number] = data.value;
+			}
+			m_loadedFrom = DataBundleRuntime.Instance;
 		}
-		if(!m_found[(int)number] && !m_warned[(int)number])
+		float value;
+		if(!m_values.TryGetValue(number, out value))
 		{
 			Debug.LogWarning("CombatNumbersTable: no value for " + number);
-			m_warned[(int)number] = true;
 		}
-		return m_values[(int)number];
-	}
-
-	private void LoadValues()
-	{
-		m_values = new float[(int)ECombatNumber.COMBAT_NUMBER_COUNT];
-		m_found = new bool[(int)ECombatNumber.COMBAT_NUMBER_COUNT];
-		m_warned = new bool[(int)ECombatNumber.COMBAT_NUMBER_COUNT];
-		foreach(CombatNumberData data in numbersTable.EnumerateRecords<CombatNumberData>())
-		{
-			m_values[(int)data.number] = data.value;
-			m_found[(int)data.number] = true;
-		}
-		m_loadedFrom = DataBundleRuntime.Instance;
+		return value;
 	}
 }

@@ -11,17 +11,17 @@ public static class LanguageConfig
 	public static string CurrentLanguage = "English";
 
 	// The current language's font set, loaded from Resources/Fonts/<language>.
-	public static GameObject Fonts = null;
+	private static GameObject m_Fonts = null;
 	private static string m_fontsLanguage = null;
 
 	public static void LoadFonts(bool forceReload)
 	{
 		string language = SupportedLanguages[LanguageIndex];
-		if(Fonts != null && m_fontsLanguage == language && !forceReload)
+		if(m_Fonts != null && m_fontsLanguage == language && !forceReload)
 		{
 			return;
 		}
-		Fonts = Resources.Load("Fonts/" + language, typeof(GameObject)) as GameObject;
+		m_Fonts = Resources.Load("Fonts/" + language, typeof(GameObject)) as GameObject;
 		m_fontsLanguage = language;
 		Debug.Log("LanguageConfig: fonts loaded for " + language);
 	}

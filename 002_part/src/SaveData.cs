@@ -79,12 +79,10 @@ public class SaveData
 	public void WriteData(bool value) { writer.Write(value); }
 	public void WriteData(int value) { writer.Write(value); }
 	public void WriteData(float value) { writer.Write(value); }
-	public void WriteData(string value) { writer.Write(value ?? string.Empty); }
 
 	public bool ReadData_Bool() { return reader.ReadBoolean(); }
 	public int ReadData_Int() { return reader.ReadInt32(); }
 	public float ReadData_Float() { return reader.ReadSingle(); }
-	public string ReadData_String() { return reader.ReadString(); }
 
 	public byte[] SaveGame()
 	{

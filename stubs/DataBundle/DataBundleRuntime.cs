@@ -1,6 +1,5 @@
 // Stands in for the DataBundle data system: the record tables of the game's data files (AssetBundleConfig), built into the game's record classes.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -175,52 +174,18 @@ public class DataBundleRuntime
 		{
 			return value.ValueKind == JsonValueKind.Number ? Enum.ToObject(type, value.GetInt32()) : Enum.Parse(type, value.GetString());
 		}
-		if(type.IsPrimitive || type == typeof(decimal))
+		if(type.IsPrimitive)
 		{
 			return System.Convert.ChangeType(value.GetDouble(), type, System.Globalization.CultureInfo.InvariantCulture);
-		}
-		if(type == typeof(Color))
-		{
-			float[] c = (float[])Convert(typeof(float[]), value);
-			return new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1f);
-		}
-		if(type == typeof(Vector3))
-		{
-			float[] v = (float[])Convert(typeof(float[]), value);
-			return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f);
 		}
 		if(type == typeof(DataBundleRecordKey))
 		{
 			return new DataBundleRecordKey(value.GetString());
 		}
-		if(type == typeof(DataBundleRecordTable))
-		{
-			return new DataBundleRecordTable(value.GetString());
-		}
 		if(typeof(UnityEngine.Object).IsAssignableFrom(type))
 		{
 			// An asset path, loaded as Unity would load the linked asset.
 			return Resources.Load(value.GetString(), type);
-		}
-		if(type.IsArray)
-		{
-			Type elementType = type.GetElementType();
-			Array array = Array.CreateInstance(elementType, value.GetArrayLength());
-			int i = 0;
-			foreach(JsonElement element in value.EnumerateArray())
-			{
-				array.SetValue(Convert(elementType, element), i++);
-			}
-			return array;
-		}
-		if(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-		{
-			IList list = (IList)Activator.CreateInstance(type);
-			foreach(JsonElement element in value.EnumerateArray())
-			{
-				list.Add(Convert(type.GetGenericArguments()[0], element));
-			}
-			return list;
 		}
 		// A nested serializable class or struct: its public fields.
 		return Build(type, null, value);

@@ -5,13 +5,9 @@ public static class AJavaTools
 {
 	public static class Backup
 	{
-		// How many times the game told the backup service its data changed.
-		public static int DataChangedCount = 0;
-
 		public static void DataChanged()
 		{
-			++DataChangedCount;
-			Debug.Log("AJavaTools.Backup.DataChanged (" + DataChangedCount + ")");
+			Debug.Log("AJavaTools.Backup.DataChanged");
 		}
 	}
 
@@ -34,14 +30,6 @@ public static class AJavaTools
 		public static string GetVersionName()
 		{
 			return "2.15";
-		}
-	}
-
-	public static class Internet
-	{
-		public static string GetMoreGamesURL()
-		{
-			return "https://play.google.com/store/apps/developer?id=Glu+Mobile";
 		}
 	}
 }
