@@ -1,4 +1,4 @@
-// Stands in for the Android Java bridge (build properties, app info, links, backup service) of a "google" build.
+// Stands in for the Android Java bridge (build properties, app info, the more-games link, backup service) of a "google" build.
 using UnityEngine;
 
 public static class AJavaTools
@@ -30,6 +30,14 @@ public static class AJavaTools
 		public static string GetVersionName()
 		{
 			return "2.15";
+		}
+	}
+
+	public static class Internet
+	{
+		public static string GetMoreGamesURL()
+		{
+			return "market://search?q=pub:Bloodout";
 		}
 	}
 }

@@ -124,6 +124,8 @@ namespace UnityEngine
 		public static Object Load(string path) { return AssetLoader.Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance) { return AssetLoader.Load(path, systemTypeInstance); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
+		// The scene's objects of the type, shown or hidden.
+		public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.FindObjects(type, true).ToArray(); }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

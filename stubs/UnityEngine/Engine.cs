@@ -79,9 +79,9 @@ namespace UnityEngine
 			objects.Add(go);
 		}
 		internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed && g.activeSelf); }
-		internal static IEnumerable<Object> FindObjects(Type type)
+		internal static IEnumerable<Object> FindObjects(Type type, bool inactiveToo = false)
 		{
-			foreach (GameObject go in Live().ToArray())
+			foreach (GameObject go in (inactiveToo ? objects.Where(g => !g.destroyed) : Live()).ToArray())
 			{
 				if (type.IsInstanceOfType(go)) { yield return go; continue; }
 				foreach (Component c in go.components)

@@ -1,0 +1,87 @@
+// Stands in for the Britevia UI framework's action dispatch. An action goes to the IBriteviaActionHandler
+// components up the sender's hierarchy, then to the global handler (BriteviaGlobalActionHandler); if none consumed
+// it, the default handling runs: MENU_<NAME> shows the object named Menu_<NAME> (the name compared ignoring case)
+// and hides the other Menu_ objects beside it, MENU_<NAME>_NONE hides Menu_<NAME>, POPUP_<NAME> shows Popup_<NAME>
+// on top of the popup queue, POPUP_NONE hides every popup, QUEUEMACHINE_POP hides the top popup. Every object is
+// then told of the action (OnBriteviaAction).
+using System;
+using UnityEngine;
+
+public static class BriteviaActionSender
+{
+	public static void SendBriteviaAction(string action, GameObject sender, object data = null)
+	{
+		Debug.Log("Britevia action " + action + (sender != null ? " from " + sender.name : ""));
+		if (!Dispatch(action, sender, data))
+		{
+			DefaultHandling(action);
+		}
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+		{
+			go.SendMessage("OnBriteviaAction", action, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	static bool Dispatch(string action, GameObject sender, object data)
+	{
+		for (Transform t = sender != null ? sender.transform : null; t != null; t = t.parent)
+		{
+			foreach (IBriteviaActionHandler handler in t.GetComponents<IBriteviaActionHandler>())
+			{
+				if (handler.HandleAction(action, sender, data)) return true;
+			}
+		}
+		BriteviaGlobalActionHandler global = UnityEngine.Object.FindObjectOfType(typeof(BriteviaGlobalActionHandler)) as BriteviaGlobalActionHandler;
+		return global != null && global.HandleGlobalAction(action, sender, data);
+	}
+
+	static void DefaultHandling(string action)
+	{
+		if (action == "QUEUEMACHINE_POP")
+		{
+			BriteviaPopupQueueMachine.Find().Pop();
+		}
+		else if (action == "POPUP_NONE")
+		{
+			BriteviaPopupQueueMachine.Find().Clear();
+			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+			{
+				if (go.name.StartsWith("Popup_", StringComparison.OrdinalIgnoreCase)) go.SetActiveRecursively(false);
+			}
+		}
+		else if (action.StartsWith("POPUP_"))
+		{
+			GameObject popup = FindNamed(action);
+			if (popup != null) BriteviaPopupQueueMachine.Find().Push(popup);
+		}
+		else if (action.StartsWith("MENU_") && action.EndsWith("_NONE"))
+		{
+			GameObject menu = FindNamed(action.Substring(0, action.Length - "_NONE".Length));
+			if (menu != null) menu.SetActiveRecursively(false);
+		}
+		else if (action.StartsWith("MENU_"))
+		{
+			GameObject menu = FindNamed(action);
+			if (menu == null) return;
+			foreach (GameObject other in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
+			{
+				if (other != menu && other.transform.parent == menu.transform.parent && other.name.StartsWith("Menu_", StringComparison.OrdinalIgnoreCase))
+				{
+					other.SetActiveRecursively(false);
+				}
+			}
+			menu.SetActiveRecursively(true);
+		}
+	}
+
+	// The scene object (shown or hidden) named as the action, ignoring case.
+	static GameObject FindNamed(string action)
+	{
+		foreach (GameObject go in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
+		{
+			if (string.Equals(go.name, action, StringComparison.OrdinalIgnoreCase)) return go;
+		}
+		Debug.LogWarning("Britevia: no object named " + action);
+		return null;
+	}
+}
