@@ -98,8 +98,8 @@ public class CheatMenuMain : MonoBehaviour {
             if (mButtons[0] != null)
             {
                 Destroy(mButtons[0]);
-                mButtons.RemoveAt(0);
             }
+            mButtons.RemoveAt(0);
         }
     }
 

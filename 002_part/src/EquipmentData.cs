@@ -25,6 +25,11 @@ public class EquipmentData
 	public GameObject compModel3;
 	public GameObject modelArt;
 
+	// The badge on the card's top right corner, with its text.
+	public GameObject badgeTopRight;
+	[DataBundleSchemaFilter(typeof(TaggedString))] public DataBundleRecordKey badgeTopRightTextLookup;
+	public float badgeTopRightTextScale;
+
 	// base stats
 	public float hp;
 	public float ac;
@@ -44,6 +49,12 @@ public class EquipmentData
 	public float rageBonus;
 	public float moneyBonus;
 	public float findBonus;
+
+	// The kind of item as the cards name it (string ItemType_<type>).
+	public string GetTypeName()
+	{
+		return StringUtils.GetStringFromStringTag("ItemType_" + type);
+	}
 
 	public float GetStat(EStatType stat)
 	{

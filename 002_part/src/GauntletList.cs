@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 // The gauntlets of every tier: 3 gauntlets and the behemoth (boss) mission, with the menu's view of each built from the tier table.
 public class GauntletList
 {
@@ -20,9 +22,26 @@ public class GauntletList
 
 	private CachedGauntletMenuData[,] m_menuData = null;
 
+	public DataBundleRecordTable elementalGauntletTable = "ElementalGauntlets";
+	private List<ElementalGauntlet> m_elementalGauntlets = null;
+
+	// The gauntlets with an elemental weakness; the menu may clear entries, the next reset reads them again.
+	public List<ElementalGauntlet> elementalGauntlets
+	{
+		get
+		{
+			if(m_elementalGauntlets == null)
+			{
+				ResetGauntletList();
+			}
+			return m_elementalGauntlets;
+		}
+	}
+
 	// Rebuilds the menu data of every gauntlet.
 	public void ResetGauntletList()
 	{
+		m_elementalGauntlets = new List<ElementalGauntlet>(elementalGauntletTable.EnumerateRecords<ElementalGauntlet>());
 		m_menuData = new CachedGauntletMenuData[kTiers, kGauntlets];
 		for(int tier = 0; tier < kTiers; ++tier)
 		{

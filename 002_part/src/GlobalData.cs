@@ -18,6 +18,12 @@ public class GlobalData : MonoBehaviour, ISaveHandler
 		}
 	}
 
+	// The real-money purchases, beside this component.
+	public IAPManager IAP
+	{
+		get { return GetComponent<IAPManager>(); }
+	}
+
 	public string Identifier
 	{
 		get { return kSaveName; }

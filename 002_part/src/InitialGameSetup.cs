@@ -49,6 +49,9 @@ public class InitialGameSetup : MonoBehaviour
 			immortal.AddComponent<PlayerEquipped>();
 			immortal.AddComponent<StoreData>();
 			immortal.AddComponent<DeathDomeDailyData>();
+			immortal.AddComponent<GlobalActions>();
+			immortal.AddComponent<IAPManager>();
+			immortal.AddComponent<ProcessIAP>();
 		}
 
 		// The data for the current language.
@@ -107,6 +110,41 @@ public class InitialGameSetup : MonoBehaviour
 			PlayerEquipped.instance.SetCurrentlyEquipped(item);
 		}
 		PlayerStats.instance.Reset();
+	}
+
+	// The combat tutorials: one fight in the tutorial city against the enemy whose brain teaches it.
+	public static void BuildAndStartTutorial()
+	{
+		StartTutorialFight(EnemyBrainTypes.IronGiantTutorial);
+	}
+
+	public static void BuildAndStartAdvancedTutorial()
+	{
+		StartTutorialFight(EnemyBrainTypes.AdvancedTutorial);
+	}
+
+	private static void StartTutorialFight(EnemyBrainTypes brain)
+	{
+		foreach(EnemyData enemy in EnemyDatabase.instance.enemyTable.EnumerateRecords<EnemyData>())
+		{
+			if(enemy.enemyBrain != brain)
+			{
+				continue;
+			}
+			LevelData level = LevelList.instance.GetLevel(ELevelName.TutorialCity);
+			LevelLoaderData fight = new LevelLoaderData();
+			fight.environmentScene = ELevelName.TutorialCity;
+			fight.environmentSceneName = level != null ? level.levelString : ELevelName.TutorialCity.ToString();
+			fight.heroDatabaseKey = EHeroType.Normal;
+			fight.weakness = EnemyElementWeakness.None;
+			fight.gauntletEnemy = CurrentGauntlet.instance.MakeEnemy(enemy.enemyTypeKey, 1, 0);
+			Gauntlet gauntlet = new Gauntlet();
+			gauntlet.levelData = new System.Collections.Generic.List<LevelLoaderData>();
+			gauntlet.levelData.Add(fight);
+			LevelLoader.instance.BeginGauntlet(gauntlet);
+			return;
+		}
+		Debug.LogError("InitialGameSetup: no enemy with the " + brain + " brain");
 	}
 
 	// Brings the player's health in line with the level and equipment after the inventory changed.

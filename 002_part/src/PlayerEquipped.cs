@@ -37,6 +37,11 @@ public class PlayerEquipped : MonoBehaviour, ISaveable
 		return null;
 	}
 
+	public bool IsEquipped(EquipmentInstance item)
+	{
+		return equipped.Contains(item);
+	}
+
 	// Puts the item on in place of the one of its type.
 	public void SetCurrentlyEquipped(EquipmentInstance item)
 	{

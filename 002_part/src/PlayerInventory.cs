@@ -31,6 +31,78 @@ public class PlayerInventory : MonoBehaviour, ISaveable
 		consumables.Clear();
 	}
 
+	// The revive consumable's UID (the combat numbers' revive card).
+	public static int kReviveID
+	{
+		get { return (int)CombatNumbersTable.instance.GetValue(ECombatNumber.ReviveInCombatCardUDID); }
+	}
+
+	public void AddConsumable(int uid)
+	{
+		foreach(ConsumableInstance consumable in consumables)
+		{
+			if(consumable.Uid == uid)
+			{
+				consumable.Count++;
+				return;
+			}
+		}
+		ConsumableInstance added = new ConsumableInstance();
+		added.Uid = uid;
+		added.Count = 1;
+		consumables.Add(added);
+	}
+
+	// One fewer of the consumable; none left takes it off the list.
+	public void RemoveConsumable(int uid)
+	{
+		ConsumableInstance found = consumables.Find(c => c.Uid == uid);
+		if(found != null && --found.Count <= 0)
+		{
+			consumables.Remove(found);
+		}
+	}
+
+	public int GetReviveCount()
+	{
+		ConsumableInstance revives = consumables.Find(c => c.Uid == kReviveID);
+		return revives != null ? revives.Count : 0;
+	}
+
+	public void AddRevives(int count)
+	{
+		for(int i = 0; i < count; ++i)
+		{
+			AddConsumable(kReviveID);
+		}
+	}
+
+	// Every item of the type the player has or could buy: the owned ones, and a new one of each other in the tables.
+	public List<EquipmentInstance> GetAvailableGear(EItemType type)
+	{
+		List<EquipmentInstance> gear = equipment.FindAll(item => item.baseType != null && item.baseType.type == type);
+		foreach(EquipmentData data in EquipmentDatabase.instance.GetEquipmentTable(type).EnumerateRecords<EquipmentData>())
+		{
+			if(!OwnsEquipment(data.UID))
+			{
+				EquipmentInstance item = new EquipmentInstance();
+				item.baseType = data;
+				item.rarity = EquipmentInstance.kCommonStart;
+				item.level = EquipmentInstance.ItemLevelForRarity(ERarity.Common);
+				item.SetupComponents(ERarity.Common);
+				gear.Add(item);
+			}
+		}
+		return gear;
+	}
+
+	// The equipment gathered in the gauntlet becomes the player's.
+	public void GetAllGatheredEquipment()
+	{
+		equipment.AddRange(GatheredLoot.instance.equipment);
+		GatheredLoot.instance.equipment.Clear();
+	}
+
 	public bool OwnsEquipment(int uid)
 	{
 		foreach(EquipmentInstance item in equipment)

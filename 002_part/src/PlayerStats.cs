@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 // The player's level, experience, health, rage, block and gauntlet progress.
@@ -32,6 +33,13 @@ public class PlayerStats : MonoBehaviour, ISaveable
 	public float Rage = 0.0f;
 	public float MaxRage = 100.0f;
 	public PlayerTierData[,] TierData = NewTierData();
+	// Per tier: how many times its behemoth was beaten.
+	public int[] PlaythroughNum = new int[GauntletList.kTiers];
+	public bool[] EnemyClassUnlocked = new bool[(int)EEnemyClass.Count];
+	// The changes the gauntlet menu has yet to show, first first.
+	public List<GauntletUnlockEffect> GauntletUnlocks = new List<GauntletUnlockEffect>();
+
+	public DataBundleRecordTable levelTable = "PlayerLevels";
 
 	private static PlayerTierData[,] NewTierData()
 	{
@@ -55,7 +63,115 @@ public class PlayerStats : MonoBehaviour, ISaveable
 		CurrentXP = 0;
 		Rage = 0.0f;
 		TierData = NewTierData();
+		PlaythroughNum = new int[GauntletList.kTiers];
+		EnemyClassUnlocked = new bool[(int)EEnemyClass.Count];
+		GauntletUnlocks.Clear();
 		initializeStats(true);
+	}
+
+	// The experience from the level to the next; levels past the table take what its last level takes.
+	private uint XpToNextLevel(uint level)
+	{
+		int xp = 0;
+		foreach(PlayerLevelData data in levelTable.EnumerateRecords<PlayerLevelData>())
+		{
+			xp = data.XpToNextLevel;
+			if(data.Level == level)
+			{
+				break;
+			}
+		}
+		return (uint)Mathf.Max(xp, 1);
+	}
+
+	public uint GetXPToLevel()
+	{
+		return XpToNextLevel(CurrentLevel);
+	}
+
+	// The experience it takes from a new player to the level.
+	public uint GetXpRequired(uint level)
+	{
+		uint xp = 0;
+		for(uint l = 0; l < level; ++l)
+		{
+			xp += XpToNextLevel(l);
+		}
+		return xp;
+	}
+
+	// The level a total of experience reaches, with the part of the next level made.
+	public float GetPlayerLevel(uint totalXp)
+	{
+		uint level = 0;
+		while(totalXp >= XpToNextLevel(level))
+		{
+			totalXp -= XpToNextLevel(level);
+			++level;
+		}
+		return level + (float)totalXp / XpToNextLevel(level);
+	}
+
+	public void AddXP(uint xp)
+	{
+		CurrentXP += xp;
+		uint levelBefore = CurrentLevel;
+		while(CurrentXP >= GetXPToLevel())
+		{
+			CurrentXP -= GetXPToLevel();
+			++CurrentLevel;
+		}
+		if(CurrentLevel != levelBefore)
+		{
+			Debug.Log("PlayerStats: level " + CurrentLevel);
+			initializeStats(false);
+		}
+	}
+
+	// An enemy's full health at its level: the player's health there, scaled for the tier (1 to 5).
+	public int MaxHPForEnemyLevel(int level, int tier)
+	{
+		int scalar = (int)ECombatNumber.EnemyHPScalarTier1 + (int)Mathf.Clamp(tier, 1, 5) - 1;
+		return Mathf.RoundToInt(BasePlayerHPAtLevel(level) * CombatNumbersTable.instance.GetValue((ECombatNumber)scalar));
+	}
+
+	// The colour of a tier's icons (the tier table's tint).
+	public Color GetTierTint(int tier)
+	{
+		foreach(TierData tierData in TierDatabase.iter())
+		{
+			if(tierData.Tier == tier)
+			{
+				return tierData.Tint;
+			}
+		}
+		return Color.white;
+	}
+
+	// Against no weakness any weapon will do; else the weapon must deal or proc that element.
+	public bool WeaponIsGoodAgainstWeakness(EnemyElementWeakness weakness, EquipmentInstance weapon)
+	{
+		switch(weakness)
+		{
+			case EnemyElementWeakness.Fire: return weapon.GetStat(EStatType.FireDamage) > 0 || weapon.GetStat(EStatType.FireProc) > 0;
+			case EnemyElementWeakness.Shock: return weapon.GetStat(EStatType.ShockDamage) > 0 || weapon.GetStat(EStatType.ShockProc) > 0;
+			case EnemyElementWeakness.Poison: return weapon.GetStat(EStatType.PoisonDamage) > 0 || weapon.GetStat(EStatType.PoisonProc) > 0;
+			default: return true;
+		}
+	}
+
+	// A weapon is weak when its power is below what the furthest gauntlet open to the player recommends.
+	public bool IsWeaponWeak(EquipmentInstance weapon)
+	{
+		float recommended = 0;
+		foreach(TierData tierData in TierDatabase.iter())
+		{
+			if(tierData.Tier >= 0 && tierData.Tier < GauntletList.kTiers && tierData.Mission < TierData[tierData.Tier, 0].GauntletUnlocked)
+			{
+				recommended = Mathf.Max(recommended, tierData.RecommendedWeaponPower);
+			}
+		}
+		return weapon.GetItemWorth() < recommended;
 	}
 
 	public int BasePlayerHPAtLevel(int level)
@@ -104,6 +220,14 @@ public class PlayerStats : MonoBehaviour, ISaveable
 			sd.WriteData(tierData.Key2);
 			sd.WriteData(tierData.Key3);
 		}
+		foreach(int playthroughs in PlaythroughNum)
+		{
+			sd.WriteData(playthroughs);
+		}
+		foreach(bool unlocked in EnemyClassUnlocked)
+		{
+			sd.WriteData(unlocked);
+		}
 	}
 
 	public void Load(SaveData sd)
@@ -124,6 +248,14 @@ public class PlayerStats : MonoBehaviour, ISaveable
 			tierData.Key1 = sd.ReadData_Bool();
 			tierData.Key2 = sd.ReadData_Bool();
 			tierData.Key3 = sd.ReadData_Bool();
+		}
+		for(int tier = 0; tier < PlaythroughNum.Length; ++tier)
+		{
+			PlaythroughNum[tier] = sd.ReadData_Int();
+		}
+		for(int enemyClass = 0; enemyClass < EnemyClassUnlocked.Length; ++enemyClass)
+		{
+			EnemyClassUnlocked[enemyClass] = sd.ReadData_Bool();
 		}
 	}
 }

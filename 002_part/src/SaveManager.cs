@@ -91,7 +91,10 @@ public class SaveManager : MonoBehaviour
 
 	private void SaveOnExit()
 	{
-		
+		foreach(string saveName in new List<string>(saveData.Keys))
+		{
+			Save(saveName);
+		}
 	}
 
 	public static readonly string kBackupFileExtension = ".bak";

@@ -37,6 +37,14 @@ public class StoreData : MonoBehaviour, ISaveable
 	// Per pack: the UID and rarity of the equipment card on show (-1 = none).
 	public int[,] m_VisibleEquipmentCards = new int[,] { { -1, -1 }, { -1, -1 } };
 
+	// Per kind of equipment: the player's level when its menu was last seen or one was bought.
+	public int[] m_EquipmentSelectIAPLevel = new int[(int)EItemType.ITEM_TYPE_COUNT];
+
+	public void SetEquipmentSelectIAPLevel(int level, EItemType type)
+	{
+		m_EquipmentSelectIAPLevel[(int)type] = level;
+	}
+
 	private static int[,] NewPackDateTimes()
 	{
 		DateTime now = DateTime.Now;
@@ -71,6 +79,10 @@ public class StoreData : MonoBehaviour, ISaveable
 		{
 			sd.WriteData(value);
 		}
+		foreach(int value in m_EquipmentSelectIAPLevel)
+		{
+			sd.WriteData(value);
+		}
 	}
 
 	public void Load(SaveData sd)
@@ -96,6 +108,10 @@ public class StoreData : MonoBehaviour, ISaveable
 			{
 				m_VisibleEquipmentCards[pack, i] = sd.ReadData_Int();
 			}
+		}
+		for(int type = 0; type < m_EquipmentSelectIAPLevel.Length; ++type)
+		{
+			m_EquipmentSelectIAPLevel[type] = sd.ReadData_Int();
 		}
 	}
 }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 // One gauntlet (mission) of a tier: its power and the enemies fought in it, with their levels.
 [DataBundleClass]
 public class TierData
@@ -7,6 +9,8 @@ public class TierData
 	public float PowerScalar;
 	public float Power;
 	public float RecommendedWeaponPower;
+	public ELevelName Level;
+	public Color Tint = Color.white;
 
 	public EEnemyType Enemy0 = EEnemyType.None;
 	public EEnemyType Enemy1 = EEnemyType.None;

@@ -188,4 +188,32 @@ namespace UnityEngine
 			}
 		}
 	}
+
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	// Linear between its keys; past the last key it holds, or repeats when postWrapMode is Loop.
+	[Serializable]
+	public class AnimationCurve
+	{
+		public Keyframe[] keys = new Keyframe[0];
+		public WrapMode postWrapMode = WrapMode.Clamp;
+		public AnimationCurve() { }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public float Evaluate(float time)
+		{
+			if (keys.Length == 0) return 0f;
+			Keyframe first = keys[0], last = keys[keys.Length - 1];
+			if (postWrapMode == WrapMode.Loop && last.time > first.time && time > last.time)
+				time = first.time + (time - first.time) % (last.time - first.time);
+			if (time <= first.time) return first.value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time <= keys[i].time)
+					return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+			return last.value;
+		}
+	}
 }

@@ -131,6 +131,12 @@ namespace UnityEngine
 		static float Norm(float a) { a %= 360f; if (a < 0f) a += 360f; return a; }
 		public static Quaternion Inverse(Quaternion q) { float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w; return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+		public void ToAngleAxis(out float angle, out Vector3 axis)
+		{
+			float cw = Mathf.Clamp(w, -1f, 1f), s = (float)Math.Sqrt(1 - cw * cw);
+			angle = (float)(2 * Math.Acos(cw) * 180 / Math.PI);
+			axis = s < 1e-6f ? Vector3.right : new Vector3(x / s, y / s, z / s);
+		}
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{
 			from = from.normalized; to = to.normalized;
@@ -209,6 +215,7 @@ namespace UnityEngine
 		public Vector3 max { get { return center + extents; } }
 		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
+		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		// Slab test; distance along the ray to the entry point (0 when the origin is inside).
 		public bool IntersectRay(Ray ray, out float distance)
 		{

@@ -55,6 +55,7 @@ namespace UnityEngine
 		internal bool activeSelf = true, inScene, dontDestroyOnLoad;
 		readonly Transform m_transform;
 		public string tag = "Untagged";
+		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -135,6 +136,7 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public bool active { get { return gameObject.active; } set { gameObject.active = value; } }
 
 		// Engine components' own reactions to Awake / activation (Animation plays automatically).
 		internal virtual void EngineEnable() { }

@@ -94,6 +94,9 @@ namespace UnityEngine
 		public float GetFloat(string propertyName) { float v; return floats.TryGetValue(propertyName, out v) ? v : 0f; }
 		public void SetTexture(string propertyName, Texture t) { textures[propertyName] = t; }
 		public bool HasProperty(string propertyName) { return true; }
+		public int renderQueue = 2000;
+		// The shader's tag; headless shaders declare none.
+		public string GetTag(string tag, bool searchFallbacks, string defaultValue) { return defaultValue; }
 	}
 
 	public sealed class Shader : Object
@@ -145,6 +148,7 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		public Color startColor = Color.white;
+		public float startSize = 1f;
 		public float duration = 1f;
 		public bool loop;
 		public bool playOnAwake = true;
@@ -196,7 +200,16 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static int depth;
-		public static bool Button(Rect position, string text) { return false; }
+		// True in the frame a touch ends inside the rectangle (GUI space: y down from the top of the screen).
+		public static bool Button(Rect position, string text)
+		{
+			foreach (Touch t in Input.touches)
+			{
+				float x = t.position.x, y = Screen.height - t.position.y;
+				if (t.phase == TouchPhase.Ended && x >= position.x && x <= position.x + position.width && y >= position.y && y <= position.y + position.height) return true;
+			}
+			return false;
+		}
 	}
 
 	public static class Screen

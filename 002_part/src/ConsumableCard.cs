@@ -1,0 +1,26 @@
+using UnityEngine;
+
+// The card of a consumable: its count and name, and the button that uses one.
+public class ConsumableCard : ItemCard
+{
+	public BriteviaButton m_useButton;
+
+	private ConsumableInstance m_consumable;
+	public ConsumableInstance Consumable { get { return m_consumable; } }
+
+	public void SetupCard(ConsumableInstance consumable)
+	{
+		m_consumable = consumable;
+		ComponentData data = ConsumableDatabase.GetComponentData(consumable.Uid);
+		string name = data != null ? StringUtils.GetStringFromStringRef(data.itemNameLookup) : "n/a";
+		SetItemName(consumable.Count.ToString() + " " + name);
+	}
+
+	public void EnableUse(bool enable)
+	{
+		if(m_useButton != null)
+		{
+			PaperDollUtility.SetActiveAndRenderer(m_useButton.gameObject, enable);
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+// The front end's tab bar ("Tabs"): shows which of the inventory and gauntlet select tabs is selected.
+public class TabsFrontEndScript : MonoBehaviour
+{
+	public BriteviaButton inventoryTab;
+	public BriteviaButton gauntletSelectTab;
+
+	public BriteviaButton selectedTab = null;
+
+	public void SelectInventoryButton()
+	{
+		Select(inventoryTab);
+	}
+
+	public void SelectedGauntletSelect()
+	{
+		Select(gauntletSelectTab);
+	}
+
+	private void Select(BriteviaButton tab)
+	{
+		selectedTab = tab;
+		foreach(BriteviaButton button in new BriteviaButton[] { inventoryTab, gauntletSelectTab })
+		{
+			if(button != null)
+			{
+				button.SetRendererColor(button == tab ? button.SelectedColor : button.EnabledColor);
+			}
+		}
+	}
+}
