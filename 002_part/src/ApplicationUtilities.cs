@@ -6,6 +6,10 @@ public class ApplicationUtilities : MonoBehaviour
 {
 	private const string kUserIDKey = "UserID";
 
+	// The volumes to bring back when the Tapjoy offer wall closes.
+	public float m_MusicVolumeBeforeTJ = 1.0f;
+	public float m_SfxVolumeBeforeTJ = 1.0f;
+
 	private static ApplicationUtilities instance = null;
 	public static ApplicationUtilities Instance
 	{
@@ -48,6 +52,16 @@ public class ApplicationUtilities : MonoBehaviour
 			}
 			return PlayerPrefs.GetString(kUserIDKey);
 		}
+	}
+
+	public void StoreOpened()
+	{
+		Analytics.instance.LogCustomEvent("StoreOpened", AnalyticsEventData.instance.GetCompressedStringFromEventData(), PlayerInventory.instance.currencyHard, PlayerInventory.instance.currencySoft);
+	}
+
+	public void HideAds()
+	{
+		GWallet.HideAd();
 	}
 
 	private void OnApplicationQuit()

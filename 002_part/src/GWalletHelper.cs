@@ -28,6 +28,12 @@ public static class GWalletHelper
 		return GWallet.IsDeviceSupported() ? GWallet.GetBalance() : PlayerInventory.instance.currencyHard;
 	}
 
+	// The wallet's ad banner at the placement, at x, y and height on the screen.
+	public static void ShowAd(string placement, int x, int y, int height)
+	{
+		GWallet.ShowAd(placement, x, y, height);
+	}
+
 	// Soft currency lives in PlayerInventory; the wallet only hears of what was spent.
 	public static void SubtractSoftCurrency(int amount, string type, string reason)
 	{

@@ -87,7 +87,7 @@ public class GlobalActions : BriteviaGlobalActionHandler {
 						EquipmentInstance equipmentInstance = null;
 						if (equipmentData != null) {
 							equipmentInstance = new EquipmentInstance();
-							equipmentInstance.rarity = (int)storeCard.CardData.rarity;
+							equipmentInstance.rarity = EquipmentInstance.HighestRarityValue(storeCard.CardData.rarity);
 							equipmentInstance.level = EquipmentInstance.ItemLevelForRarity(equipmentInstance.Rarity());
 							equipmentInstance.baseType = equipmentData;
 							equipmentInstance.SetupComponents(equipmentInstance.Rarity());

@@ -30,6 +30,16 @@ public class GotoStoreMenu : MonoBehaviour
 	}
 	
 
+	// The card's button: opens the card's menu when its item can be bought.
+	public void GotoMenu()
+	{
+		if(CheckCanPurchaseItem())
+		{
+			StoreUtilities.Instance.currentMainMenuStoreCard = parentCard;
+			StoreUtilities.Instance.transitionManager.Transition(targetMenu, transitionTime);
+		}
+	}
+
 	// This function checks to make sure that the store item can be purchased
 	bool CheckCanPurchaseItem()
 	{

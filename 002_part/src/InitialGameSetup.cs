@@ -51,6 +51,7 @@ public class InitialGameSetup : MonoBehaviour
 			immortal.AddComponent<DeathDomeDailyData>();
 			immortal.AddComponent<GlobalActions>();
 			immortal.AddComponent<IAPManager>();
+			immortal.AddComponent<InAppPurchaseReceiver>();
 			immortal.AddComponent<ProcessIAP>();
 		}
 

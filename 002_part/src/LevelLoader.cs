@@ -63,6 +63,10 @@ public class LevelLoader : MonoBehaviour
 		PlayerTierData tierData = PlayerStats.instance.TierData[won.tier, 0];
 		tierData.TimesPlayed[won.mission]++;
 		tierData.GauntletUnlocked = Mathf.Max(tierData.GauntletUnlocked, Mathf.Min(won.mission + 2, GauntletList.kGauntlets));
+		foreach(LevelLoaderData fight in won.levelData)
+		{
+			PlayerStats.instance.HighestLevelEnemyDefeated = Mathf.Max(PlayerStats.instance.HighestLevelEnemyDefeated, fight.gauntletEnemy.level);
+		}
 
 		int nextTier = won.tier;
 		int nextMission = won.mission + 1;

@@ -32,6 +32,8 @@ public class PlayerStats : MonoBehaviour, ISaveable
 	public int MaxBlock = 0;
 	public float Rage = 0.0f;
 	public float MaxRage = 100.0f;
+	// The level of the strongest enemy in a gauntlet the player won.
+	public int HighestLevelEnemyDefeated = 0;
 	public PlayerTierData[,] TierData = NewTierData();
 	// Per tier: how many times its behemoth was beaten.
 	public int[] PlaythroughNum = new int[GauntletList.kTiers];
@@ -62,6 +64,7 @@ public class PlayerStats : MonoBehaviour, ISaveable
 		CurrentLevel = 0;
 		CurrentXP = 0;
 		Rage = 0.0f;
+		HighestLevelEnemyDefeated = 0;
 		TierData = NewTierData();
 		PlaythroughNum = new int[GauntletList.kTiers];
 		EnemyClassUnlocked = new bool[(int)EEnemyClass.Count];
@@ -208,6 +211,7 @@ public class PlayerStats : MonoBehaviour, ISaveable
 		sd.WriteData(Health);
 		sd.WriteData(Block);
 		sd.WriteData(Rage);
+		sd.WriteData(HighestLevelEnemyDefeated);
 		foreach(PlayerTierData tierData in TierData)
 		{
 			sd.WriteData(tierData.GauntletUnlocked);
@@ -237,6 +241,7 @@ public class PlayerStats : MonoBehaviour, ISaveable
 		Health = sd.ReadData_Int();
 		Block = sd.ReadData_Int();
 		Rage = sd.ReadData_Float();
+		HighestLevelEnemyDefeated = sd.ReadData_Int();
 		foreach(PlayerTierData tierData in TierData)
 		{
 			tierData.GauntletUnlocked = sd.ReadData_Int();

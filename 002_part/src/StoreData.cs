@@ -21,8 +21,24 @@ public class StoreData : MonoBehaviour, ISaveable
 
 	public TapJoyPurchaseState purchaseState = TapJoyPurchaseState.TapJoy_None;
 
-	public bool DidPurchaseFreePack = false;
-	public bool m_DidPurchaseNonFreePack = false;
+	// Buying the free pack stamps the day it was bought.
+	private bool m_DidPurchaseFreePack = false;
+	public bool DidPurchaseFreePack
+	{
+		get { return m_DidPurchaseFreePack; }
+		set
+		{
+			m_DidPurchaseFreePack = value;
+			if(value)
+			{
+				m_LastFreePackPurchase_Day = DateTime.Today.Day;
+				m_LastFreePackPurchase_Month = DateTime.Today.Month;
+				m_LastFreePackPurchase_Year = DateTime.Today.Year;
+			}
+		}
+	}
+	// Per pack (Super, Elite): bought since its last reset.
+	public bool[] m_DidPurchaseNonFreePack = new bool[kEquipmentPacks];
 	public bool m_DidPurchaseCharmSlot = false;
 	public bool m_DidPurchaseScavengedSkullsDoubler = false;
 	public bool m_DidPurchaseExperiencePointsDoubler = false;
@@ -63,8 +79,11 @@ public class StoreData : MonoBehaviour, ISaveable
 
 	public void Save(SaveData sd)
 	{
-		sd.WriteData(DidPurchaseFreePack);
-		sd.WriteData(m_DidPurchaseNonFreePack);
+		sd.WriteData(m_DidPurchaseFreePack);
+		foreach(bool value in m_DidPurchaseNonFreePack)
+		{
+			sd.WriteData(value);
+		}
 		sd.WriteData(m_DidPurchaseCharmSlot);
 		sd.WriteData(m_DidPurchaseScavengedSkullsDoubler);
 		sd.WriteData(m_DidPurchaseExperiencePointsDoubler);
@@ -87,8 +106,11 @@ public class StoreData : MonoBehaviour, ISaveable
 
 	public void Load(SaveData sd)
 	{
-		DidPurchaseFreePack = sd.ReadData_Bool();
-		m_DidPurchaseNonFreePack = sd.ReadData_Bool();
+		m_DidPurchaseFreePack = sd.ReadData_Bool();
+		for(int pack = 0; pack < kEquipmentPacks; ++pack)
+		{
+			m_DidPurchaseNonFreePack[pack] = sd.ReadData_Bool();
+		}
 		m_DidPurchaseCharmSlot = sd.ReadData_Bool();
 		m_DidPurchaseScavengedSkullsDoubler = sd.ReadData_Bool();
 		m_DidPurchaseExperiencePointsDoubler = sd.ReadData_Bool();

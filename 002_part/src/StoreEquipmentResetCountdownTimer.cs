@@ -54,7 +54,7 @@ public class StoreEquipmentResetCountdownTimer : MonoBehaviour
 	// Update is called once per frame
 	void Update() 
 	{
-		if ( this.GetTimeRemaining() > TimeSpan.Zero ) 
+		if ( whichPack >= 0 && this.GetTimeRemaining() > TimeSpan.Zero ) 
 		{
 			BriteviaText timerText = base.gameObject.GetComponentInChildren<BriteviaText>();
 			if ( timerText != null ) 
@@ -96,7 +96,7 @@ public class StoreEquipmentResetCountdownTimer : MonoBehaviour
 			
 			StoreEquipmentPackMenu storeEquipmentPackRef = null;
 			
-			switch ( StoreUtilities.Instance.packType )
+			switch ( whichPack == 0 ? StoreUtilities.EquipmentPackType.Super : StoreUtilities.EquipmentPackType.Elite )
 			{
 			case StoreUtilities.EquipmentPackType.Super:
 				storeEquipmentPackRef = StoreUtilities.Instance.superRevealPopupRef.GetComponent<StoreEquipmentPackMenu>();
@@ -111,6 +111,7 @@ public class StoreEquipmentResetCountdownTimer : MonoBehaviour
 			{
 				StartCoroutine( StoreUtilities.Instance.ScrollListClearWaitAndUnload( storeEquipmentPackRef.m_scrollList ) );
 				storeEquipmentPackRef.m_initialized = false;
+				StoreData.Instance.m_VisibleEquipmentCards[ whichPack, 1 ] = -1;
 				if ( parentStoreCardRef != null )
 				{
 					StoreEquipmentPackData equipmentPackData = parentStoreCardRef.CardData.equipmentPack.InitializeRecord<StoreEquipmentPackData>();

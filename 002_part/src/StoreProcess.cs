@@ -169,6 +169,9 @@ public class StoreProcess : MonoBehaviour
 				case EStoreCardType.StoreCard_Doubler_ExperiencePoints:
 					yield return( StartCoroutine( StoreUtilities.Instance.DisableCardCheck( newCard, itemData ) ) );
 					break;
+				case EStoreCardType.StoreCard_EquipPack:
+					yield return( StartCoroutine( StoreUtilities.Instance.SetupEquipmentPackCard( storeScript ) ) );
+					break;
 				}
 
 				if(currentMarkerCard != itemData.cardType)

@@ -139,7 +139,7 @@ public class StoreUtilities : MonoBehaviour, IBriteviaActionHandler {
         {
             #region 1 - In-App Purchase.
             #region "POPUP_STOREITEMDATA_IAP_SUCCESS", 
-            case "POPUP_STOREITEMDATA_IAP_SUCCESS":
+            case "POPUP_STOREITEMDATA_SUCCESS":
                 {
                     StoreData.Instance.purchaseState = TapJoyPurchaseState.TapJoy_None;
 
@@ -395,6 +395,18 @@ public class StoreUtilities : MonoBehaviour, IBriteviaActionHandler {
 
     void Update()
     {
+        if (isRevealing && DateTime.Now >= startReveal + nextExplosionStart)
+        {
+            if (!isDoneStartingExplosions)
+            {
+                ProcessCountdown();
+            }
+            else if (DateTime.Now >= startReveal + delayBetweenRevealStartAndEndOfPageExplosions)
+            {
+                isRevealing = false;
+                EnableContinueButton();
+            }
+        }
     }
 
     public IEnumerator LoadPack()
@@ -1118,7 +1130,7 @@ public class StoreUtilities : MonoBehaviour, IBriteviaActionHandler {
             {
                 // We don't have enough SC to buy any HC, buy using SC.
                 #region hardCost <= 0
-                int howShortOnSC = currentMainMenuStoreCard.CardData.hardCost - PlayerInventory.instance.currencyHard;
+                int howShortOnSC = currentMainMenuStoreCard.CardData.softCost - PlayerInventory.instance.currencySoft;
 
                 #region Analytics.
                 string cardName_1 = StringUtils.GetStringFromStringRef(currentMainMenuStoreCard.CardData.itemNameLookup);
@@ -1439,7 +1451,7 @@ public class StoreUtilities : MonoBehaviour, IBriteviaActionHandler {
         if (baseData != null)
         {
             instanceRef = new EquipmentInstance();
-            instanceRef.rarity = (int)thisRarity;
+            instanceRef.rarity = EquipmentInstance.HighestRarityValue(thisRarity);
             instanceRef.level = EquipmentInstance.ItemLevelForRarity(instanceRef.Rarity());
             instanceRef.baseType = baseData;
 
@@ -1526,6 +1538,36 @@ public class StoreUtilities : MonoBehaviour, IBriteviaActionHandler {
 
             label.Text = "Locked!";
         }
+    }
+
+    // An equipment pack's card: its button opens the pack's popup, filled now; a free pack bought today is locked
+    // with its timer, the Super and Elite cards count down to their next visible card.
+    public IEnumerator SetupEquipmentPackCard(StoreCard card)
+    {
+        StoreEquipmentPackData equipmentPack = card.CardData.equipmentPack.InitializeRecord<StoreEquipmentPackData>();
+        GameObject popup = null;
+        switch (equipmentPack.packType)
+        {
+            case EStoreEquipmentPack.Free:
+                equipmentCardFreePackRef = card.gameObject;
+                popup = freeRevealPopupRef;
+                if (StoreData.Instance.DidPurchaseFreePack)
+                    DisableFreePack();
+                break;
+            case EStoreEquipmentPack.Super:
+                equipmentCardSuperPackRef = card.gameObject;
+                popup = superRevealPopupRef;
+                CreateEquipmentSuperPackCounter();
+                break;
+            case EStoreEquipmentPack.Elite:
+                equipmentCardElitePackRef = card.gameObject;
+                popup = eliteRevealPopupRef;
+                CreateEquipmentElitePackCounter();
+                break;
+        }
+
+        card.GetComponentInChildren<GotoStoreMenu>().targetMenu = popup;
+        yield return StartCoroutine(popup.GetComponent<StoreEquipmentPackMenu>().SetupMenu(equipmentPack));
     }
 
     public void CreateEquipmentSuperPackCounter()

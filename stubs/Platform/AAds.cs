@@ -1,5 +1,5 @@
 // Stands in for the ads and offer-wall plug-in (PlayHaven placements, the Tapjoy offer wall): records what it is
-// asked and shows nothing.
+// asked and shows nothing; the offer wall opens and closes empty (TapjoyInterface).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,7 +21,8 @@ public static class AAds
 		public static void Launch(bool showOffers)
 		{
 			Requests.Add("Tapjoy " + showOffers);
-			Debug.Log("AAds.Tapjoy.Launch: no offer wall on this device");
+			Debug.Log("AAds.Tapjoy.Launch");
+			TapjoyInterface.OpenOfferWall();
 		}
 	}
 }

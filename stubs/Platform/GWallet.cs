@@ -26,6 +26,16 @@ public static class GWallet
 		return 0;
 	}
 
+	public static void ShowAd(string placement, int x, int y, int height)
+	{
+		Debug.Log(string.Format("GWallet: not supported on this device, no ad for {0}.", placement));
+	}
+
+	public static void HideAd()
+	{
+		Debug.Log("GWallet: not supported on this device, no ad to hide.");
+	}
+
 	public static void LogSoftCurrencyDebit(int amount, string type, string reason)
 	{
 		Debug.Log(string.Format("GWallet: not supported on this device, soft currency debit {0} {1} {2} not logged.", amount, type, reason));
