@@ -32,9 +32,10 @@ public static class Program
 					case "touch": Touch(P(w, 1)); break;
 					case "swipe": Swipe(P(w, 1), P(w, 3)); break;
 					case "press": Press(w); break;
+					case "action": Action(w[1]); break;
 					case "load": Application.LoadLevel(w[1]); Frames(1); break;
 					case "quit": Quit(); return 0;
-					default: Say("unknown command: " + w[0] + " (frames N, touch X Y, swipe X1 Y1 X2 Y2, press NAME METHOD [ARG], load LEVEL, quit)"); break;
+					default: Say("unknown command: " + w[0] + " (frames N, touch X Y, swipe X1 Y1 X2 Y2, press BUTTON, press NAME METHOD [ARG], action NAME, load LEVEL, quit)"); break;
 				}
 			}
 			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Say("bad arguments: " + line); }
@@ -57,8 +58,10 @@ public static class Program
 			scene = now;
 		}
 		GameObject camera = GameObject.Find("OrthoCamera"), paralax = GameObject.Find("Paralax");
-		Say(string.Format(CultureInfo.InvariantCulture, "frame {0}, time {1:F2}s{2}{3}", Time.frameCount, Time.time,
-			camera ? ", OrthoCamera at " + camera.transform.position : "", paralax ? ", Paralax at " + paralax.transform.position : ""));
+		Say(string.Format(CultureInfo.InvariantCulture, "frame {0}, time {1:F2}s{2}{3}{4}", Time.frameCount, Time.time,
+			camera ? ", OrthoCamera at " + camera.transform.position : "", paralax ? ", Paralax at " + paralax.transform.position : "",
+			PlayerInventory.instance ? string.Format(", player level {0} xp {1}, {2} soft, {3} hard, {4} items", PlayerStats.instance.CurrentLevel,
+				PlayerStats.instance.CurrentXP, PlayerInventory.instance.currencySoft, PlayerInventory.instance.currencyHard, PlayerInventory.instance.equipment.Count) : ""));
 	}
 
 	static void Touch(Vector2 p)
@@ -83,13 +86,36 @@ public static class Program
 		Frames(1);
 	}
 
+	// "press BUTTON": the Britevia button named BUTTON (a name or "A/B" path) or labelled BUTTON, tapped;
+	// else "press NAME METHOD [ARG]": METHOD sent to the object NAME.
 	static void Press(string[] w)
 	{
+		string label = string.Join(" ", w.Skip(1));
+		GameObject named = GameObject.Find(label);
+		BriteviaButton button = named ? named.GetComponentInChildren<BriteviaButton>() : UnityEngine.Object.FindObjectsOfType(typeof(BriteviaButton)).Cast<BriteviaButton>()
+			.FirstOrDefault(b => b.transform.parent != null && b.transform.parent.GetComponentsInChildren<BriteviaText>().Any(t => t.Text.Trim() == label));
+		if (button)
+		{
+			Say("tap " + label + ": " + button.Press());
+			Frames(1);
+			return;
+		}
 		GameObject go = GameObject.Find(w[1]);
 		if (!go) { Say("no active object named " + w[1]); return; }
 		string method = w[2];
 		if (w.Length > 3) go.SendMessage(method, string.Join(" ", w.Skip(3)));
 		else go.SendMessage(method);
+		Frames(1);
+	}
+
+	// Sent from the popup on top if one is showing, else from the menu the last MENU_ action showed, else from the first menu showing.
+	static void Action(string action)
+	{
+		BriteviaState_Prefab popup = BriteviaPopupQueueMachine.Find().GetCurrentState();
+		GameObject menu = BriteviaActionSender.CurrentMenu;
+		GameObject sender = popup.HasStatePrefab() ? popup.statePrefab : menu && menu.active ? menu : UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>()
+			.FirstOrDefault(g => g.name.StartsWith("Menu_", StringComparison.OrdinalIgnoreCase));
+		BriteviaActionSender.SendBriteviaAction(action, sender);
 		Frames(1);
 	}
 

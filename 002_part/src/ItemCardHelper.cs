@@ -5,8 +5,8 @@ using UnityEngine;
 // Makes the card that shows an equipment item: the charm card for a trinket, else the armament card.
 public class ItemCardHelper
 {
-	public const string kArmamentCardPrefab = "Cards/ArmamentCard";
-	public const string kCharmCardPrefab = "Cards/CharmCard";
+	// The equipment card: an armament card and a charm card behind a DataAdaptor_EquipmentCard.
+	public const string kEquipmentCardPrefab = "Cards/EquipmentCard";
 
 	private static ItemCardHelper m_instance = null;
 	public static ItemCardHelper instance
@@ -24,10 +24,11 @@ public class ItemCardHelper
 	// A new card set up from the equipment (its model comes in over the next frames), handed to result.
 	public IEnumerator CreateCard(EquipmentInstance equipment, Action<BaseEquipmentCard> result)
 	{
-		string prefab = equipment.baseType.type == EItemType.eIT_Trinket ? kCharmCardPrefab : kArmamentCardPrefab;
-		GameObject cardObject = UnityEngine.Object.Instantiate(Resources.Load(prefab)) as GameObject;
-		BaseEquipmentCard card = cardObject.GetComponent<BaseEquipmentCard>();
-		card.SetupCard(equipment);
+		GameObject cardObject = UnityEngine.Object.Instantiate(Resources.Load(kEquipmentCardPrefab)) as GameObject;
+		cardObject.GetComponent<DataAdaptorBase>().SetData(equipment);
+		BaseEquipmentCard card = cardObject.GetComponentInChildren<BaseEquipmentCard>();
+		card.transform.parent = null;
+		UnityEngine.Object.Destroy(cardObject);
 		result(card);
 		yield break;
 	}

@@ -53,6 +53,7 @@ public class LevelLoader : MonoBehaviour
 		}
 		hero = Instantiate(Resources.Load(kHeroPrefabPath + fight.heroDatabaseKey)) as GameObject;
 		enemy = Instantiate(m_enemyRecord.Data.enemyPrefab) as GameObject;
+		LoadingScreen.instance.Close();
 	}
 
 	// The gauntlet was won: it counts as played, the next gauntlet of the tier opens (after the behemoth, the next

@@ -9,6 +9,9 @@ using UnityEngine;
 
 public static class BriteviaActionSender
 {
+	// The menu the last MENU_ action showed.
+	public static GameObject CurrentMenu { get; private set; }
+
 	public static void SendBriteviaAction(string action, GameObject sender, object data = null)
 	{
 		Debug.Log("Britevia action " + action + (sender != null ? " from " + sender.name : ""));
@@ -40,6 +43,7 @@ public static class BriteviaActionSender
 		if (action == "QUEUEMACHINE_POP")
 		{
 			BriteviaPopupQueueMachine.Find().Pop();
+			Debug.Log("Britevia: popup on top now " + BriteviaPopupQueueMachine.Find().GetCurrentState().statePrefab);
 		}
 		else if (action == "POPUP_NONE")
 		{
@@ -48,16 +52,21 @@ public static class BriteviaActionSender
 			{
 				if (go.name.StartsWith("Popup_", StringComparison.OrdinalIgnoreCase)) go.SetActiveRecursively(false);
 			}
+			Debug.Log("Britevia: popups hidden");
 		}
 		else if (action.StartsWith("POPUP_"))
 		{
 			GameObject popup = FindNamed(action);
-			if (popup != null) BriteviaPopupQueueMachine.Find().Push(popup);
+			if (popup == null) return;
+			BriteviaPopupQueueMachine.Find().Push(popup);
+			Debug.Log("Britevia: showing " + popup.name);
 		}
 		else if (action.StartsWith("MENU_") && action.EndsWith("_NONE"))
 		{
 			GameObject menu = FindNamed(action.Substring(0, action.Length - "_NONE".Length));
-			if (menu != null) menu.SetActiveRecursively(false);
+			if (menu == null) return;
+			menu.SetActiveRecursively(false);
+			Debug.Log("Britevia: hiding " + menu.name);
 		}
 		else if (action.StartsWith("MENU_"))
 		{
@@ -71,6 +80,8 @@ public static class BriteviaActionSender
 				}
 			}
 			menu.SetActiveRecursively(true);
+			CurrentMenu = menu;
+			Debug.Log("Britevia: showing " + menu.name);
 		}
 	}
 

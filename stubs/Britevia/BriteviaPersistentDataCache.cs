@@ -1,5 +1,6 @@
 // Stands in for the Britevia UI framework's persistent data cache: values kept by key through scene loads.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class BriteviaPersistentDataCache : SingletonSpawningMonoBehaviour<BriteviaPersistentDataCache>
 {
@@ -8,6 +9,7 @@ public class BriteviaPersistentDataCache : SingletonSpawningMonoBehaviour<Britev
 	public void Save(string key, object value)
 	{
 		m_data[key] = value;
+		Debug.Log("Britevia data " + key + " = " + value);
 	}
 
 	// The value kept under key, or null.

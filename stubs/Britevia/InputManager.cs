@@ -1,5 +1,5 @@
 // Stands in for the Britevia UI framework's input manager: keeps the exclusive input containers; the one of
-// highest priority (the latest among equals) holds the input.
+// highest priority (the latest among equals) that is shown holds the input.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,7 +29,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 			Container top = null;
 			foreach (Container c in m_exclusive)
 			{
-				if (top == null || c.priority >= top.priority) top = c;
+				if (c.obj.active && (top == null || c.priority >= top.priority)) top = c;
 			}
 			return top != null ? top.obj : null;
 		}
