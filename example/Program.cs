@@ -91,9 +91,7 @@ public static class Program
 	static void Press(string[] w)
 	{
 		string label = string.Join(" ", w.Skip(1));
-		GameObject named = GameObject.Find(label);
-		BriteviaButton button = named ? named.GetComponentInChildren<BriteviaButton>() : UnityEngine.Object.FindObjectsOfType(typeof(BriteviaButton)).Cast<BriteviaButton>()
-			.FirstOrDefault(b => b.transform.parent != null && b.transform.parent.GetComponentsInChildren<BriteviaText>().Any(t => t.Text.Trim() == label));
+		BriteviaButton button = FindButton(label);
 		if (button)
 		{
 			Say("tap " + label + ": " + button.Press());
@@ -106,6 +104,14 @@ public static class Program
 		if (w.Length > 3) go.SendMessage(method, string.Join(" ", w.Skip(3)));
 		else go.SendMessage(method);
 		Frames(1);
+	}
+
+	// The showing Britevia button on the object named (or at the "A/B" path) NAME, else the one whose text reads NAME.
+	public static BriteviaButton FindButton(string name)
+	{
+		GameObject named = GameObject.Find(name);
+		return named ? named.GetComponentInChildren<BriteviaButton>() : UnityEngine.Object.FindObjectsOfType(typeof(BriteviaButton)).Cast<BriteviaButton>()
+			.FirstOrDefault(b => b.transform.parent != null && b.transform.parent.GetComponentsInChildren<BriteviaText>().Any(t => t.Text.Trim() == name));
 	}
 
 	// Sent from the popup on top if one is showing, else from the menu the last MENU_ action showed, else from the first menu showing.

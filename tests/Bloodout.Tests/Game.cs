@@ -32,6 +32,18 @@ static class Game
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == InitialGameSetup.GetMenuSceneName(), 300));
 	}
 
+	// Taps the Britevia button the example's "press BUTTON" line would tap, then runs a frame.
+	public static void Press(string button)
+	{
+		Assert.Equal(InputRouter.InputResponse.Handled, Program.FindButton(button).Press());
+		Engine.Run(1);
+	}
+
+	public static object Cached(string key)
+	{
+		return SingletonSpawningMonoBehaviour<BriteviaPersistentDataCache>.Instance.GetData(key);
+	}
+
 	public static EquipmentInstance Item(int uid, int rarity)
 	{
 		EquipmentInstance item = new EquipmentInstance();
