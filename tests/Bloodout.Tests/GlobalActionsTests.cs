@@ -93,4 +93,23 @@ public class GlobalActionsTests
 		Assert.Equal(35, PlayerInventory.instance.currencyHard);
 		Assert.True(StoreData.Instance.m_DidPurchaseCharmSlot);
 	}
+
+	[Fact]
+	public void ARealMoneyPurchaseStaysUnpaidUntilTheBillingCompletesItThenAnswersOnce()
+	{
+		Game.Boot();
+		Engine.Run(1);
+		StoreItemData pack = DataBundleRuntime.Instance.InitializeRecord<StoreItemData>(StoreItemDatabase.instance.storeItemData, "10");
+		int answers = 0;
+		ProcessIAP.TransactionStatus result = ProcessIAP.TransactionStatus.IAP_Invalid;
+		IAPManager.Instance.TryIAP(pack, (status, data) => { answers++; result = status; });
+		Engine.Run(10);
+		Assert.Equal(0, answers);
+		Assert.Equal("com.bloodout.hc_small", AInAppPurchase.Requests[AInAppPurchase.Requests.Count - 1]);
+
+		((CInAppPurchase_Android)GlobalData.Instance.IAP.Plugin).TransactionState = (ICInAppPurchase.TRANSACTION_STATE)2;
+		Engine.Run(5);
+		Assert.Equal(1, answers);
+		Assert.Equal(ProcessIAP.TransactionStatus.IAP_Success, result);
+	}
 }
