@@ -49,6 +49,7 @@ public static class Levels
 		TabsFrontEndScript tabs = new GameObject("Tabs").AddComponent<TabsFrontEndScript>();
 		tabs.inventoryTab = Button(Child("InventoryTab", tabs.gameObject), null, null);
 		tabs.gauntletSelectTab = Button(Child("GauntletSelectTab", tabs.gameObject), null, null);
+		tabs.inventoryTab.SelectedColor = tabs.gauntletSelectTab.SelectedColor = Color.yellow;
 		GameObject frontEnd = new GameObject("FrontEnd");
 		GameObject inventory = Child("Menu_Inventory", frontEnd, false);
 		EquipmentSelectMenuScript equipment = inventory.AddComponent<EquipmentSelectMenuScript>();

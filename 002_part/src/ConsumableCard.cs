@@ -5,12 +5,8 @@ public class ConsumableCard : ItemCard
 {
 	public BriteviaButton m_useButton;
 
-	private ConsumableInstance m_consumable;
-	public ConsumableInstance Consumable { get { return m_consumable; } }
-
 	public void SetupCard(ConsumableInstance consumable)
 	{
-		m_consumable = consumable;
 		ComponentData data = ConsumableDatabase.GetComponentData(consumable.Uid);
 		string name = data != null ? StringUtils.GetStringFromStringRef(data.itemNameLookup) : "n/a";
 		SetItemName(consumable.Count.ToString() + " " + name);

@@ -26,9 +26,6 @@ public class LevelLoader : MonoBehaviour
 		}
 	}
 
-	public GameObject hero;
-	public GameObject enemy;
-
 	// The enemy's record, its prefabs loaded, held until the fight no longer needs it.
 	private DataBundleRecordHandle<EnemyData> m_enemyRecord = null;
 
@@ -51,8 +48,8 @@ public class LevelLoader : MonoBehaviour
 		{
 			yield return null;
 		}
-		hero = Instantiate(Resources.Load(kHeroPrefabPath + fight.heroDatabaseKey)) as GameObject;
-		enemy = Instantiate(m_enemyRecord.Data.enemyPrefab) as GameObject;
+		Instantiate(Resources.Load(kHeroPrefabPath + fight.heroDatabaseKey));
+		Instantiate(m_enemyRecord.Data.enemyPrefab);
 		LoadingScreen.instance.Close();
 	}
 

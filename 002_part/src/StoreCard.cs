@@ -1,9 +1,8 @@
 using UnityEngine;
 
-// A card in the store's list: shows its StoreItemData's name and price.
+// A card in the store's list: shows its StoreItemData's price.
 public class StoreCard : MonoBehaviour
 {
-	public BriteviaText CardNameText;
 	public BriteviaText CardPriceText;
 
 	private StoreItemData m_cardData;
@@ -12,10 +11,6 @@ public class StoreCard : MonoBehaviour
 	public void UpdateCardStats(StoreItemData cardData)
 	{
 		m_cardData = cardData;
-		if(CardNameText != null)
-		{
-			CardNameText.Text = (StringUtils.GetStringFromStringRef(cardData.itemNameLookup) + " " + StringUtils.GetStringFromStringRef(cardData.itemName2Lookup)).Trim();
-		}
 		if(CardPriceText != null)
 		{
 			if(cardData.hardCost > 0)

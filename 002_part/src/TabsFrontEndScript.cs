@@ -6,8 +6,6 @@ public class TabsFrontEndScript : MonoBehaviour
 	public BriteviaButton inventoryTab;
 	public BriteviaButton gauntletSelectTab;
 
-	public BriteviaButton selectedTab = null;
-
 	public void SelectInventoryButton()
 	{
 		Select(inventoryTab);
@@ -20,7 +18,6 @@ public class TabsFrontEndScript : MonoBehaviour
 
 	private void Select(BriteviaButton tab)
 	{
-		selectedTab = tab;
 		foreach(BriteviaButton button in new BriteviaButton[] { inventoryTab, gauntletSelectTab })
 		{
 			if(button != null)

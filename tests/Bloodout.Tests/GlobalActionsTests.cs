@@ -24,7 +24,7 @@ public class GlobalActionsTests
 		Assert.NotNull(Shown("Menu_GauntletSelect"));
 		Assert.Null(Shown("Menu_Inventory"));
 		Assert.NotNull(Shown("Menu_Stats"));
-		Assert.Equal("GauntletSelectTab", Shown("Tabs").GetComponent<TabsFrontEndScript>().selectedTab.name);
+		Assert.Equal(Color.yellow, Shown("Tabs/GauntletSelectTab").GetComponent<BriteviaButton>().RendererColor);
 		Send("MENU_STATS_NONE", null);
 		Assert.Null(Shown("Menu_Stats"));
 
