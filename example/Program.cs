@@ -94,7 +94,9 @@ public static class Program
 		BriteviaButton button = FindButton(label);
 		if (button)
 		{
-			Say("tap " + label + ": " + button.Press());
+			InputRouter.InputResponse response = InputRouter.InputResponse.Unhandled;
+			Engine.Hands(() => response = button.Press());
+			Say("tap " + label + ": " + response);
 			Frames(1);
 			return;
 		}

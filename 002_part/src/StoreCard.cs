@@ -1,8 +1,9 @@
 using UnityEngine;
 
-// A card in the store's list: shows its StoreItemData's price.
+// A card in the store's list: shows its StoreItemData's name and price.
 public class StoreCard : MonoBehaviour
 {
+	public BriteviaText CardNameText;
 	public BriteviaText CardPriceText;
 
 	private StoreItemData m_cardData;
@@ -11,6 +12,10 @@ public class StoreCard : MonoBehaviour
 	public void UpdateCardStats(StoreItemData cardData)
 	{
 		m_cardData = cardData;
+		if(CardNameText != null)
+		{
+			CardNameText.Text = (StringUtils.GetStringFromStringRef(cardData.itemNameLookup) + " " + StringUtils.GetStringFromStringRef(cardData.itemName2Lookup)).Trim();
+		}
 		if(CardPriceText != null)
 		{
 			if(cardData.hardCost > 0)

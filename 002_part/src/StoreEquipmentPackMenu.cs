@@ -303,6 +303,7 @@ public class StoreEquipmentPackMenu : MonoBehaviour
 	{
 		//SEND BACK TO MAIN STORE!
 		StoreUtilities.Instance.transitionManager.Transition( StoreUtilities.Instance.storeRef, StoreUtilities.Instance.transitionTime );
+		StoreUtilities.Instance.currentMainMenuStoreCard = null;
 
 		GWalletHelper.ShowAd( "STORE",(int)(Screen.width/1.7), 0, 81 );
 		
@@ -321,6 +322,7 @@ public class StoreEquipmentPackMenu : MonoBehaviour
 		
 		//SEND BACK TO MAIN STORE!
 		StoreUtilities.Instance.transitionManager.Transition( StoreUtilities.Instance.storeRef, StoreUtilities.Instance.transitionTime );
+		StoreUtilities.Instance.currentMainMenuStoreCard = null;
 		
 		switch ( m_equipmentPack.packType )
 		{

@@ -37,6 +37,15 @@ namespace UnityEngine
 		{
 			Input.AddTouch(position, phase, fingerId, deltaPosition);
 		}
+		// The player's hands between frames, handled as input is in a frame: a level they load replaces the scene after them.
+		public static void Hands(Action hands)
+		{
+			bool was = inFrame;
+			inFrame = true;
+			try { hands(); }
+			finally { inFrame = was; }
+			if (!inFrame) DrainLoads();
+		}
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 		public static void Mouse(Vector3 position, bool button0) { Input.SetMouse(position, button0); }
 		public static void Pause(bool paused) { Message(Live().ToList(), "OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver); }

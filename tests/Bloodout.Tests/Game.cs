@@ -35,7 +35,9 @@ static class Game
 	// Taps the Britevia button the example's "press BUTTON" line would tap, then runs a frame.
 	public static void Press(string button)
 	{
-		Assert.Equal(InputRouter.InputResponse.Handled, Program.FindButton(button).Press());
+		InputRouter.InputResponse response = InputRouter.InputResponse.Unhandled;
+		Engine.Hands(() => response = Program.FindButton(button).Press());
+		Assert.Equal(InputRouter.InputResponse.Handled, response);
 		Engine.Run(1);
 	}
 

@@ -95,21 +95,29 @@ public class GlobalActionsTests
 	}
 
 	[Fact]
-	public void ARealMoneyPurchaseStaysUnpaidUntilTheBillingCompletesItThenAnswersOnce()
+	public void ARealMoneyPurchaseIsAnsweredOnceUnpaidUnlessTheBillingPaysThenItsCurrencyIsCredited()
 	{
 		Game.Boot();
 		Engine.Run(1);
 		StoreItemData pack = DataBundleRuntime.Instance.InitializeRecord<StoreItemData>(StoreItemDatabase.instance.storeItemData, "10");
-		int answers = 0;
+		int answers = 0, hard = PlayerInventory.instance.currencyHard;
 		ProcessIAP.TransactionStatus result = ProcessIAP.TransactionStatus.IAP_Invalid;
 		IAPManager.Instance.TryIAP(pack, (status, data) => { answers++; result = status; });
 		Engine.Run(10);
-		Assert.Equal(0, answers);
-		Assert.Equal("com.bloodout.hc_small", AInAppPurchase.Requests[AInAppPurchase.Requests.Count - 1]);
-
-		((CInAppPurchase_Android)GlobalData.Instance.IAP.Plugin).TransactionState = (ICInAppPurchase.TRANSACTION_STATE)2;
-		Engine.Run(5);
 		Assert.Equal(1, answers);
+		Assert.Equal(ProcessIAP.TransactionStatus.IAP_Failed, result);
+		Assert.Equal("com.bloodout.hc_small", AInAppPurchase.Requests[AInAppPurchase.Requests.Count - 1]);
+		Assert.Equal(hard, PlayerInventory.instance.currencyHard);
+
+		AInAppPurchase.AnswerPaid = true;
+		try
+		{
+			IAPManager.Instance.TryIAP(pack, (status, data) => { answers++; result = status; });
+			Engine.Run(10);
+		}
+		finally { AInAppPurchase.AnswerPaid = false; }
+		Assert.Equal(2, answers);
 		Assert.Equal(ProcessIAP.TransactionStatus.IAP_Success, result);
+		Assert.Equal(hard + pack.itemQuantity, PlayerInventory.instance.currencyHard);
 	}
 }
