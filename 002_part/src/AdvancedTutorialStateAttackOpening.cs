@@ -69,7 +69,7 @@ public class AdvancedTutorialStateAttackOpening : AdvancedTutorialState
 	
 	private void UpdateWaitForAttackOpeningStart()
 	{
-        if ((parentBrain.mController.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.EEnemyState.Attacking)
+        if ((parentBrain.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Attack)
              && (parentBrain.mController.enemyFSM.getAttackState().IsOpenForAttack()))
 		{
 		    StartPauseForAttackOpeningSwipe();
@@ -91,7 +91,7 @@ public class AdvancedTutorialStateAttackOpening : AdvancedTutorialState
         if (!CombatManager.Get().hero.IsPaused())
         {
             CombatManager.Get().hero.actionLockout = true;
-            if (CombatManager.Get().hero.heroFSM.GetCurrentStateID() == (int)HeroFSM.EHeroFSMState.Idle)
+            if (CombatManager.Get().hero.heroFSM.GetCurrentStateID() == HeroStateID.Idle)
             {
                 CombatManager.Get().hero.SetPaused(true);
                 CombatManager.Get().hero.actionLockout = false;
@@ -102,7 +102,7 @@ public class AdvancedTutorialStateAttackOpening : AdvancedTutorialState
 		else
 		{
 		    CombatManager.Get().hero.heroInput.Update();
-			if (CombatManager.Get().hero.heroInput.GetCurrentAttackInput() != HeroActionsEnum.NONE)
+			if (CombatManager.Get().hero.heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_NoInput)
 			{
 				StartWaitForBreakToFinish();
 			}
@@ -128,7 +128,7 @@ public class AdvancedTutorialStateAttackOpening : AdvancedTutorialState
 	{
         if (mBreakStarted == true)
         {
-            if (parentBrain.mController.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.EEnemyState.Idle)
+            if (parentBrain.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Idle)
             {
                 if (parentBrain.mController.enemyFSM.getIdleState().IsIdling() == true)
                 {
@@ -142,7 +142,7 @@ public class AdvancedTutorialStateAttackOpening : AdvancedTutorialState
         }
         else
         {
-            if (parentBrain.mController.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.EEnemyState.Broken)
+            if (parentBrain.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Break)
             {
                 mBreakStarted = true;
             }

@@ -56,8 +56,8 @@ public class AdvancedTutorialStateDodge : AdvancedTutorialState
 
 	private void UpdateWaitForAttackStart()
 	{
-        if ((parentBrain.mController.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.EEnemyState.Attacking) 
-             && (parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.None))
+        if ((parentBrain.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Attack) 
+             && (parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.Unresolved))
 		{
 		    GoToAttackActivePrePause();
 		}
@@ -107,7 +107,7 @@ public class AdvancedTutorialStateDodge : AdvancedTutorialState
 	private void GoToWaitForResolution()
 	{
 		mCurrentState = EDodgeState.WaitingForResolution;
-		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate( (int)HeroFSM.EHeroFSMState.Dodge, true );
+		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate( HeroStateID.Dodge, true );
 		CombatManager.Get().hero.SetPaused(false);
 		CombatManager.Get().enemy.SetPaused(false);
 	    DestroyBump();
@@ -118,7 +118,7 @@ public class AdvancedTutorialStateDodge : AdvancedTutorialState
 	{
 	    EnemyAttackResults resolution = parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution();
 		
-		if (resolution != EnemyAttackResults.None)
+		if (resolution != EnemyAttackResults.Unresolved)
 		{
 			if ((resolution == EnemyAttackResults.Dodged)
 				 || (resolution == EnemyAttackResults.PerfectDodge))

@@ -56,8 +56,8 @@ public class AdvancedTutorialStateParry : AdvancedTutorialState
 
 	private void UpdateWaitForAttackStart()
 	{
-        if ((parentBrain.mController.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.EEnemyState.Attacking) 
-             && (parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.None))
+        if ((parentBrain.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Attack) 
+             && (parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.Unresolved))
 		{
 		    GoToAttackActivePrePause();
 		}
@@ -91,7 +91,7 @@ public class AdvancedTutorialStateParry : AdvancedTutorialState
 	private void UpdatePauseForInput()
 	{
 	    CombatManager.Get().hero.heroInput.Update();
-	    if (CombatManager.Get().hero.heroInput.GetCurrentAttackInput() != HeroActionsEnum.NONE)
+	    if (CombatManager.Get().hero.heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_NoInput)
 	    {
 	        HeroActionsEnum heroAction = CombatManager.Get().hero.heroInput.GetCurrentAttackInput();
 	        
@@ -111,7 +111,7 @@ public class AdvancedTutorialStateParry : AdvancedTutorialState
 	private void GoToWaitForResolution()
 	{
 		mCurrentState = EParryState.WaitingForResolution;
-		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate( (int)HeroFSM.EHeroFSMState.Attacking, true );
+		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate( HeroStateID.Attack, true );
 		CombatManager.Get().hero.SetPaused(false);
 		CombatManager.Get().enemy.SetPaused(false);
 	    DestroyBump();
@@ -122,7 +122,7 @@ public class AdvancedTutorialStateParry : AdvancedTutorialState
 	{
 	    EnemyAttackResults resolution = parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution();
 		
-		if (resolution != EnemyAttackResults.None)
+		if (resolution != EnemyAttackResults.Unresolved)
 		{
 			if ((resolution == EnemyAttackResults.Parried)
 				 || (resolution == EnemyAttackResults.PerfectParry))

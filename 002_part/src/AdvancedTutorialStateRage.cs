@@ -79,7 +79,7 @@ public class AdvancedTutorialStateRage : AdvancedTutorialState
 	
 	private void UpdateWaitForEnemyIdle()
 	{
-        if (parentBrain.mController.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.EEnemyState.Idle)
+        if (parentBrain.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Idle)
 		{
 			FillRageIfNotHighEnough();
 		    StartPauseForRageStart();
@@ -146,7 +146,7 @@ public class AdvancedTutorialStateRage : AdvancedTutorialState
 	    }
 
 	    CombatManager.Get().hero.heroInput.Update();
-	    if (CombatManager.Get().hero.heroInput.GetCurrentAttackInput() != HeroActionsEnum.NONE)
+	    if (CombatManager.Get().hero.heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_NoInput)
 	    {
 	        StartWaitForFinalRageAttack();
 	    }
@@ -195,7 +195,7 @@ public class AdvancedTutorialStateRage : AdvancedTutorialState
 
 	private void UpdateWaitForRageEnd()
 	{
-        if (CombatManager.Get().hero.heroFSM.GetCurrentStateID() != (int)HeroFSM.EHeroFSMState.Rage)
+        if (CombatManager.Get().hero.heroFSM.GetCurrentStateID() != HeroStateID.Rage)
 	    {
 	        StartPauseForFreeFightBump();
 	    }

@@ -360,7 +360,7 @@ public class CombatManager : MonoBehaviour
 	{
 		if( enemy != null )
 		{
-			return enemy.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.StateNamesEnum.AttackState;
+			return enemy.enemyFSM.GetCurrentStateID() == EnemyStateID.Attack;
 		}
 		
 		return false;
@@ -370,7 +370,7 @@ public class CombatManager : MonoBehaviour
 	{
 		if( enemy != null )
 		{
-			return enemy.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.StateNamesEnum.BreakState;
+			return enemy.enemyFSM.GetCurrentStateID() == EnemyStateID.Break;
 		}
 		
 		return false;
@@ -380,7 +380,7 @@ public class CombatManager : MonoBehaviour
     {
         if (enemy != null)
         {
-            return enemy.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.StateNamesEnum.IdleState;
+            return enemy.enemyFSM.GetCurrentStateID() == EnemyStateID.Idle;
         }
 
         return false;
@@ -390,7 +390,7 @@ public class CombatManager : MonoBehaviour
     {
         if (enemy != null)
         {
-            return enemy.enemyFSM.GetCurrentStateID() == (int)EnemyFSM.StateNamesEnum.BlockState;
+            return enemy.enemyFSM.GetCurrentStateID() == EnemyStateID.Block;
         }
 
         return false;
@@ -579,7 +579,7 @@ public class CombatManager : MonoBehaviour
 	{
 		if( hero != null )
 		{
-			return hero.heroFSM.GetCurrentStateID() == (int)PlayerFSM.StateNamesEnum.HeroAttackState;
+			return hero.heroFSM.GetCurrentStateID() == HeroStateID.Attack;
 		}
 		
 		return false;
@@ -589,7 +589,7 @@ public class CombatManager : MonoBehaviour
     {
         if (hero != null)
         {
-            return hero.heroFSM.GetCurrentStateID() == (int)PlayerFSM.StateNamesEnum.HeroBlockState;
+            return hero.heroFSM.GetCurrentStateID() == HeroStateID.Block;
         }
 
         return false;
@@ -599,7 +599,7 @@ public class CombatManager : MonoBehaviour
 	{
 		if( hero != null )
 		{
-			return hero.heroFSM.GetCurrentStateID() == (int)PlayerFSM.StateNamesEnum.HeroDodgeState;
+			return hero.heroFSM.GetCurrentStateID() == HeroStateID.Dodge;
 		}
 		
 		return false;
@@ -609,7 +609,7 @@ public class CombatManager : MonoBehaviour
 	{
 		if( hero != null )
 		{
-			return hero.heroFSM.GetCurrentStateID() == (int)PlayerFSM.StateNamesEnum.HeroRageState;
+			return hero.heroFSM.GetCurrentStateID() == HeroStateID.Rage;
 		}
 		
 		return false;
@@ -619,7 +619,7 @@ public class CombatManager : MonoBehaviour
 	{
 		if( hero != null )
 		{
-			return hero.heroFSM.GetCurrentStateID() == (int)PlayerFSM.StateNamesEnum.HeroParryOpeningState;
+			return hero.heroFSM.GetCurrentStateID() == HeroStateID.AttackWindup;
 		}
 		
 		return false;
@@ -828,14 +828,14 @@ public class CombatManager : MonoBehaviour
 			
 			if( forceEnemyStart )
 			{
-				enemy.enemyFSM.ForceStateChangeImmediate( (int)EnemyFSM.StateNamesEnum.IdleState, true );
+				enemy.enemyFSM.ForceStateChangeImmediate( EnemyStateID.Idle, true );
 			}
 		}
 		
 		if( hero != null && hero.heroFSM != null )
 		{
 			hero.heroInput.ClearAttackInput();
-			hero.heroFSM.ForceStateChangeImmediate( (int)PlayerFSM.StateNamesEnum.HeroIdleState, true );
+			hero.heroFSM.ForceStateChangeImmediate( HeroStateID.Idle, true );
 		}
 	}
 
@@ -2021,7 +2021,7 @@ public class CombatManager : MonoBehaviour
         }
 
         HeroDamageOutput finalDamage = PlayerStats.instance.CalculateDamage( EnemyStats.instance, 1.0f * hero.reviveDamageDoneScalar, true, forceCrit );
-        ApplyDamageToEnemy( finalDamage, finalDamage.isCrit ? EDamageTextTypes.criticalHit : EDamageTextTypes.standardDamage );
+        ApplyDamageToEnemy( finalDamage, finalDamage.isCrit ? EDamageTextTypes.criticalDamage : EDamageTextTypes.standardDamage );
     }
 
     public virtual void DoInterruptingStabDamage()
@@ -2041,7 +2041,7 @@ public class CombatManager : MonoBehaviour
             comboMultiplier = hero.heroFSM.getRageState().GetComboMultiplier();
         }
         HeroDamageOutput finalDamage = PlayerStats.instance.CalculateDamage(EnemyStats.instance, comboMultiplier * hero.reviveDamageDoneScalar, true, forceComboExtras, false, false, false, forceCrit);
-        ApplyDamageToEnemy(finalDamage, finalDamage.isCrit ? EDamageTextTypes.criticalHit : EDamageTextTypes.standardDamage, false);
+        ApplyDamageToEnemy(finalDamage, finalDamage.isCrit ? EDamageTextTypes.criticalDamage : EDamageTextTypes.standardDamage, false);
     }
 
     public virtual void ApplyDamageToEnemy( HeroDamageOutput damage, EDamageTextTypes damageType, bool allowDeath = true)

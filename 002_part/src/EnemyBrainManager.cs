@@ -180,7 +180,7 @@ public class EnemyBrainBase
                 continue;
             }
 
-            if (move.moveType == EnemyMoveType.ENEMY_MOVE_TYPE_STANDARD)
+            if (move.moveType == EEnemyMoveTypes.Standard)
             {
                 mController.moveList.moves.Add(personality.standardMoves[i]);
             }
@@ -216,7 +216,7 @@ public class EnemyBrainBase
                 continue;
             }
 
-            if (move.moveType == EnemyMoveType.ENEMY_MOVE_TYPE_STANDARD)
+            if (move.moveType == EEnemyMoveTypes.Standard)
             {
                 mController.moveList.moves.Add(i);
             }
@@ -375,7 +375,7 @@ public class EnemyBrainBase
 
     public virtual int GoToStateAfterComboFinished()
     {
-        return (int)eState.Attack;
+        return EnemyStateID.Attack;
     }
 
     public virtual void OnAttackFinished()
@@ -597,7 +597,7 @@ public class EnemyBrainBase
 
     public virtual int GoToStateAfterBreak()
     {
-        return (int)eState.Idle;
+        return EnemyStateID.Idle;
     }
 
     public virtual void OnEnterBreakState()
@@ -654,7 +654,7 @@ public class EnemyBrainBase
 
     public virtual int GoToStateAfterBreakCanceled()
     {
-        return (int)eState.NONE;
+        return EnemyStateID.NONE;
     }
 
     public virtual bool ForcePlayingBreakToIdleOnExitBreak()
@@ -694,7 +694,7 @@ public class EnemyBrainBase
 
     public virtual int GoToStateAfterIdle()
     {
-        return (int)eState.Attack;
+        return EnemyStateID.Attack;
     }
 
     public virtual bool BlockIncomingPlayerAttacksOnIdle()

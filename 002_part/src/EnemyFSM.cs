@@ -39,32 +39,32 @@ public class EnemyFSM : SimpleFSM
 
     public EnemyStateIdle getIdleState()
     {
-        return GetStateFromID((int)eState.Idle) as EnemyStateIdle;
+        return GetStateFromID(EnemyStateID.Idle) as EnemyStateIdle;
     }
 
     public EnemyStateAttack getAttackState()
     {
-        return GetStateFromID((int)eState.Attack) as EnemyStateAttack;
+        return GetStateFromID(EnemyStateID.Attack) as EnemyStateAttack;
     }
 
     public EnemyStateBreak getBreakState()
     {
-        return GetStateFromID((int)eState.Break) as EnemyStateBreak;
+        return GetStateFromID(EnemyStateID.Break) as EnemyStateBreak;
     }
 
     public EnemyStateBlock getBlockState()
     {
-        return GetStateFromID((int)eState.Block) as EnemyStateBlock;
+        return GetStateFromID(EnemyStateID.Block) as EnemyStateBlock;
     }
 
     public EnemyStateClash getClashState()
     {
-        return GetStateFromID((int)eState.Clash) as EnemyStateClash;
+        return GetStateFromID(EnemyStateID.Clash) as EnemyStateClash;
     }
 
     public EnemyStateAnimPlay getAnimPlayState()
     {
-        return GetStateFromID((int)eState.AnimPlay) as EnemyStateAnimPlay;
+        return GetStateFromID(EnemyStateID.AnimPlay) as EnemyStateAnimPlay;
     }
 
     public void animStartedCallback(string animName)

@@ -14,14 +14,14 @@ public class EnemyStateAnimPlay : EnemyState
 
     public List<string> animQueue = new List<string>();
     public string followUpAnimName = string.Empty;
-    public int stateAfterAnimFinished = (int)eState.NONE;
+    public int stateAfterAnimFinished = EnemyStateID.NONE;
     
     private string currentAnim = string.Empty;
 
     private List<GameObject> mSpawnedObjects = new List<GameObject>();
 
     public EnemyStateAnimPlay(EnemyFSM parent)
-        : base(parent, (int)eState.AnimPlay)
+        : base(parent, EnemyStateID.AnimPlay)
     {
     }
 
@@ -54,16 +54,16 @@ public class EnemyStateAnimPlay : EnemyState
 
     public override int Update()
     {
-        if (animFinished && stateAfterAnimFinished != (int)eState.NONE)
+        if (animFinished && stateAfterAnimFinished != EnemyStateID.NONE)
         {
             return stateAfterAnimFinished;
         }
-        return (int)eState.NONE;
+        return EnemyStateID.NONE;
     }
 
     public override void OnExit(int nextState)
     {
-        if (nextState != (int)eState.AnimPlay)
+        if (nextState != EnemyStateID.AnimPlay)
         {
             animQueue.Clear();
             objectsToSpawn = null;
@@ -72,11 +72,11 @@ public class EnemyStateAnimPlay : EnemyState
 
     private string GetPreviousAnim(int previousState)
     {
-        if (previousState == (int)eState.Attack)
+        if (previousState == EnemyStateID.Attack)
         {
             return parentEnemyFSM.getAttackState().GetCurrentAttackAnimName();
         }
-        else if (previousState == (int)eState.Block)
+        else if (previousState == EnemyStateID.Block)
         {
             return parentEnemyFSM.getBlockState().GetCurrentBlockAnim();
         }
@@ -157,7 +157,7 @@ public class EnemyStateAnimPlay : EnemyState
     
     public float GetTimeLeft()
     {
-        if (parentController.enemyFSM.GetCurrentStateID() != (int)eState.AnimPlay)
+        if (parentController.enemyFSM.GetCurrentStateID() != EnemyStateID.AnimPlay)
         {
             return 0.0f;
         }

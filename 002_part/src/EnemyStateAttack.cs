@@ -872,12 +872,12 @@ public class EnemyStateAttack : EnemyState
 
 	private void BeginAttackOpeningFx()
 	{
-		parentController.combatFXManager.StartAttackOpeningShaderEffect();
+		parentController.combatFXManager.BeginOpenAttackFx();
 	}
 
 	private void EndAttackOpeningFx()
 	{
-		parentController.combatFXManager.EndAttackOpeningShaderEffect();
+		parentController.combatFXManager.EndOpenAttackFx();
 	}
 
 	private void BeginOpeningSlowdown()

@@ -19,7 +19,7 @@ public class EnemyStateBreak : EnemyState
     public bool hasProcBeenUsed;
 	
     public EnemyStateBreak(EnemyFSM parent)
-        : base(parent, (int)EEnemyState.Break)
+        : base(parent, EnemyStateID.Break)
     {
     }
 	
@@ -60,19 +60,19 @@ public class EnemyStateBreak : EnemyState
             mCurrentStunAnim = parentController.brain.GoToBreakAnimOnRevive();
             parentEnemyFSM.parentController.animPlayer.PlayAnim(mCurrentStunAnim, 0.0f);
         }
-        else if (previousState == (int)EEnemyState.Attack && !outroBreak)
+        else if (previousState == EnemyStateID.Attack && !outroBreak)
 		{
             mCurrentStunAnim = parentEnemyFSM.getAttackState().GetCurrentAttackAnimName();
             playBreakStartOnCurrentAnimFinish = parentController.brain.RequireBreakIntroFromAttackState();
             mTimeToRecover = parentController.brain.GetBreakLengthBasedOnResolutions(parentEnemyFSM.getAttackState().GetAttackResults());
 		}
-        else if (previousState == (int)EEnemyState.Clash)
+        else if (previousState == EnemyStateID.Clash)
         {
             mCurrentStunAnim = parentEnemyFSM.getClashState().GetResultAnimName();
 
             playBreakStartOnCurrentAnimFinish = true;
         }
-        else if (previousState != (int)EEnemyState.Break)
+        else if (previousState != EnemyStateID.Break)
         {
             mCurrentStunAnim = "break_start";                                       //break_start
             parentEnemyFSM.parentController.animPlayer.PlayAnim(mCurrentStunAnim);
@@ -245,11 +245,11 @@ public class EnemyStateBreak : EnemyState
 
     private void BeginAttackOpeningFx()
     {
-        parentController.combatFXManager.StartAttackOpeningShaderEffect();
+        parentController.combatFXManager.BeginOpenAttackFx();
     }
 
     private void EndAttackOpeningFx()
     {
-        parentController.combatFXManager.EndAttackOpeningShaderEffect();
+        parentController.combatFXManager.EndOpenAttackFx();
     }
 }

@@ -12,7 +12,7 @@ public class EnemyStateIdle : EnemyState
     private bool mTaunting = false;
     private float mTauntTimer = 0.0f;
 
-    public EnemyStateIdle(EnemyFSM parent) : base(parent, (int)EnemyFSM.EEnemyState.Idle)
+    public EnemyStateIdle(EnemyFSM parent) : base(parent, EnemyStateID.Idle)
     {
     }
 

@@ -263,7 +263,7 @@ public class HeroController : MonoBehaviour
 		if(actionLockout && checkIfCanAttack)
 			return false;
 		
-		if(heroInput.GetCurrentAttackInput() != HeroInput.EAttackInput.None)
+		if(heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_NoInput)
 			return true;
 		
 		return false;	

@@ -204,7 +204,7 @@ public class HeroInputPrompter : MonoBehaviour
     {
         HeroActionsEnum currentAction = parentController.heroInput.GetCurrentAttackInput();
 
-        if (currentAction != HeroActionsEnum.eHA_CommandNone)
+        if (currentAction != HeroActionsEnum.eHA_NoInput)
         {
 
             if (direction == HeroStateAttack.ConvertActionToAttackDirection(currentAction))

@@ -7,12 +7,12 @@ public class HeroStateAnimPlay : HeroState
     
     public List<string> animQueue = new List<string>();
     public string followUpAnimName = string.Empty;
-    public int stateAfterAnimFinished = (int)eState.NONE;
+    public int stateAfterAnimFinished = HeroStateID.NONE;
     
     private string currentAnim = string.Empty;
     
     public HeroStateAnimPlay(HeroFSM parent)
-        : base(parent, (int)eState.AnimPlay)
+        : base(parent, HeroStateID.AnimPlay)
     {
     }
     
@@ -32,16 +32,16 @@ public class HeroStateAnimPlay : HeroState
 
     public override int Update()
     {
-        if (animFinished && stateAfterAnimFinished != (int)eState.NONE)
+        if (animFinished && stateAfterAnimFinished != HeroStateID.NONE)
         {
             return stateAfterAnimFinished;
         }
-        return (int)eState.NONE;
+        return HeroStateID.NONE;
     }
 
     public override void OnExit(int nextState)
     {
-        if (nextState != (int)eState.AnimPlay)
+        if (nextState != HeroStateID.AnimPlay)
         {
             animQueue.Clear();
         }
@@ -106,7 +106,7 @@ public class HeroStateAnimPlay : HeroState
     
     public float GetTimeLeft()
     {
-        if (parentController.heroFSM.GetCurrentStateID() != (int)eState.AnimPlay)
+        if (parentController.heroFSM.GetCurrentStateID() != HeroStateID.AnimPlay)
         {
             return 0.0f;
         }

@@ -18,13 +18,13 @@ public class HeroStateAttack : HeroState
     private bool mDoingPerfectAttack;
     private bool mDoingStabInterrupt;
 
-    public HeroStateAttack(HeroFSM parent) : base(parent, (int)EHeroState.Attack) { }
+    public HeroStateAttack(HeroFSM parent) : base(parent, HeroStateID.Attack) { }
    
     public override void OnEnter(int previousState)
     {        
         if (!mDoingStabInterrupt)
         {
-            if ((previousState != (int)EHeroState.OpeningAttack) && (previousState != (int)EHeroState.Clash) && (previousState != (int)EHeroState.StabInterrupt))
+            if ((previousState != HeroStateID.DodgeWindup) && (previousState != HeroStateID.Clash) && (previousState != HeroStateID.BlockWindup))
             {
                 mDoingFlourish = ShouldDoFlourish();
 
@@ -73,7 +73,7 @@ public class HeroStateAttack : HeroState
 
             if (actionRequested == -1)
             {
-                actionRequested = (int)EHeroState.Idle;
+                actionRequested = HeroStateID.Idle;
             }
 
             return actionRequested;

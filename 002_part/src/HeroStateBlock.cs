@@ -12,7 +12,7 @@ public class HeroStateBlock : HeroState
     /// </summary>
     /// <param name="parent">The parent state machine.</param>
     public HeroStateBlock(HeroFSM parent)
-        : base(parent, (int)EHeroStates.Block)
+        : base(parent, HeroStateID.Block)
     {
     }
 	
@@ -26,7 +26,7 @@ public class HeroStateBlock : HeroState
 	public override int Update()
 	{
         if (mCurrentBlockState == EHeroBlockState.Knockback) return -1;
-        if (mCurrentBlockState == EHeroBlockState.Finished) return (int)(EHeroStates.Idle);
+        if (mCurrentBlockState == EHeroBlockState.Finished) return HeroStateID.Idle;
 
         if (mHoldingBlock)
         {
@@ -54,6 +54,7 @@ public class HeroStateBlock : HeroState
     public override void OnExit(int nextState)
     {
         //Needed for signature, do not remove.
+        parentController.blockActive = false;
     }
 
     /// <summary>
@@ -113,6 +114,7 @@ public class HeroStateBlock : HeroState
     private void HoldBlock()
     {
         mCurrentBlockState = EHeroBlockState.Hold;
+        parentController.blockActive = true;
         currentBlockAnimName = "block_idle";
         parentController.animPlayer.PlayAnim(currentBlockAnimName, 0.3f, parentController.GetAnimSpeedMultiplier());
     }
@@ -151,6 +153,7 @@ public class HeroStateBlock : HeroState
     private void StopBlocking()
     {
         mCurrentBlockState = EHeroBlockState.Return;
+        parentController.blockActive = false;
         currentBlockAnimName = "block_to_idle";
         parentController.animPlayer.PlayAnim(currentBlockAnimName, 0.3f, parentController.GetAnimSpeedMultiplier());
 

@@ -20,7 +20,7 @@ public class HeroStateDodge : HeroState
     private float mDodgeTimer = 0.0f;
     private bool mDodgeStillHeld = true;
 	
-	public HeroStateDodge(HeroFSM parent) : base(parent, (int)EHeroState.Dodge) {}
+	public HeroStateDodge(HeroFSM parent) : base(parent, HeroStateID.Dodge) {}
 
     public override void OnEnter(int previousState)
     {
@@ -41,7 +41,7 @@ public class HeroStateDodge : HeroState
     {
         if (mDodgeState == EHeroDodgeState.Finished)
         {
-            return (int)EHeroState.Idle;
+            return HeroStateID.Idle;
         }        
 
         if (mDodgeState == EHeroDodgeState.Hold)
@@ -146,6 +146,7 @@ public class HeroStateDodge : HeroState
         parentController.animPlayer.PlayAnim(mDodgeAnimation, 0.3f, parentController.GetAnimSpeedMultiplier());
 
         mDodgeState = EHeroDodgeState.Hold;
+        parentController.dodgeActive = true;
     }
 
     private void ReturnFromDodge()
@@ -162,6 +163,7 @@ public class HeroStateDodge : HeroState
         parentController.animPlayer.PlayAnim(mDodgeAnimation, 0.3f, parentController.GetAnimSpeedMultiplier());
 
         mDodgeState = EHeroDodgeState.Return;
+        parentController.dodgeActive = false;
 
         UpdateCombatCameraOnReturn();
     }

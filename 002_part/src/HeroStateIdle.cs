@@ -3,7 +3,7 @@ using UnityEngine;
 public class HeroStateIdle : HeroState
 {
     public HeroStateIdle(HeroFSM parent)
-        : base(parent, (int)HERO_STATE.HERO_IDLE)
+        : base(parent, (int)HeroStateID.Idle)
     {
     }
 
@@ -21,7 +21,7 @@ public class HeroStateIdle : HeroState
             }
 
         }
-        if (previousState != (int)HERO_STATE.HERO_WON)
+        if (previousState != (int)HeroStateID.Clash)
         {
             UpdateCombatCamera();
         }
@@ -29,7 +29,7 @@ public class HeroStateIdle : HeroState
 
     public override int Update()
     {
-        return parentController.CheckForRequestedAction();
+        return parentController.CheckForRequestedAction(true);
     }
 
     private void UpdateCombatCamera()

@@ -100,7 +100,7 @@ public class HeroStateRage : HeroState
 
     public bool IsCurrentSwipeInputCorrectForFinalAttack()
     {
-        return (this.parentController.heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_None) && this.parentController.mInputPrompter.IsCurrentSwipeDirectionCorrectForDirection(mCurrentSwipeDirection);
+        return (this.parentController.heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_NoInput) && this.parentController.mInputPrompter.IsCurrentSwipeDirectionCorrectForDirection(mCurrentSwipeDirection);
     }
 
     void StartIntro()
@@ -159,7 +159,7 @@ public class HeroStateRage : HeroState
 
     void UpdateFinalInput()
     {
-        if (this.parentController.heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_None)
+        if (this.parentController.heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_NoInput)
         {
             if (this.parentController.mInputPrompter.IsCurrentSwipeDirectionCorrectForDirection(mCurrentSwipeDirection) == true)
             {
@@ -179,7 +179,7 @@ public class HeroStateRage : HeroState
             ExitRage();
             return;
         }
-        if ((this.parentController.heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_None) && !this.parentController.actionLockout)
+        if ((this.parentController.heroInput.GetCurrentAttackInput() != HeroActionsEnum.eHA_NoInput) && !this.parentController.actionLockout)
         {
             OnPlayerDoesRegularRageSwipe();
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class HeroStateRecoil : HeroState
 {
     public HeroStateRecoil(HeroFSM parent)
-        : base(parent, (int)EHeroStates.Recoil)
+        : base(parent, HeroStateID.Recoil)
     {        
     }
 		
@@ -19,7 +19,7 @@ public class HeroStateRecoil : HeroState
 	public override void OnEnter(int previousState)
     {        
 		mRecoilFromClash = false;		
-		if(previousState == (int)EHeroStates.RuneClash)
+		if(previousState == HeroStateID.Clash)
 		{
 			mRecoilFromClash = true;
 			mRecoilAnimName = "clash_lose";
@@ -57,7 +57,7 @@ public class HeroStateRecoil : HeroState
         }
 
         // We are taking a hit from a stab while we preparing for a dodge.  
-        if (previousState == (int)EHeroStates.Dodge 
+        if (previousState == HeroStateID.Dodge 
                             && mEnemyMoveThatCaused.directionOfAttack == EEnemyAttackDirections.Down)
         {
             if ((int)parentController.heroFSM.getDodgeState().GetDodgeDirection() == (int)HeroControllerPartsData.EDodgeData.DodgeData_LeftPath)
@@ -101,7 +101,7 @@ public class HeroStateRecoil : HeroState
 	{
         if (mRecoilFinished)
         {
-            return (int)EHeroStates.Idle;
+            return HeroStateID.Idle;
         }
 
 
@@ -128,7 +128,7 @@ public class HeroStateRecoil : HeroState
 	public override void OnExit(int nextState)
 	{
 		
-        if (nextState != (int)EHeroStates.Recoil)
+        if (nextState != HeroStateID.Recoil)
         {
             mEnemyMoveThatCaused = null;
         }
@@ -142,8 +142,9 @@ public class HeroStateRecoil : HeroState
     {
         if (animName.Contains(mRecoilAnimName))
         {
-            if (mEnemyMoveThatCaused != null && mEnemyMoveThatCaused.heroStunnedAnimName != null && !string.IsNullOrEmpty(mEnemyMoveThatCaused.heroStunnedAnimName))
+            if (mEnemyMoveThatCaused != null && mEnemyMoveThatCaused.heroStunnedAnimName != null && !string.IsNullOrEmpty(mEnemyMoveThatCaused.heroStunnedAnimName) && mRecoilAnimName != mEnemyMoveThatCaused.heroStunnedAnimName)
             {
+                mRecoilAnimName = mEnemyMoveThatCaused.heroStunnedAnimName;
                 parentHeroFSM.parentController.animPlayer.PlayAnim(mEnemyMoveThatCaused.heroStunnedAnimName, 0.0f);                
             }
             else

@@ -54,7 +54,7 @@ public class IronGiantTutorialStateBlock : IronGiantTutorialState
 
 	private void UpdateWaitForAttackStart()
 	{
-		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == 1 && this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.None)
+		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == 1 && this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.Unresolved)
 		{
 			this.StartAttackActivePrePause();
 		}
@@ -105,7 +105,7 @@ public class IronGiantTutorialStateBlock : IronGiantTutorialState
 	private void UpdateWaitForResolution()
 	{
 		EnemyAttackResults enemyAttackResolution = this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution();
-		if (enemyAttackResolution != EnemyAttackResults.None)
+		if (enemyAttackResolution != EnemyAttackResults.Unresolved)
 		{
 			if (enemyAttackResolution == EnemyAttackResults.Blocked || enemyAttackResolution == EnemyAttackResults.PerfectBlock)
 			{

@@ -70,7 +70,7 @@ public class IronGiantTutorialStateDodge : IronGiantTutorialState
 	{
 		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == 1)
 		{
-			if (this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.None)
+			if (this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.Unresolved)
 			{
 				this.StartAttackActivePrePause();
 			}
@@ -134,7 +134,7 @@ public class IronGiantTutorialStateDodge : IronGiantTutorialState
 	private void UpdateWaitForResolution()
 	{
 		EnemyAttackResults enemyAttackResolution = this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution();
-		if (enemyAttackResolution != EnemyAttackResults.None)
+		if (enemyAttackResolution != EnemyAttackResults.Unresolved)
 		{
 			this.OnSuccess();
 		}

@@ -72,7 +72,7 @@ public class IronGiantTutorialStateParry : IronGiantTutorialState
 	{
 		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == 1)
 		{
-			if (this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.None)
+			if (this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.Unresolved)
 			{
 				this.StartAttackActivePrePause();
 			}
@@ -105,7 +105,7 @@ public class IronGiantTutorialStateParry : IronGiantTutorialState
 	{
 		CombatManager.Get().hero.heroInput.Update();
 		HeroActionsEnum currentAttackInput = CombatManager.Get().hero.heroInput.GetCurrentAttackInput();
-		if (currentAttackInput != HeroActionsEnum.NONE)
+		if (currentAttackInput != HeroActionsEnum.eHA_NoInput)
 		{
 			EHeroAttackDirections attackDirection = HeroStateAttack.ConvertActionToAttackDirection(currentAttackInput);
 			if (this.parentBrain.mController.enemyFSM.getAttackState().GetCurrentMove().IsAttackParry(attackDirection))
@@ -135,7 +135,7 @@ public class IronGiantTutorialStateParry : IronGiantTutorialState
 	private void UpdateWaitForResolution()
 	{
 		EnemyAttackResults enemyAttackResolution = this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution();
-		if (enemyAttackResolution != EnemyAttackResults.None)
+		if (enemyAttackResolution != EnemyAttackResults.Unresolved)
 		{
 			this.GoToNextTutorial();
 		}

@@ -64,7 +64,12 @@ public static class PaperDollUtility
 	// A copy of the prefab under the parent, at the parent's place unless it keeps its world place.
 	public static GameObject InstantiateChild(GameObject prefab, Transform parent, bool keepWorldPosition)
 	{
-		GameObject child = Object.Instantiate(prefab) as GameObject;
+		return AttachChild(Object.Instantiate(prefab) as GameObject, parent, keepWorldPosition);
+	}
+
+	// The object put under the parent, at the parent's place unless it keeps its world place.
+	public static GameObject AttachChild(GameObject child, Transform parent, bool keepWorldPosition)
+	{
 		Vector3 localPosition = child.transform.localPosition;
 		Quaternion localRotation = child.transform.localRotation;
 		Vector3 localScale = child.transform.localScale;

@@ -201,6 +201,80 @@ public class PlayerStats : MonoBehaviour, ISaveable
 		}
 	}
 
+	// ---- Combat ----
+
+	// An enemy is worth a tenth of the experience its level takes to the next.
+	public const int kEnemiesPerLevel = 10;
+
+	// Rage mode takes a full rage bar.
+	public float MinimumRageToActivate()
+	{
+		return MaxRage;
+	}
+
+	public float XpForEnemy(int level)
+	{
+		return XpToNextLevel((uint)level) / (float)kEnemiesPerLevel;
+	}
+
+	// The sum of a stat over the equipped items.
+	public float GetEquippedStat(EStatType stat)
+	{
+		float total = 0;
+		foreach(EquipmentInstance item in PlayerEquipped.instance.equipped)
+		{
+			total += item.GetStat(stat);
+		}
+		return total;
+	}
+
+	// Rage from damage taken: the damage's share of the hero's health, scaled, raised by the rage bonus.
+	public float CalculateRageGeneratedFromDamage(int damage)
+	{
+		float share = MaxHealth > 0 ? (float)damage / MaxHealth : 0;
+		return share * MaxRage * CombatNumbersTable.instance.GetValue(ECombatNumber.Rage_DamagePercentToRageScalar) * (1 + GetEquippedStat(EStatType.RageBonus) / 100);
+	}
+
+	// Armour takes a share of a blow: armor / (armor + 20).
+	public static int ApplyArmor(float damage, float armor)
+	{
+		return Mathf.Max(1, Mathf.RoundToInt(damage * (1 - armor / (armor + 20))));
+	}
+
+	// A hero blow on the enemy: the equipped base damage times the scalar, less the enemy's armour. It is critical when
+	// forced or, with procs allowed, by the crit chance (a bonus crit counts the crit damage twice); with procs allowed
+	// each element of the weapon may proc by its chance (or when forced), its damage to come over time.
+	public HeroDamageOutput CalculateDamage(EnemyStats enemy, float damageScalar, bool canProc, bool forceCrit,
+		bool forceFireProc = false, bool forcePoisonProc = false, bool forceShockProc = false, bool bonusCrit = false)
+	{
+		HeroDamageOutput output = new HeroDamageOutput();
+		float damage = GetEquippedStat(EStatType.BaseDamage) * damageScalar;
+		output.isCrit = forceCrit || bonusCrit || (canProc && Random.value * 100 < GetEquippedStat(EStatType.CritChance));
+		if(output.isCrit)
+		{
+			float critScalar = 1 + CombatNumbersTable.instance.GetValue(ECombatNumber.CritDamagePercent);
+			damage *= bonusCrit ? critScalar * critScalar : critScalar;
+		}
+		output.baseDamage = ApplyArmor(damage, enemy.Armor);
+		if(canProc)
+		{
+			output.fireDamage = ProcDamage(EStatType.FireDamage, EStatType.FireProc, forceFireProc, enemy.fireScalar);
+			output.poisonDamage = ProcDamage(EStatType.PoisonDamage, EStatType.PoisonProc, forcePoisonProc, enemy.poisonScalar);
+			output.shockDamage = ProcDamage(EStatType.ShockDamage, EStatType.ShockProc, forceShockProc, enemy.shockScalar);
+		}
+		return output;
+	}
+
+	private int ProcDamage(EStatType damageStat, EStatType procStat, bool force, float enemyScalar)
+	{
+		float damage = GetEquippedStat(damageStat);
+		if(damage <= 0 || !(force || Random.value * 100 < GetEquippedStat(procStat)))
+		{
+			return 0;
+		}
+		return Mathf.RoundToInt(damage * enemyScalar);
+	}
+
 	public void Save(SaveData sd)
 	{
 		sd.WriteData((int)CurrentLevel);

@@ -86,6 +86,7 @@ namespace UnityEngine
 			m_clips.Add(clip);
 		}
 		public AnimationClip GetClip(string name) { return m_clips.FirstOrDefault(c => c.name == name); }
+		public void RemoveClip(string name) { Stop(name); m_clips.RemoveAll(c => c.name == name); m_states.Remove(name); }
 
 		public bool isPlaying { get { return All().Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { return All().Any(s => s.enabled && (s.name == name || s.clip.name == name)); }
@@ -203,12 +204,19 @@ namespace UnityEngine
 		public WrapMode postWrapMode = WrapMode.Clamp;
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public int AddKey(float time, float value)
+		{
+			keys = keys.Concat(new[] { new Keyframe(time, value) }).OrderBy(k => k.time).ToArray();
+			return Array.FindIndex(keys, k => k.time == time);
+		}
 		public float Evaluate(float time)
 		{
 			if (keys.Length == 0) return 0f;
 			Keyframe first = keys[0], last = keys[keys.Length - 1];
 			if (postWrapMode == WrapMode.Loop && last.time > first.time && time > last.time)
 				time = first.time + (time - first.time) % (last.time - first.time);
+			if (postWrapMode == WrapMode.PingPong && last.time > first.time && time > last.time)
+				time = last.time - Math.Abs((time - first.time) % (2 * (last.time - first.time)) - (last.time - first.time));
 			if (time <= first.time) return first.value;
 			for (int i = 1; i < keys.Length; i++)
 				if (time <= keys[i].time)

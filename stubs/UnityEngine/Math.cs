@@ -22,6 +22,7 @@ namespace UnityEngine
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
@@ -35,6 +36,7 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
+		public float this[int i] { get { return i == 0 ? x : y; } set { if (i == 0) x = value; else y = value; } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
 		public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }

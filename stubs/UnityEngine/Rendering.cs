@@ -10,6 +10,7 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
+		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public float nearClipPlane = 0.3f;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -33,6 +34,7 @@ namespace UnityEngine
 			Vector3 l = new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
 			return transform.position + transform.rotation * l;
 		}
+		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 		// Orthographic: from the screen point on the near plane along the view; perspective: a pinhole ray from the camera.
 		public Ray ScreenPointToRay(Vector3 p)
 		{

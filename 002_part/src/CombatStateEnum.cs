@@ -1,0 +1,14 @@
+// Where the fight stands, from the intro to the win screen.
+public enum CombatStateEnum
+{
+	Intro,
+	Combat,
+	OutroBreak,
+	Fatality,
+	OutroCinematic,
+	HeroDeath,
+	Revive,
+	ReviveCinematic,
+	Finished,
+	COMBAT_STATE_COUNT
+}

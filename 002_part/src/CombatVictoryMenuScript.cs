@@ -1,0 +1,42 @@
+using System.Collections;
+using UnityEngine;
+
+// The win screen: the experience gathered, the fight's time, its best hit and whether it ended in a fatality; the menu
+// camera moves over to it.
+public class CombatVictoryMenuScript : MonoBehaviour
+{
+	public static CombatVictoryMenuScript instance = null;
+
+	public BriteviaText xpText;
+	public BriteviaText timeText;
+	public BriteviaText bestHitText;
+	public BriteviaText fatalityText;
+	public float transitionTime = 0.5f;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+		{
+			instance = null;
+		}
+	}
+
+	public IEnumerator SetupMenu()
+	{
+		CombatStats.FightEvents fight = CombatStats.instance.lastFightEvents;
+		int seconds = Mathf.FloorToInt(CombatManager.Get().fightTimer);
+		xpText.Text = string.Format(StringUtils.GetStringFromStringTag("Victory_XP"), GatheredLoot.instance.XP);
+		timeText.Text = string.Format(StringUtils.GetStringFromStringTag("Victory_Time"), seconds / 60, (seconds % 60).ToString("00"));
+		bestHitText.Text = string.Format(StringUtils.GetStringFromStringTag("Victory_BestHit"), fight.highestDamageAttack);
+		fatalityText.gameObject.active = fight.fatality;
+		Debug.Log("Victory: " + xpText.Text + ", " + timeText.Text + ", " + bestHitText.Text + (fight.fatality ? ", fatality" : ""));
+
+		GameObject.Find("OrthoCamera").GetComponent<TransitionManager>().Transition(gameObject, transitionTime);
+		yield return new WaitForSeconds(transitionTime);
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+// Every move an enemy of this kind can make, its premade combos (move ids) and the moves and combos each difficulty
+// uses; on the enemy prefab.
+public class EnemyMasterMoveList : MonoBehaviour
+{
+	public EnemyMove[] moveList = new EnemyMove[0];
+	public EnemyCombo[] premadeCombos = new EnemyCombo[0];
+	public EnemyMovePersonalityContainer movePersonalityContainer = new EnemyMovePersonalityContainer();
+
+	public int GetMoveIDFromAnimName(string animName)
+	{
+		for (int i = 0; i < moveList.Length; ++i)
+		{
+			if (moveList[i] != null && moveList[i].animName == animName)
+			{
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	public int GetMoveIDFromMove(EnemyMove move)
+	{
+		return System.Array.IndexOf(moveList, move);
+	}
+}

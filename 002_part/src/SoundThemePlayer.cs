@@ -1,0 +1,23 @@
+using UnityEngine;
+
+// Plays the events of its sound theme: one of the event's clips, chosen at random; the last one played is kept.
+public class SoundThemePlayer : MonoBehaviour
+{
+	public SoundTheme baseTheme;
+
+	public string lastSoundEvent = string.Empty;
+	public string lastClip = string.Empty;
+
+	public void PlaySoundEvent(string eventName)
+	{
+		SoundTheme.SoundEvent soundEvent = baseTheme != null ? baseTheme.GetSoundEvent(eventName) : null;
+		if (soundEvent == null || soundEvent.clips.Count == 0)
+		{
+			Debug.LogWarning("SoundThemePlayer: no sound " + eventName);
+			return;
+		}
+		lastSoundEvent = eventName;
+		lastClip = soundEvent.clips[Random.Range(0, soundEvent.clips.Count)];
+		Debug.Log("Sound: " + eventName + " (" + lastClip + ")");
+	}
+}
