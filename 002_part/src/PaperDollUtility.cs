@@ -67,7 +67,7 @@ public static class PaperDollUtility
 		return AttachChild(Object.Instantiate(prefab) as GameObject, parent, keepWorldPosition);
 	}
 
-	// Puts the object under the parent, at the parent's place unless it keeps its world place.
+	// The object put under the parent, at the parent's place unless it keeps its world place.
 	public static GameObject AttachChild(GameObject child, Transform parent, bool keepWorldPosition)
 	{
 		Vector3 localPosition = child.transform.localPosition;
