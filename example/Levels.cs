@@ -11,6 +11,8 @@ public static class Levels
 			case "MainMenu": MainMenu(); break;
 			case "Cheat": new GameObject("CheatMenu").AddComponent<CheatMenuMain>(); break;
 			case "Options": Options(); break;
+			case "Store": Store(); break;
+			case "TapJoy": new GameObject("TapJoyScene").AddComponent<TapJoySceneScript>(); break;
 			case "StartScene": new GameObject("StartScene"); break;
 			case "PlayHavenTest": new GameObject("TestSceneManager").AddComponent<TestSceneManager>(); break;
 			case "TutorialCity": case "Ruins": case "Cathedral": case "Airport": case "Skyscraper": new GameObject("Environment"); break;
@@ -32,6 +34,8 @@ public static class Levels
 		GameObject mainMenu = Menu("Menu_Main", Vector3.zero);
 		mainMenu.AddComponent<InitialMenu>().menu = mainMenu;
 		Menu("Menu_Options", new Vector3(2000, 0, 0));
+		Menu("Menu_Store", new Vector3(4000, 0, 0)).AddComponent<ResourceUnloadAndLoadLevel>().LevelName = "Store";
+		GameObject.Find("Menu_Store").active = false;
 
 		GameObject paralax = new GameObject("Paralax");
 		MainMenuUpdate update = new GameObject("MainMenuUpdate").AddComponent<MainMenuUpdate>();
@@ -94,6 +98,126 @@ public static class Levels
 		TextPopup text = credits.AddComponent<TextPopup>();
 		text.Text = "Popup_Credits";
 		text.ScrollList = Child("Lines", credits).AddComponent<BriteviaScrollList>();
+	}
+
+	// The store: the list of its cards, the category buttons, the popups its scripts find by name or hold, the
+	// equipment pack popups (the reveal counts down a step a frame) and the currency suggestion and Tapjoy popups.
+	static void Store()
+	{
+		new GameObject("InputManager").AddComponent<InputManager>();
+		new GameObject("BriteviaPopupQueueMachine_Store").AddComponent<BriteviaPopupQueueMachine>();
+		GameObject ortho = Child("OrthoCamera", new GameObject("OrthoMenuSetup"));
+		ortho.AddComponent<Camera>().orthographic = true;
+
+		GameObject root = new GameObject("Store");
+		StoreUtilities store = root.AddComponent<StoreUtilities>();
+		StoreProcess process = root.AddComponent<StoreProcess>();
+		root.AddComponent<StorePopupManager>().ConnectionText = Text(Child("Text", Screen("PopupConnectionStatusBox", root, 2)));
+		root.AddComponent<StorePurchaseItem>();
+		store.storeScriptRef = store.storePurchaseItemScriptRef = root;
+		store.transitionManager = ortho.AddComponent<TransitionManager>();
+		store.delayBtwnRvls_sec = store.delayExplosionStartTime_sec = store.delayExplTime_mlsec = 0;
+
+		store.storeRef = store.storeMenuRef = Screen("Menu_Store", root, 0);
+		store.storeMainScrollList = Child("ItemList", store.storeRef).AddComponent<BriteviaScrollList>();
+		store.storeMainScrollList.Size = new Vector2(1024, 400);
+		store.storeMainScrollList.iconSize = new Vector2(200, 300);
+		GameObject categories = Child("Categories", store.storeRef);
+		foreach (string category in new[] { "GotoRevive", "GotoBloodBucks", "GotoEquipment", "GotoTapJoy", "GotoSale" })
+			Button(Child(category, categories), root, category);
+		process.MaxTransitionPerFrame = new Vector2(400, 0);
+		process.CoinCard = Prefab("Store/CoinCard");
+		process.BloodBuckCard = Prefab("Store/BloodBuckCard");
+		process.ReviveCard = Prefab("Store/ReviveCard");
+		process.EquipPackCard = Prefab("Store/EquipPackCard");
+		process.TapJoyCard = Prefab("Store/TapJoyCard");
+		process.SingleEquipmentCard = Prefab("Store/SingleEquipmentCard");
+		process.SingleConsumableCard = Prefab("Store/SingleConsumableCard");
+		process.MultiConsumableCard = Prefab("Store/MultiConsumableCard");
+		process.DoublerCard = Prefab("Store/DoublerCard");
+		store.deathDiamondPackAmounts = new int[2];
+		store.deathDiamondImages = new GameObject[2];
+		store.coinPackAmounts = new int[2];
+		store.coinImages = new GameObject[2];
+		store.reviveAmounts = new int[2];
+		store.reviveEffects_pf = new GameObject[2];
+		store.ownedBadge_pf = Prefab("Store/OwnedBadge");
+		store.freePackTimer_pf = Prefab("Store/FreePackTimer");
+		store.nonFreePackTimer_pf = Prefab("Store/PackTimer");
+		store.explosionOnly_pf = Prefab("Store/Explosion");
+
+		Button(Child("OKButton", Screen("PopupPurchaseCancel", root, 1)), root, "PopupButtonPressed");
+		Button(Child("OKButton", GameObject.Find("PopupConnectionStatusBox")), root, "PopupButtonPressed");
+		store.purchaseAffirmationPopupRef = Screen("PopupPurchaseAffirmation", root, 3);
+		store.purchaseAffirmationMessageRef = Text(Child("Message", store.purchaseAffirmationPopupRef));
+		store.purchaseAffirmationIconRef = Child("Currency_Icon", store.purchaseAffirmationPopupRef);
+		Child("Revive_FX", store.purchaseAffirmationPopupRef);
+		GameObject models = Child("3dModelPositions", store.purchaseAffirmationPopupRef);
+		Equipment3DModelTransform_Script places = store.purchaseAffirmationPopupRef.AddComponent<Equipment3DModelTransform_Script>();
+		places.consumableTransform = Child("Consumable", models).transform;
+		places.consumablePackTransform = Child("ConsumablePack", models).transform;
+		places.doublerTransform = Child("Doubler", models).transform;
+		Button(Child("OKButton", store.purchaseAffirmationPopupRef), root, "SuccessfulPurchasePopupButtonPressed");
+		GameObject currency = Screen("PopupPurchaseCurrency", root, 4);
+		Button(Child("CancelButton", currency), currency, "CancelButtonPressed").gameObject.AddComponent<PurchaseCurrencyScript>();
+
+		store.freeRevealPopupRef = PackPopup(Screen("PopupFreeScratchToReveal", root, 5));
+		store.superRevealPopupRef = PackPopup(Screen("PopupSuperScratchToReveal", root, 6));
+		// The Elite pack's popup also shows the multi-type consumable packs; its back button leaves both.
+		GameObject elite = Screen("PopupEliteScratchToReveal", root, 7);
+		elite.AddComponent<MultiTypeConsumableMenuScript>();
+		store.eliteRevealPopupRef = PackPopup(elite);
+		elite.AddComponent<PopupElitePack_Arrow_BriteviaButton>().scrollList = elite.GetComponent<StoreEquipmentPackMenu>().m_scrollList;
+		store.elitePackScrollList = Child("ConsumableList", store.eliteRevealPopupRef).AddComponent<BriteviaScrollList>();
+		store.eliteRevealBuyButtonLabel = Text(Child("BuyLabel", GameObject.Find("PopupEliteScratchToReveal/GetButton")));
+
+		GameObject popups = Child("Popups", root);
+		store.popupCurrencyShortage_Ref = Child("CurrencyShortage_Position", popups).transform;
+		store.popupCurrencyShortage_MultiTypeConsumable_Ref = Child("CurrencyShortage_MultiTypeConsumable_Position", popups).transform;
+		store.popupHCurrencyShortage_Ref = Child("Popup_StoreItemData_HC", popups, false).transform;
+		Button(Child("TapJoyButton", store.popupHCurrencyShortage_Ref.gameObject), null, "HC_Suggestion_TapJoyButtonPressed").gameObject.AddComponent<TapJoyButton_HCSuggestionScript>();
+		Child("Popup_StoreItemData", popups, false);
+		Child("Popup_StoreItemData_MultiTypeConsumable", popups, false);
+		store.popupStoreItemData_IAP_Blocked_Ref = Child("Popup_StoreItemData_IAP_Blocked", popups, false).transform;
+		store.popupStoreItemData_IAP_Cancelled_Ref = Child("Popup_StoreItemData_IAP_Cancelled", popups, false).transform;
+		store.popupStoreItemData_IAP_Failed_Ref = Child("Popup_StoreItemData_IAP_Failed", popups, false).transform;
+		store.popupStoreItemData_IAP_Success_Ref = Child("Popup_StoreItemData_IAP_Success", popups, false).transform;
+		store.popupStoreItemData_IAP_Trying_Ref = Child("Popup_StoreItemData_IAP_Trying", popups, false).transform;
+		Child("Popup_TapJoy_Waiting", popups, false).AddComponent<Popup_TapJoy_Waiting_Script>();
+		GameObject confirmation = Child("Popup_TapJoy_Confirmation", popups, false);
+		confirmation.AddComponent<Popup_TapJoy_Confirmation_Script>().bodyText = Text(Child("Body", confirmation));
+		Button(Child("OKButton", confirmation), null, "TapJoyConfirmationButtonPressed").gameObject.AddComponent<TapJoyRecursivePurchaseScript>();
+	}
+
+	// A popup of the equipment packs: its cards, header, back, get and (after a reveal) continue buttons.
+	static GameObject PackPopup(GameObject popup)
+	{
+		StoreEquipmentPackMenu menu = popup.AddComponent<StoreEquipmentPackMenu>();
+		menu.m_scrollList = popup.AddComponent<StoreEquipmentPurchaseItem>().m_scrollList = Child("CardList", popup).AddComponent<BriteviaScrollList>();
+		menu.m_scratchCoverPrefab = Prefab("Store/ScratchCover");
+		Text(Child("Popup_Header_Label_BriteviaText", popup));
+		Button(Child("BackButton", popup), popup, "CancelButtonPressed");
+		Button(Child("GetButton", popup), popup, "GetButtonPressed");
+		Button(Child("ContinueButton", popup, false), popup, "ContinueButtonPressed");
+		return popup;
+	}
+
+	// A screen of the store at its own place, where the camera moves to show it.
+	static GameObject Screen(string name, GameObject root, int row)
+	{
+		GameObject screen = Child(name, root);
+		screen.transform.position = new Vector3(0, -1000 * row, 0);
+		return screen;
+	}
+
+	static BriteviaText Text(GameObject obj)
+	{
+		return obj.AddComponent<BriteviaText>();
+	}
+
+	static GameObject Prefab(string path)
+	{
+		return (GameObject)Resources.Load(path);
 	}
 
 	static GameObject Child(string name, GameObject parent, bool active = true)
