@@ -64,6 +64,9 @@ public static class Levels
 		GameObject popups = new GameObject("Popups");
 		foreach (string popup in new[] { "Popup_Equipment_FullStats", "Popup_Purchase_Equipment", "Popup_StoreItemData", "Popup_StoreItemData_2SC", "Popup_StoreItemData_HC" })
 			Child(popup, popups, false);
+		GameObject tapjoy = Child("Popup_TapJoy_Confirmation", popups, false);
+		tapjoy.AddComponent<TapJoyUtilities>();
+		tapjoy.AddComponent<Popup_TapJoy_Confirmation_Script>().bodyText = Text(Child("Body", tapjoy));
 
 		RenderSettingsOverride fog = new GameObject("FogVolume").AddComponent<RenderSettingsOverride>();
 		fog.fog = true;

@@ -22,7 +22,7 @@ public class TapJoyUtilities:MonoBehaviour,IBriteviaActionHandler
                 }
         }
 
-        return(true);
+        return(false);
     }
 	
 	

@@ -316,4 +316,19 @@ public class StoreTests
 		Assert.Equal(1f, SoundThemeManager.Instance.GlobalVolume);
 		Assert.Equal(10, Inventory.currencyHard);
 	}
+
+	[Fact]
+	public void InTheMenuTheTapjoyConfirmationResumesTheCharmSlotPurchase()
+	{
+		Game.Boot();
+		BriteviaActionSender.SendBriteviaAction("TRY_IAP_CHARMSLOT", GameObject.Find("Menu_Main"));
+		Assert.Equal(TapJoyPurchaseState.TapJoy_Charm, StoreData.Instance.purchaseState);
+		BriteviaActionSender.SendBriteviaAction("POPUP_TAPJOY_CONFIRMATION", null);
+		PlayerInventory.instance.currencyHard = 30;
+		BriteviaActionSender.SendBriteviaAction("SIMPLE_TAPJOY_ACCEPT_BUTTON_PRESSED", GameObject.Find("Popup_TapJoy_Confirmation"));
+		Assert.True(StoreData.Instance.m_DidPurchaseCharmSlot);
+		Assert.Equal(5, PlayerInventory.instance.currencyHard);
+		BriteviaActionSender.SendBriteviaAction("QUEUEMACHINE_POP", GameObject.Find("Popup_TapJoy_Confirmation"));
+		Assert.Null(GameObject.Find("Popup_TapJoy_Confirmation"));
+	}
 }
