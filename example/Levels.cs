@@ -34,8 +34,9 @@ public static class Levels
 		GameObject mainMenu = Menu("Menu_Main", Vector3.zero);
 		mainMenu.AddComponent<InitialMenu>().menu = mainMenu;
 		Menu("Menu_Options", new Vector3(2000, 0, 0));
-		Menu("Menu_Store", new Vector3(4000, 0, 0)).AddComponent<ResourceUnloadAndLoadLevel>().LevelName = "Store";
-		GameObject.Find("Menu_Store").active = false;
+		GameObject store = Menu("Menu_Store", new Vector3(4000, 0, 0));
+		store.AddComponent<ResourceUnloadAndLoadLevel>().LevelName = "Store";
+		store.active = false;
 
 		GameObject paralax = new GameObject("Paralax");
 		MainMenuUpdate update = new GameObject("MainMenuUpdate").AddComponent<MainMenuUpdate>();
@@ -115,7 +116,8 @@ public static class Levels
 		GameObject root = new GameObject("Store");
 		StoreUtilities store = root.AddComponent<StoreUtilities>();
 		StoreProcess process = root.AddComponent<StoreProcess>();
-		root.AddComponent<StorePopupManager>().ConnectionText = Text(Child("Text", Screen("PopupConnectionStatusBox", root, 2)));
+		GameObject connection = Screen("PopupConnectionStatusBox", root, 2);
+		root.AddComponent<StorePopupManager>().ConnectionText = Text(Child("Text", connection));
 		root.AddComponent<StorePurchaseItem>();
 		store.storeScriptRef = store.storePurchaseItemScriptRef = root;
 		store.transitionManager = ortho.AddComponent<TransitionManager>();
@@ -150,7 +152,7 @@ public static class Levels
 		store.explosionOnly_pf = Prefab("Store/Explosion");
 
 		Button(Child("OKButton", Screen("PopupPurchaseCancel", root, 1)), root, "PopupButtonPressed");
-		Button(Child("OKButton", GameObject.Find("PopupConnectionStatusBox")), root, "PopupButtonPressed");
+		Button(Child("OKButton", connection), root, "PopupButtonPressed");
 		store.purchaseAffirmationPopupRef = Screen("PopupPurchaseAffirmation", root, 3);
 		store.purchaseAffirmationMessageRef = Text(Child("Message", store.purchaseAffirmationPopupRef));
 		store.purchaseAffirmationIconRef = Child("Currency_Icon", store.purchaseAffirmationPopupRef);
@@ -162,7 +164,8 @@ public static class Levels
 		places.doublerTransform = Child("Doubler", models).transform;
 		Button(Child("OKButton", store.purchaseAffirmationPopupRef), root, "SuccessfulPurchasePopupButtonPressed");
 		GameObject currency = Screen("PopupPurchaseCurrency", root, 4);
-		Button(Child("CancelButton", currency), currency, "CancelButtonPressed").gameObject.AddComponent<PurchaseCurrencyScript>();
+		currency.AddComponent<PurchaseCurrencyScript>();
+		Button(Child("CancelButton", currency), currency, "CancelButtonPressed");
 
 		store.freeRevealPopupRef = PackPopup(Screen("PopupFreeScratchToReveal", root, 5));
 		store.superRevealPopupRef = PackPopup(Screen("PopupSuperScratchToReveal", root, 6));
@@ -172,7 +175,7 @@ public static class Levels
 		store.eliteRevealPopupRef = PackPopup(elite);
 		elite.AddComponent<PopupElitePack_Arrow_BriteviaButton>().scrollList = elite.GetComponent<StoreEquipmentPackMenu>().m_scrollList;
 		store.elitePackScrollList = Child("ConsumableList", store.eliteRevealPopupRef).AddComponent<BriteviaScrollList>();
-		store.eliteRevealBuyButtonLabel = Text(Child("BuyLabel", GameObject.Find("PopupEliteScratchToReveal/GetButton")));
+		store.eliteRevealBuyButtonLabel = Text(Child("BuyLabel", elite.transform.Find("GetButton").gameObject));
 
 		GameObject popups = Child("Popups", root);
 		store.popupCurrencyShortage_Ref = Child("CurrencyShortage_Position", popups).transform;
