@@ -13,9 +13,22 @@ public static class Levels
 			case "Options": Options(); break;
 			case "StartScene": new GameObject("StartScene"); break;
 			case "PlayHavenTest": new GameObject("TestSceneManager").AddComponent<TestSceneManager>(); break;
-			case "TutorialCity": case "Ruins": case "Cathedral": case "Airport": case "Skyscraper": new GameObject("Environment"); break;
+			case "TutorialCity": case "Ruins": case "Cathedral": case "Airport": case "Skyscraper": Fight(); break;
 			default: Debug.LogError("Level '" + level + "' couldn't be loaded because it has not been added to the build settings."); break;
 		}
+	}
+
+	// A fight's level: the scene's camera (the combat camera carries it), the fatality marker, the pause manager, and the
+	// fight's UI (HUD, menus and their camera).
+	static void Fight()
+	{
+		new GameObject("Environment");
+		GameObject mainCamera = new GameObject("Main Camera");
+		mainCamera.tag = "MainCamera";
+		mainCamera.AddComponent<Camera>().fieldOfView = 45;
+		new GameObject("defaultFatalityMarker");
+		new GameObject("ScenePauseManager").AddComponent<ScenePauseManager>();
+		Object.Instantiate(Resources.Load("Combat/CombatUI"));
 	}
 
 	static void MainMenu()

@@ -32,13 +32,17 @@ public static class Program
 					case "touch": Touch(P(w, 1)); break;
 					case "swipe": Swipe(P(w, 1), P(w, 3)); break;
 					case "press": Press(w); break;
+					case "hold": Hold(w[1], int.Parse(w[2])); break;
+					case "tap": Tap(w); break;
+					case "wait": Wait(string.Join(" ", w.Skip(1))); break;
 					case "action": Action(w[1]); break;
 					case "load": Application.LoadLevel(w[1]); Frames(1); break;
 					case "quit": Quit(); return 0;
-					default: Say("unknown command: " + w[0] + " (frames N, touch X Y, swipe X1 Y1 X2 Y2, press BUTTON, press NAME METHOD [ARG], action NAME, load LEVEL, quit)"); break;
+					default: Say("unknown command: " + w[0] + " (frames N, touch X Y, swipe X1 Y1 X2 Y2, hold NAME N, tap [NAME] [N], wait TEXT, press BUTTON, press NAME METHOD [ARG], action NAME, load LEVEL, quit)"); break;
 				}
 			}
 			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Say("bad arguments: " + line); }
+			catch (ArgumentException e) { Say(e.Message); }
 		}
 		Quit();
 		return 0;
@@ -62,6 +66,74 @@ public static class Program
 			camera ? ", OrthoCamera at " + camera.transform.position : "", paralax ? ", Paralax at " + paralax.transform.position : "",
 			PlayerInventory.instance ? string.Format(", player level {0} xp {1}, {2} soft, {3} hard, {4} items", PlayerStats.instance.CurrentLevel,
 				PlayerStats.instance.CurrentXP, PlayerInventory.instance.currencySoft, PlayerInventory.instance.currencyHard, PlayerInventory.instance.equipment.Count) : ""));
+		if (FightStatus() != null) Say(FightStatus());
+	}
+
+	// Where the fight stands: its state, the hero's and the enemy's states and health, rage and shield.
+	static string FightStatus()
+	{
+		CombatManager combat = CombatManager.Get();
+		if (combat == null || !combat.hero || !combat.enemy || EnemyStats.instance == null) return null;
+		PlayerStats player = PlayerStats.instance;
+		EnemyStateAttack attack = combat.enemy.enemyFSM.getAttackState();
+		string move = combat.IsEnemyInAttackState() && attack.GetCurrentMove() != null
+			? string.Format(CultureInfo.InvariantCulture, " {0}{1}{2}", attack.GetCurrentMove().animName, attack.IsDoingComboMove() ? (attack.IsMoreLeftInAttackList() ? " (combo)" : " (combo end)") : "", attack.IsAttackResolved() ? "" : string.Format(CultureInfo.InvariantCulture, " lands in {0:F2}s", attack.GetTimeTillNextAttackLands())) : "";
+		if (combat.IsEnemyCurrentlyInAttackOpening()) move += " (open)";
+		GameObject prompt = combat.hero.mInputPrompter.GetCurrentPrompt();
+		if (combat.IsHeroInRageState()) move += " (hero " + combat.hero.heroFSM.getRageState().GetCurrentRageState() + ")";
+		if (prompt) move += ", prompt " + (prompt.name == "StabIndicator" ? "stab" : "swipe " + (combat.IsHeroInRageState() ? combat.hero.heroFSM.getRageState().GetSwipeArrowDirection() : combat.hero.mInputPrompter.GetCurrentSwipeDirection()));
+		return string.Format(CultureInfo.InvariantCulture, "fight: {0}, hero {1} {2}/{3} rage {4}/{5} block {6}/{7}, enemy {8}{12} {9}/{10}, time scale {11:F2}",
+			combat.mCurrentCombatState, ((HeroStateEnum)combat.hero.heroFSM.GetCurrentStateID()).ToString().Replace("eHS_", ""),
+			player.Health, player.MaxHealth, (int)player.Rage, (int)player.MaxRage, player.Block, player.MaxBlock,
+			((EnemyStateEnum)combat.enemy.enemyFSM.GetCurrentStateID()).ToString().Replace("eES_", ""), EnemyStats.instance.Health, EnemyStats.instance.MaxHealth, Time.timeScale, move);
+	}
+
+	// Runs frames until the fight's status line holds the text (at most 30 s of frames).
+	static void Wait(string text)
+	{
+		Engine.RunUntil(() => FightStatus() != null && FightStatus().Contains(text), 900);
+		Frames(1);
+	}
+
+	// Where an object shows on the screen: through the camera of its own hierarchy (the HUD's), else the main camera.
+	static Vector2 ScreenPoint(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (!go) throw new ArgumentException("no active object named " + name);
+		Camera camera = go.transform.root.GetComponentInChildren<Camera>() ?? Camera.main;
+		return camera.WorldToScreenPoint(go.transform.position);
+	}
+
+	// Holds a finger on the object for the frames.
+	static void Hold(string name, int frames)
+	{
+		Vector2 p = ScreenPoint(name);
+		Engine.Touch(p, TouchPhase.Began);
+		for (int i = 1; i < frames; i++)
+		{
+			Engine.Frame();
+			Engine.Touch(p, TouchPhase.Stationary);
+		}
+		Engine.Frame();
+		Engine.Touch(p, TouchPhase.Ended);
+		Frames(1);
+	}
+
+	// "tap [NAME] [N]": N taps (one) on the object NAME, else in the middle of the screen.
+	static void Tap(string[] w)
+	{
+		int count = 1;
+		bool counted = w.Length > 1 && int.TryParse(w[w.Length - 1], out count);
+		if (!counted) count = 1;
+		Vector2 p = w.Length > (counted ? 2 : 1) ? ScreenPoint(w[1]) : new Vector2(Screen.width / 2, Screen.height / 2);
+		for (int i = 0; i < count; i++)
+		{
+			Engine.Touch(p, TouchPhase.Began);
+			Engine.Frame();
+			Engine.Touch(p, TouchPhase.Ended);
+			Engine.Frame();
+		}
+		Frames(1);
 	}
 
 	static void Touch(Vector2 p)

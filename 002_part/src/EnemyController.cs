@@ -30,6 +30,9 @@ public class EnemyController : MonoBehaviour
 	// Blows in a row the enemy's guard takes before it bashes back with its shield.
 	public int blocksBeforeShieldBash = 3;
 
+	// How long the hit effects last.
+	public float effectLifetime = 2.0f;
+
 	// Shown before its blow lands (seconds of its clip).
 	public float weaponTrailTime = 0.3f;
 
@@ -292,7 +295,7 @@ public class EnemyController : MonoBehaviour
 	{
 		if (effect != null && combatFXSpawnBone != null)
 		{
-			Instantiate(effect, combatFXSpawnBone.transform.position, combatFXSpawnBone.transform.rotation * spin);
+			Destroy(Instantiate(effect, combatFXSpawnBone.transform.position, combatFXSpawnBone.transform.rotation * spin), effectLifetime);
 		}
 	}
 

@@ -52,16 +52,15 @@ public class FullScreenTextController : MonoBehaviour
 
 	public void DoFatalityXPBouns(float time, int xp)
 	{
-		Show(bonusText, "Combat_FatalityXPBonus", time, ref mBonusTimeLeft);
-		bonusText.Text = string.Format(bonusText.Text, xp);
+		Show(bonusText, "Combat_FatalityXPBonus", time, ref mBonusTimeLeft, xp);
 	}
 
-	private void Show(BriteviaText shownText, string tag, float time, ref float timeLeft)
+	private void Show(BriteviaText shownText, string tag, float time, ref float timeLeft, params object[] values)
 	{
-		shownText.Text = StringUtils.GetStringFromStringTag(tag);
+		shownText.Text = string.Format(StringUtils.GetStringFromStringTag(tag), values);
 		shownText.gameObject.active = true;
 		timeLeft = time;
-		Debug.Log("FullScreenText: " + tag);
+		Debug.Log("FullScreenText: " + shownText.Text);
 	}
 
 	void Update()

@@ -30,7 +30,9 @@ public class PlayerStats : MonoBehaviour, ISaveable
 	public int MaxHealth = 0;
 	public int Block = 0;
 	public int MaxBlock = 0;
-	public float Rage = 0.0f;
+	// Rage stays between none and MaxRage.
+	public float Rage { get { return m_rage; } set { m_rage = Mathf.Clamp(value, 0.0f, MaxRage); } }
+	private float m_rage = 0.0f;
 	public float MaxRage = 100.0f;
 	public PlayerTierData[,] TierData = NewTierData();
 	// Per tier: how many times its behemoth was beaten.
@@ -203,8 +205,8 @@ public class PlayerStats : MonoBehaviour, ISaveable
 
 	// ---- Combat ----
 
-	// An enemy is worth a tenth of the experience its level takes to the next.
-	public const int kEnemiesPerLevel = 10;
+	// An enemy is worth a quarter of the experience its level takes to the next.
+	public const int kEnemiesPerLevel = 4;
 
 	// Rage mode takes a full rage bar.
 	public float MinimumRageToActivate()
