@@ -46,6 +46,10 @@ public class ClashManager
 
 	public void Update()
 	{
+		if (!mActive)
+		{
+			return;
+		}
 		float realDelta = Time.deltaTime / Time.timeScale;
 		mTime += realDelta;
 		mProgress -= enemyPushPerSecond * realDelta;

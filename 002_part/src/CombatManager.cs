@@ -868,7 +868,6 @@ public class CombatManager : MonoBehaviour
 	
 	public void TriggerFatality()
 	{
-        CombatStats.instance.currentFightEvents.fatality = true;
         LetterboxController.instance.EnableLetterbox( true, 15.0f );
 
 		bool startedFatality = false;
@@ -879,6 +878,7 @@ public class CombatManager : MonoBehaviour
 		if( fatality != null && mFatalityTracker.WereObjectivesMet() )
 		{
 			mCinematicManager.PlayFatality( fatality );
+			CombatStats.instance.currentFightEvents.fatality = true;
 			startedFatality		= true;
 			mCurrentCombatState = CombatStateEnum.Fatality;
 			FullScreenTextController.instance.DoFatalityText( 1.5f ); 

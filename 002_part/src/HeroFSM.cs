@@ -22,6 +22,12 @@ public class HeroFSM : SimpleFSM
 		AddState(new HeroStateRage(this));
 	}
 
+	// An attack or a recoil can't be cut short: the next action waits until it ends (the states lift this where they allow).
+	protected override void OnStateChange(int previous, int next)
+	{
+		parentController.actionLockout = next == HeroStateID.Attack || next == HeroStateID.Recoil;
+	}
+
 	public HeroState GetCurrentHeroState()
 	{
 		return GetCurrentState() as HeroState;

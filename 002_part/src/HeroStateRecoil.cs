@@ -127,7 +127,7 @@ public class HeroStateRecoil : HeroState
 	
 	public override void OnExit(int nextState)
 	{
-		parentController.actionLockout = false;
+		
         if (nextState != HeroStateID.Recoil)
         {
             mEnemyMoveThatCaused = null;

@@ -217,4 +217,30 @@ public class CombatTests
 		Assert.Equal("XP: " + GatheredLoot.instance.XP, CombatVictoryMenuScript.instance.xpText.Text);
 		Assert.Equal("VictoryStinger", SoundThemeDatabase.instance.GetComponent<SoundThemePlayer>().lastSoundEvent);
 	}
+
+	[Fact]
+	public void TheCameraFollowsTheHeroPlaysItsClipsAndTheEffectsShow()
+	{
+		Fight.Start();
+		ScriptedBrain.Take(Fight.Enemy).moves = new string[] { "attack_t_to_b" };
+		CameraController camera = CameraController.Get();
+		Assert.Equal(Fight.Hero.transform.position + camera.offsetFromPlayer, camera.GetDefaultPosition());
+		Assert.Equal("camera:camera_joint", Camera.main.transform.parent.name);
+
+		Fight.WaitForBlow(0.3f);
+		Fight.Hold(HUDVisible.HudIconsEnum.Block_Button, 12);
+		Assert.Equal("block_recoil", camera.animPlayer.currAnim);
+		Assert.True(GameObject.Find("Hero_Block(Clone)"));
+
+		Fight.Enemy.enemyFSM.ForceStateChangeImmediate(EnemyStateID.Break, true);
+		Assert.Equal("RimGlow", Fight.Enemy.transform.Find("Body").renderer.sharedMaterial.shader.name);
+		Assert.True(HitEffectPostProcController.instance.flash.a > 0);
+		Fight.RunUntil(() => Fight.Hero.heroFSM.GetCurrentStateID() == HeroStateID.Idle);
+		Fight.Swipe(Right);
+		Assert.Equal("l_to_r", camera.animPlayer.currAnim);
+		Fight.RunUntil(() => GameObject.Find("Hero_StandardHit(Clone)"), 30);
+		Assert.True(GameObject.Find("Blood(Clone)"));
+		Fight.RunUntil(() => Fight.Combat.IsEnemyInIdleState(), 300);
+		Assert.Equal("Diffuse", Fight.Enemy.transform.Find("Body").renderer.sharedMaterial.shader.name);
+	}
 }
