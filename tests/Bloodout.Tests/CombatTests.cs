@@ -7,12 +7,21 @@ public class CombatTests
 	static readonly Vector2 Up = new Vector2(0, 1), Right = new Vector2(1, 0), Left = new Vector2(-1, 0);
 
 	[Fact]
-	public void TheFightLoadsItsPartsPlaysTheIntroThenStarts()
+	public void StartingTheCachedGauntletLoadsTheFightsPartsPlaysTheIntroThenStarts()
 	{
-		Fight.Load();
+		Game.Boot();
+		GauntletCard.fightStarted = false;
+		foreach (string key in new string[] { "CURRENT_GAUNTLET_TIER", "CURRENT_GAUNTLET_SEASON", "CURRENT_GAUNTLET_GAUNTLET" })
+		{
+			SingletonSpawningMonoBehaviour<BriteviaPersistentDataCache>.Instance.Save(key, 0);
+		}
+		BriteviaActionSender.SendBriteviaAction("START_GAUNTLET", GameObject.Find("Menu_Main"));
+		Fight.RunUntil(() => EnemyCardMenu.instance != null && EnemyCardMenu.instance.continueButton.active, 300);
+		Assert.Equal("Ruins", Application.loadedLevelName);
 		Assert.NotNull(CameraController.Get());
 		Assert.Equal(CombatStateEnum.COMBAT_STATE_COUNT, Fight.Combat.mCurrentCombatState);
 		Assert.Equal("Mercenary", EnemyCardMenu.instance.nameText.Text);
+		Assert.Equal("Level 1", EnemyCardMenu.instance.levelText.Text);
 
 		EnemyCardMenu.instance.OnContinue();
 		Engine.Run(1);
@@ -27,6 +36,7 @@ public class CombatTests
 		Assert.Equal("CombatBegin", Fight.Combat.mCombatSFXTheme.lastSoundEvent);
 		Engine.Run(30);
 		Assert.InRange(Fight.Combat.fightTimer, 0.9f, 1.1f);
+		GauntletCard.fightStarted = false;
 	}
 
 	[Fact]
