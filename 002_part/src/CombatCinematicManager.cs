@@ -18,11 +18,6 @@ public class CombatCinematicManager
 	private bool mResetCamPose = true;
 	private float mOutroBreakTimeLeft = -1.0f;
 
-	public bool IsPlaying()
-	{
-		return mPlaying;
-	}
-
 	public void PlayIntroAnims()
 	{
 		HeroController hero = CombatManager.Get().hero;

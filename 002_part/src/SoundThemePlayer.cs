@@ -1,12 +1,11 @@
 using UnityEngine;
 
-// Plays the events of its sound theme: one of the event's clips, chosen at random; the last one played is kept.
+// Plays the events of its sound theme: one of the event's clips, chosen at random; the last event played is kept.
 public class SoundThemePlayer : MonoBehaviour
 {
 	public SoundTheme baseTheme;
 
 	public string lastSoundEvent = string.Empty;
-	public string lastClip = string.Empty;
 
 	public void PlaySoundEvent(string eventName)
 	{
@@ -17,7 +16,6 @@ public class SoundThemePlayer : MonoBehaviour
 			return;
 		}
 		lastSoundEvent = eventName;
-		lastClip = soundEvent.clips[Random.Range(0, soundEvent.clips.Count)];
-		Debug.Log("Sound: " + eventName + " (" + lastClip + ")");
+		Debug.Log("Sound: " + eventName + " (" + soundEvent.clips[Random.Range(0, soundEvent.clips.Count)] + ")");
 	}
 }

@@ -20,11 +20,6 @@ public class TimeDilationManager
 		mStarted[(int)state] = false;
 	}
 
-	public bool IsStateStarted(ETimeDilationState state)
-	{
-		return mStarted[(int)state];
-	}
-
 	public void Update()
 	{
 		mTargetScale = 1.0f;
