@@ -410,9 +410,9 @@ public class Behemoth2Brain : EnemyBrainBase
 	
 	void InstantiateEffects()
 	{
-		mGunChargeFX = Instantiate(mData.mGunChargeFX) as GameObject;
-		mGunFireFX = Instantiate(mData.mGunFireFX) as GameObject;
-		mGunGroundFX = Instantiate(mData.mGunGroundFX) as GameObject;
+		mGunChargeFX = UnityEngine.Object.Instantiate(mData.mGunChargeFX) as GameObject;
+		mGunFireFX = UnityEngine.Object.Instantiate(mData.mGunFireFX) as GameObject;
+		mGunGroundFX = UnityEngine.Object.Instantiate(mData.mGunGroundFX) as GameObject;
 		
 		mGunChargeFX.SetActiveRecursively(false);
 		mGunFireFX.SetActiveRecursively(false);
@@ -438,7 +438,7 @@ public class Behemoth2Brain : EnemyBrainBase
 					render.gameObject.active = false;
 				}
 				
-				GameObject orb = Instantiate(mData.mOrbFX) as GameObject;
+				GameObject orb = UnityEngine.Object.Instantiate(mData.mOrbFX) as GameObject;
 				orb.transform.parent = bone.transform;
 				orb.transform.localPosition = Vector3.zero;
 				mOrbEffects.Add(orb);
@@ -496,7 +496,7 @@ public class Behemoth2Brain : EnemyBrainBase
 	
 	void TriggerOrbHitEffect()
 	{
-		GameObject orb = Instantiate(mData.mOrbHitsFX) as GameObject;
+		GameObject orb = UnityEngine.Object.Instantiate(mData.mOrbHitsFX) as GameObject;
 		orb.transform.position = CombatManager.Get().hero.transform.position;
 	}
 	

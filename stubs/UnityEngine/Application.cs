@@ -30,6 +30,18 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 	}
 
+	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+
+	// The phone's own services; no movie plays here, so a movie ends as soon as it starts.
+	public static class Handheld
+	{
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
+		{
+			Debug.Log("Handheld.PlayFullScreenMovie: " + path);
+			return true;
+		}
+	}
+
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done;

@@ -64,7 +64,7 @@ namespace UnityEngine
 			}
 			coroutines.Clear(); destroys.Clear(); loads.Clear(); pendingAwake.Clear(); levels.Clear();
 			inFrame = inLoad = loading = endPhase = creatingTemplate = false;
-			Input.Reset(); Time.Reset(); Random.seed = 0; Screen.Reset(); RenderSettings.Reset();
+			Input.Reset(); Time.Reset(); Random.seed = 0; Screen.Reset(); QualitySettings.Reset(); RenderSettings.Reset();
 			Application.loadedLevelName = "";
 			PlayerPrefs.Invalidate(); AssetLoader.Clear();
 		}

@@ -219,4 +219,14 @@ namespace UnityEngine
 		public static int width = 1024, height = 768;
 		internal static void Reset() { width = 1024; height = 768; }
 	}
+
+	// The project's quality levels (Unity's defaults), the device starting on "Good".
+	public static class QualitySettings
+	{
+		public static readonly string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+		static int level = 3;
+		public static int GetQualityLevel() { return level; }
+		public static void SetQualityLevel(int index) { level = Math.Max(0, Math.Min(index, names.Length - 1)); }
+		internal static void Reset() { level = 3; }
+	}
 }
