@@ -67,8 +67,8 @@ public class Behemoth2Brain : EnemyBrainBase
 				if (takeOutOldCombos.Contains(mData.mBreakableCombos[count].comboId))
 				{
 					Debug.LogError("Behemoth2BrainData: The current personality settings have no breakable combos available.");
+					break;
 				}
-				break;
 			}
 			
 			if (takeOutOldCombos.Contains(mData.mBreakableCombos[count].comboId))

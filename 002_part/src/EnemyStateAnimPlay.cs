@@ -33,12 +33,14 @@ public class EnemyStateAnimPlay : EnemyState
         if (finishAnimFirst)
         {
             previousAnim = GetPreviousAnim(previousState);
-            if (previousAnim != null)
+            // Only a clip still playing that doesn't loop will end and start the queue.
+            finishAnimFirst = previousAnim != null && parentController.animPlayer.IsPlaying(previousAnim) && parentController.animPlayer[previousAnim].wrapMode != WrapMode.Loop;
+            if (finishAnimFirst)
             {
                 animFinished = false;
             }
         }
-        else
+        if (!finishAnimFirst)
         {
             if (!PlayFirstAnimInQueue())
             {

@@ -6,10 +6,12 @@ public class InGameMenuHelper : MonoBehaviour
 	public static InGameMenuHelper instance = null;
 
 	public GameObject reviveScreen;
+	private GameObject mReviveScreen;
 
 	void Awake()
 	{
 		instance = this;
+		reviveScreen.SetActiveRecursively(false);
 	}
 
 	void OnDestroy()
@@ -20,15 +22,18 @@ public class InGameMenuHelper : MonoBehaviour
 		}
 	}
 
+	// Each death opens a fresh copy of the level's hidden revive screen, which sets itself up when it starts.
 	public void DisplayReviveScreen()
 	{
 		ShowHUD(false);
-		reviveScreen.SetActiveRecursively(true);
+		mReviveScreen = PaperDollUtility.InstantiateChild(reviveScreen, reviveScreen.transform.parent, false);
+		mReviveScreen.name = reviveScreen.name;
+		mReviveScreen.SetActiveRecursively(true);
 	}
 
 	public void CloseReviveOpenCombat()
 	{
-		reviveScreen.SetActiveRecursively(false);
+		Destroy(mReviveScreen);
 		ShowHUD(true);
 	}
 

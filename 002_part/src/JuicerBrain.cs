@@ -42,24 +42,24 @@ public class JuicerBrain : EnemyBrainBase
 
 	private void InitJuicingEffects()
 	{
-		this.mJuicedEffects = new List<GameObject>(3);
+		this.mJuicedEffects = new List<GameObject>(new GameObject[3]);
 		if (this.mData.headChargeEffect != null)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate(this.mData.headChargeEffect) as GameObject;
 			PaperDollUtility.AttachChild(gameObject, this.mData.headEffectBone.transform, false);
-			this.mJuicedEffects.Add(gameObject);
+			this.mJuicedEffects[(int)JuicerBrain.EJuiceEffects.EHeadCharge] = gameObject;
 		}
 		if (this.mData.chestChargeEffect != null)
 		{
 			GameObject gameObject2 = UnityEngine.Object.Instantiate(this.mData.chestChargeEffect) as GameObject;
 			PaperDollUtility.AttachChild(gameObject2, this.mData.chestEffectBone.transform, false);
-			this.mJuicedEffects.Add(gameObject2);
+			this.mJuicedEffects[(int)JuicerBrain.EJuiceEffects.EChestCharge] = gameObject2;
 		}
 		if (this.mData.powerdownEffect != null)
 		{
 			GameObject gameObject3 = UnityEngine.Object.Instantiate(this.mData.powerdownEffect) as GameObject;
 			PaperDollUtility.AttachChild(gameObject3, this.mData.headEffectBone.transform, false);
-			this.mJuicedEffects.Add(gameObject3);
+			this.mJuicedEffects[(int)JuicerBrain.EJuiceEffects.EHeadCaugh] = gameObject3;
 		}
 		for (int i = 0; i < 3; i++)
 		{

@@ -55,7 +55,7 @@ public class ReviveMenuSetup : MonoBehaviour
 		
 		if(!ApplicationSettings.instance.Tutorial_Combat_ReviveComplete)
 		{
-			StoreItemData cardData = new StoreItemData();
+			cardData = new StoreItemData();
 			cardData.cardType = EStoreCardType.StoreCard_ReviveSingle;
 			cardData.hardCost = 0;
 			cardData.itemQuantity = 1;
