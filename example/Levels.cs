@@ -15,6 +15,7 @@ public static class Levels
 			case "TapJoy": new GameObject("TapJoyScene").AddComponent<TapJoySceneScript>(); break;
 			case "StartScene": new GameObject("StartScene"); break;
 			case "PlayHavenTest": new GameObject("TestSceneManager").AddComponent<TestSceneManager>(); break;
+			case "AnimationTest": AnimationTest(); break;
 			case "TutorialCity": case "Ruins": case "Cathedral": case "Airport": case "Skyscraper": Fight(); break;
 			default: Debug.LogError("Level '" + level + "' couldn't be loaded because it has not been added to the build settings."); break;
 		}
@@ -31,6 +32,16 @@ public static class Levels
 		new GameObject("defaultFatalityMarker");
 		new GameObject("ScenePauseManager").AddComponent<ScenePauseManager>();
 		Object.Instantiate(Resources.Load("Combat/CombatUI"));
+	}
+
+	// A debug scene: a hero and an enemy playing their clips with the fight's classes removed.
+	static void AnimationTest()
+	{
+		new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+		foreach (string prefab in new string[] { "Characters/Hero_Normal", "Enemies/Doctor" })
+		{
+			((GameObject)Object.Instantiate(Resources.Load(prefab))).AddComponent<HeroEnemyAnimationOverrider>();
+		}
 	}
 
 	static void MainMenu()

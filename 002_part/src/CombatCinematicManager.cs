@@ -13,6 +13,8 @@ public class CombatCinematicManager
 	// Shown while a skippable cinematic plays (SpeedUpCutsceneMenu registers them).
 	public GameObject mSpeedupCutsceneObject;
 	public BriteviaButton mSpeedupButton;
+	public float mSpeedupScale = 3.0f;
+	private bool mSpeedingUp = false;
 
 	private bool mPlaying = false;
 	private bool mResetCamPose = true;
@@ -136,10 +138,45 @@ public class CombatCinematicManager
 			return;
 		}
 
+		bool speedUp = mPlaying && IsSpeedupButtonHeld();
+		if (speedUp || mSpeedingUp)
+		{
+			SetSpeedup(speedUp);
+		}
+
 		if (mPlaying && IsHeroDone() && IsEnemyDone())
 		{
 			Finish();
 		}
+	}
+
+	// A finger on the speed-up button, seen through its own camera.
+	private bool IsSpeedupButtonHeld()
+	{
+		if (mSpeedupButton == null || !mSpeedupButton.gameObject.active || mSpeedupButton.collider == null)
+		{
+			return false;
+		}
+		Camera camera = mSpeedupButton.transform.root.GetComponentInChildren<Camera>();
+		RaycastHit hit;
+		foreach (Touch touch in Input.touches)
+		{
+			if (mSpeedupButton.collider.Raycast(camera.ScreenPointToRay(touch.position), out hit, 10000.0f))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	// While the speed-up button is held the cinematic's clips play faster.
+	private void SetSpeedup(bool speedUp)
+	{
+		mSpeedingUp = speedUp;
+		float speed = speedUp ? mSpeedupScale : 1.0f;
+		CombatManager.Get().hero.animPlayer.currAnimSpeed = speed;
+		CombatManager.Get().enemy.animPlayer.currAnimSpeed = speed;
+		CameraController.Get().animPlayer.currAnimSpeed = speed;
 	}
 
 	private bool IsHeroDone()
@@ -166,6 +203,10 @@ public class CombatCinematicManager
 	private void Finish()
 	{
 		mPlaying = false;
+		if (mSpeedingUp)
+		{
+			SetSpeedup(false);
+		}
 		if (mSpeedupCutsceneObject != null)
 		{
 			mSpeedupCutsceneObject.SetActiveRecursively(false);

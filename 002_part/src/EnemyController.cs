@@ -80,6 +80,15 @@ public class EnemyController : MonoBehaviour
 	// The enemies without a brain of their own fight with the base brain.
 	private EnemyBrainBase CreateBrain(EnemyBrainTypes brainType)
 	{
+		switch (brainType)
+		{
+		case EnemyBrainTypes.Doctor:
+			return new DoctorBrain();
+		case EnemyBrainTypes.Juicer:
+			return new JuicerBrain();
+		case EnemyBrainTypes.Behemoth2:
+			return new Behemoth2Brain();
+		}
 		return new EnemyBrainBase();
 	}
 

@@ -183,7 +183,7 @@ namespace UnityEngine
 			foreach (GameObject go in Live().ToArray()) comps.AddRange(go.components);
 			var scripts = comps.OfType<MonoBehaviour>().ToList();
 			foreach (MonoBehaviour mb in scripts)
-				if (!mb.started && CanRun(mb)) { mb.started = true; Call(mb, "Start"); }
+				if (!mb.started && CanRun(mb) && !Doomed(mb)) { mb.started = true; Call(mb, "Start"); }
 			foreach (MonoBehaviour mb in scripts) if (mb.started && CanRun(mb)) Call(mb, "Update");
 			TickCoroutines();
 			foreach (Animation a in comps.OfType<Animation>()) if (CanRun(a)) a.Tick(Time.deltaTime);
@@ -203,6 +203,11 @@ namespace UnityEngine
 		}
 
 		// ---- Destroy ----
+		// A script destroyed before its first frame (in an Awake) never starts.
+		static bool Doomed(Component c)
+		{
+			return destroys.Any(d => d.due <= Time.t && (d.obj == c || d.obj == c.gameObject));
+		}
 		internal static void Destroy(Object obj, float delay)
 		{
 			if (!Object.IsNull(obj)) destroys.Add(new Pending { obj = obj, due = Time.t + delay });

@@ -95,6 +95,7 @@ namespace UnityEngine
 		public void SetFloat(string propertyName, float v) { floats[propertyName] = v; }
 		public float GetFloat(string propertyName) { float v; return floats.TryGetValue(propertyName, out v) ? v : 0f; }
 		public void SetTexture(string propertyName, Texture t) { textures[propertyName] = t; }
+		public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
 		public bool HasProperty(string propertyName) { return true; }
 		public int renderQueue = 2000;
 		// The shader's tag; headless shaders declare none.
