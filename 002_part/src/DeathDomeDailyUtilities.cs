@@ -92,11 +92,11 @@ public class DeathDomeDailyUtilities : MonoBehaviour {
 
 					for(int i = 0; i < DeathDomeDailyData.Instance.ConsecutiveDayCount; i++)
 					{
-						if(!GWalletHelper.AddCurrency((int)CombatNumbersTable.instance.GetValue(ECombatNumber.PremiumCurrencyDailyAward1 + i), "CREDIT_IN_GAME_AWARD", "Daily Bonus - 1"))
+						if(!GWalletHelper.AddCurrency((int)CombatNumbersTable.instance.GetValue(ECombatNumber.DDD_Day1_HC + i), "CREDIT_IN_GAME_AWARD", "Daily Bonus - 1"))
 						{
-							PlayerInventory.instance.currencyHard += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.PremiumCurrencyDailyAward1 + i);
+							PlayerInventory.instance.currencyHard += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.DDD_Day1_HC + i);
 						}
-						PlayerInventory.instance.currencySoft += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.PremiumCurrencyDailyAward1 + (i - 5));
+						PlayerInventory.instance.currencySoft += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.DDD_Day1_HC + (i - 5));
 					}
 					
 					DeathDomeDailyData.Instance.m_LastAward_Day = DateTime.Now.Day;
@@ -129,11 +129,11 @@ public class DeathDomeDailyUtilities : MonoBehaviour {
 				
 			for( int i = 0; i < DeathDomeDailyData.Instance.ConsecutiveDayCount; i++)
 			{
-				if(!GWalletHelper.AddCurrency((int)CombatNumbersTable.instance.GetValue(ECombatNumber.PremiumCurrencyDailyAward1 + i), "CREDIT_IN_GAME_AWARD", "Daily Bonus - 2"))
+				if(!GWalletHelper.AddCurrency((int)CombatNumbersTable.instance.GetValue(ECombatNumber.DDD_Day1_HC + i), "CREDIT_IN_GAME_AWARD", "Daily Bonus - 2"))
 				{
-					PlayerInventory.instance.currencyHard += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.PremiumCurrencyDailyAward1 + i);
+					PlayerInventory.instance.currencyHard += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.DDD_Day1_HC + i);
 				}
-				PlayerInventory.instance.currencySoft += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.PremiumCurrencyDailyAward1 + (i - 5));
+				PlayerInventory.instance.currencySoft += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.DDD_Day1_HC + (i - 5));
 			}
 			
 			DeathDomeDailyData.Instance.m_LastAward_Day = DateTime.Now.Day;
@@ -157,11 +157,11 @@ public class DeathDomeDailyUtilities : MonoBehaviour {
 			DeathDomeDailyData.Instance.ConsecutiveDayCount = 1;
 			for( int i = 0; i < DeathDomeDailyData.Instance.ConsecutiveDayCount; i++)
 			{
-				if(!GWalletHelper.AddCurrency((int)CombatNumbersTable.instance.GetValue(ECombatNumber.PremiumCurrencyDailyAward1 + i), "CREDIT_IN_GAME_AWARD", "Daily Bonus - 5"))
+				if(!GWalletHelper.AddCurrency((int)CombatNumbersTable.instance.GetValue(ECombatNumber.DDD_Day1_HC + i), "CREDIT_IN_GAME_AWARD", "Daily Bonus - 5"))
 				{
-					PlayerInventory.instance.currencyHard += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.PremiumCurrencyDailyAward1 + i);
+					PlayerInventory.instance.currencyHard += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.DDD_Day1_HC + i);
 				}
-				PlayerInventory.instance.currencySoft += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.PremiumCurrencyDailyAward1 + (i - 5));
+				PlayerInventory.instance.currencySoft += (int)CombatNumbersTable.instance.GetValue(ECombatNumber.DDD_Day1_HC + (i - 5));
 			}
 				
 			dailyLoginPopup = Instantiate(deathDomeDailyPopupMenu_pf) as GameObject;

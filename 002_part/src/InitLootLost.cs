@@ -20,7 +20,7 @@ public class InitLootLost : MonoBehaviour
 	
 	public void SetupLootLostMenu()
 	{
-		int keynum = (GatheredLoot.instance.key) == Pickup.Key ? 0 : 1;
+		int keynum = (GatheredLoot.instance.key) == EKeyPiece.None ? 0 : 1;
 		int itemslost = GatheredLoot.instance.equipment.Count;
 		int consumableslost = GatheredLoot.instance.consumables.Count;
 		

@@ -77,10 +77,15 @@ public class PlayerInventory : MonoBehaviour, ISaveable
 		}
 	}
 
+	public List<EquipmentInstance> GetEquipmentOfType(EItemType type)
+	{
+		return equipment.FindAll(item => item.baseType != null && item.baseType.type == type);
+	}
+
 	// Every item of the type the player has or could buy: the owned ones, and a new one of each other in the tables.
 	public List<EquipmentInstance> GetAvailableGear(EItemType type)
 	{
-		List<EquipmentInstance> gear = equipment.FindAll(item => item.baseType != null && item.baseType.type == type);
+		List<EquipmentInstance> gear = GetEquipmentOfType(type);
 		foreach(EquipmentData data in EquipmentDatabase.instance.GetEquipmentTable(type).EnumerateRecords<EquipmentData>())
 		{
 			if(!OwnsEquipment(data.UID))

@@ -1,4 +1,4 @@
-// Stand-in for the iTween library: MoveTo through the frame loop, then the oncomplete message.
+// Stand-in for the iTween library: MoveTo, ScaleTo and ScaleFrom through the frame loop, then the oncomplete message.
 using System.Collections;
 using UnityEngine;
 
@@ -6,7 +6,7 @@ public class iTween : MonoBehaviour
 {
 	Vector3 from, to;
 	float time, delay, elapsed;
-	bool linear, running;
+	bool linear, running, scale;
 	string onComplete;
 	GameObject onCompleteTarget;
 	object onCompleteParams;
@@ -23,12 +23,32 @@ public class iTween : MonoBehaviour
 		MoveTo(target, Hash("position", position, "time", time));
 	}
 
+	// Scales to the size over the time (ScaleFrom: from the size back to the present one).
+	public static void ScaleTo(GameObject target, Vector3 size, float time)
+	{
+		Run(target, Hash("position", size, "time", time), true);
+	}
+
+	public static void ScaleFrom(GameObject target, Vector3 size, float time)
+	{
+		Vector3 present = target.transform.localScale;
+		target.transform.localScale = size;
+		ScaleTo(target, present, time);
+	}
+
 	// Keys read: position (Vector3 or Transform), time, delay, easetype ("linear", else iTween's default easeOutExpo),
-	// oncomplete, oncompletetarget, oncompleteparams. A new MoveTo replaces a running one on the same object.
+	// oncomplete, oncompletetarget, oncompleteparams.
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
-		foreach (iTween old in target.GetComponents<iTween>()) { old.running = false; Destroy(old); }
+		Run(target, args, false);
+	}
+
+	// A new tween replaces a running one of the same kind (move or scale) on the object.
+	static void Run(GameObject target, Hashtable args, bool scale)
+	{
+		foreach (iTween old in target.GetComponents<iTween>()) if (old.scale == scale) { old.running = false; Destroy(old); }
 		iTween tw = target.AddComponent<iTween>();
+		tw.scale = scale;
 		object p = args["position"];
 		tw.to = p is Transform ? ((Transform)p).position : (Vector3)p;
 		tw.time = args.ContainsKey("time") ? System.Convert.ToSingle(args["time"]) : 1f;
@@ -44,11 +64,12 @@ public class iTween : MonoBehaviour
 	{
 		if (!running) return;
 		if (delay > 0f) { delay -= Time.deltaTime; return; }
-		if (elapsed == 0f) from = transform.position;
+		if (elapsed == 0f) from = scale ? transform.localScale : transform.position;
 		elapsed += Time.deltaTime;
 		float t = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
 		float k = linear ? t : 1f - Mathf.Pow(2f, -10f * t);
-		transform.position = t >= 1f ? to : from + (to - from) * k;
+		Vector3 now = t >= 1f ? to : from + (to - from) * k;
+		if (scale) transform.localScale = now; else transform.position = now;
 		if (t < 1f) return;
 		running = false;
 		Destroy(this);
