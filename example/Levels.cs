@@ -14,6 +14,8 @@ public static class Levels
 			case "Store": Store(); break;
 			case "TapJoy": new GameObject("TapJoyScene").AddComponent<TapJoySceneScript>(); break;
 			case "StartScene": new GameObject("StartScene"); break;
+			case "blankInventory": new GameObject("blankInventory").AddComponent<ResourceUnloadAndLoadLevel>().LevelName = InitialGameSetup.GetMenuSceneName(); break;
+			case "blankStore": new GameObject("blankStore").AddComponent<ResourceUnloadAndLoadLevel>().LevelName = "Store"; break;
 			case "PlayHavenTest": new GameObject("TestSceneManager").AddComponent<TestSceneManager>(); break;
 			case "TutorialCity": case "Ruins": case "Cathedral": case "Airport": case "Skyscraper": new GameObject("Environment"); break;
 			default: Debug.LogError("Level '" + level + "' couldn't be loaded because it has not been added to the build settings."); break;
@@ -60,7 +62,11 @@ public static class Levels
 		EquipmentSelectMenuScript equipment = inventory.AddComponent<EquipmentSelectMenuScript>();
 		equipment.m_scrollList = Child("EquipmentList", inventory).AddComponent<BriteviaScrollList>();
 		equipment.m_cardPrefab = (GameObject)Resources.Load("Cards/EquipmentCard");
-		Child("Menu_GauntletSelect", frontEnd, false);
+		Child("Menu_EquipmentSelect_Weapon", inventory);
+		GauntletSelect(Child("Menu_GauntletSelect", frontEnd, false));
+		WeaponUpsell(Child("Menu_WeaponUpsell", frontEnd, false));
+		new GameObject("GauntletSelect2").AddComponent<GauntletSelect2Script>();
+		new GameObject("DeathDomeDailyUtilities").AddComponent<DeathDomeDailyUtilities>().deathDomeDailyPopupMenu_pf = Prefab("Popups/Popup_DeathDomeDaily");
 		Child("Menu_Stats", new GameObject("Stats"), false);
 		GameObject popups = new GameObject("Popups");
 		foreach (string popup in new[] { "Popup_Equipment_FullStats", "Popup_Purchase_Equipment", "Popup_StoreItemData", "Popup_StoreItemData_2SC", "Popup_StoreItemData_HC" })
@@ -80,6 +86,51 @@ public static class Levels
 		LoadLevelAdditive additive = new GameObject("LoadStartScene").AddComponent<LoadLevelAdditive>();
 		additive.LevelName = "StartScene";
 		additive.IsAsync = true;
+	}
+
+	// The gauntlet select menu: the tiers' map pages (one shown at a time) with their page dots (a tap views the
+	// page), and the grid of gauntlet cards, each kept hidden until the menu shows.
+	static void GauntletSelect(GameObject menu)
+	{
+		menu.AddComponent<BriteviaTweener>();
+		GauntletSelectScript select = menu.AddComponent<GauntletSelectScript>();
+		select.scrollList = Child("Maps", menu).AddComponent<BriteviaScrollList>();
+		select.scrollList.Size = select.scrollList.iconSize = new Vector2(1024, 768);
+		select.mapPrefab = Prefab("Menus/GauntletSelectTier");
+		for (int page = 0; page < GauntletList.kTiers; page++)
+		{
+			GameObject dot = Child("Page" + (page + 1), menu);
+			Button(dot, menu, "SetCurrentPage").onPressArg = page;
+			select.pageIndicators.Add(dot);
+			Child("SPRITE_dot_full", dot);
+		}
+		GameObject cards = Child("Cards", menu);
+		for (int tier = 0; tier < GauntletList.kTiers; tier++)
+			for (int gauntlet = 0; gauntlet < GauntletList.kGauntlets; gauntlet++)
+			{
+				GauntletCard card = ((GameObject)Object.Instantiate(Prefab("Menus/GauntletCard"))).GetComponent<GauntletCard>();
+				card.name = "GauntletCard_" + (tier + 1) + "_" + (gauntlet + 1);
+				card.transform.parent = cards.transform;
+				card.tier = tier;
+				card.gauntlet = gauntlet;
+				card.gameObject.SetActiveRecursively(false);
+			}
+	}
+
+	// The weapon upsell: the recommended weapon's card beside the one equipped, the gauntlet's power and weakness.
+	static void WeaponUpsell(GameObject menu)
+	{
+		WeaponUpsellMenu upsell = Child("WeaponUpsell", menu, false).AddComponent<WeaponUpsellMenu>();
+		upsell.m_recommendedItemPrefab = upsell.m_ownedItemPrefab = Prefab("Cards/EquipmentCard").GetComponentInChildren<ArmamentCard>();
+		upsell.recommendedObj = Child("Recommended", upsell.gameObject);
+		upsell.ownedObj = Child("Owned", upsell.gameObject);
+		upsell.powerText = Text(Child("Power", upsell.gameObject));
+		(upsell.bluntText = Text(Child("Blunt", upsell.gameObject))).Text = "Any weapon";
+		(upsell.fireText = Text(Child("Fire", upsell.gameObject))).Text = "Weak to fire";
+		(upsell.shockText = Text(Child("Shock", upsell.gameObject))).Text = "Weak to shock";
+		(upsell.poisonText = Text(Child("Poison", upsell.gameObject))).Text = "Weak to poison";
+		Button(Child("ContinueButton", upsell.gameObject), upsell.gameObject, "OnContinueTapped");
+		Button(Child("InventoryButton", upsell.gameObject), upsell.gameObject, "OnInventoryTapped");
 	}
 
 	static void Options()

@@ -33,9 +33,11 @@ public static class Program
 					case "swipe": Swipe(P(w, 1), P(w, 3)); break;
 					case "press": Press(w); break;
 					case "action": Action(w[1]); break;
+					case "show": Show(w[1]); break;
+					case "sleep": Sleep(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 					case "load": Application.LoadLevel(w[1]); Frames(1); break;
 					case "quit": Quit(); return 0;
-					default: Say("unknown command: " + w[0] + " (frames N, touch X Y, swipe X1 Y1 X2 Y2, press BUTTON, press NAME METHOD [ARG], action NAME, load LEVEL, quit)"); break;
+					default: Say("unknown command: " + w[0] + " (frames N, touch X Y, swipe X1 Y1 X2 Y2, press BUTTON, press NAME METHOD [ARG], action NAME, show NAME, sleep SECONDS, load LEVEL, quit)"); break;
 				}
 			}
 			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Say("bad arguments: " + line); }
@@ -114,6 +116,30 @@ public static class Program
 		GameObject named = GameObject.Find(name);
 		return named ? named.GetComponentInChildren<BriteviaButton>() : UnityEngine.Object.FindObjectsOfType(typeof(BriteviaButton)).Cast<BriteviaButton>()
 			.FirstOrDefault(b => b.transform.parent != null && b.transform.parent.GetComponentsInChildren<BriteviaText>().Any(t => t.Text.Trim() == name));
+	}
+
+	// Lets the seconds of real time pass, running frames meanwhile (for what the game times by the clock).
+	static void Sleep(float seconds)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (DateTime.Now < end)
+		{
+			System.Threading.Thread.Sleep(1000 / 30);
+			Engine.Frame();
+		}
+		Frames(1);
+	}
+
+	// What the player reads on the object NAME (or at the "A/B" path): its showing texts, and its tinted sprites.
+	static void Show(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (!go) { Say("no active object named " + name); return; }
+		foreach (BriteviaWidget w in go.GetComponentsInChildren<BriteviaWidget>())
+		{
+			if (w is BriteviaText && ((BriteviaText)w).Text != "") Say(w.name + ": " + ((BriteviaText)w).Text);
+			else if (w is BriteviaSprite && w.EnabledColor != Color.white) Say(w.name + " tinted " + w.EnabledColor);
+		}
 	}
 
 	// Sent from the popup on top if one is showing, else from the menu the last MENU_ action showed, else from the first menu showing.

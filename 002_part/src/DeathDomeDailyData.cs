@@ -96,9 +96,9 @@ public class DeathDomeDailyData : MonoBehaviour, ISaveable
 
     // Data
     public bool m_DidAwardToday = false;
-    public int m_LastAward_Day = 0;
-    public int m_LastAward_Month = 0;
-    public int m_LastAward_Year = 0;
+    public int m_LastAward_Day = 1;
+    public int m_LastAward_Month = 1;
+    public int m_LastAward_Year = 1;
     public int m_ConsecutiveDayCount = 3;
     public int m_DailyBonusFightsLeft = 3;
 

@@ -27,7 +27,7 @@ public class DeathDomeDailyUtilities : MonoBehaviour {
 
 	void Start () 
 	{
-	
+		DeathDomeDailyPopupChecker();
 	}
 	
 	// Update is called once per frame

@@ -11,7 +11,8 @@ public class GauntletUnlockEffect
 		Wait,
 		TierUp,
 		SeasonUp,
-		GauntletUnlock,
+		// A gauntlet just unlocked: its card shows locked, then unlocks.
+		GauntletUnlock = Locked,
 	}
 
 	public int Tier;

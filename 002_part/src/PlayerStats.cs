@@ -126,6 +126,7 @@ public class PlayerStats : MonoBehaviour, ISaveable
 		}
 		if(CurrentLevel != levelBefore)
 		{
+			SingletonSpawningMonoBehaviour<BriteviaPersistentDataCache>.Instance.Save("PRE_LEVEL_UP_MAX_HEALTH", MaxHealth);
 			Debug.Log("PlayerStats: level " + CurrentLevel);
 			initializeStats(false);
 		}

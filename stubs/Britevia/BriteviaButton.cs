@@ -1,5 +1,6 @@
 // Stands in for the Britevia UI framework's button: a tap that reaches it (InputRouter) sends its onPress
-// message, with onPressArg, to its Handler object (its own object when none is set); nothing is drawn.
+// message, with onPressArg, to its Handler object (its own object when none is set), and its onPressAction as a
+// Britevia action from the button; nothing is drawn.
 using UnityEngine;
 
 public class BriteviaButton : BriteviaWidget, IInputHandler
@@ -11,6 +12,7 @@ public class BriteviaButton : BriteviaWidget, IInputHandler
 	public GameObject Handler;
 	public string onPress;
 	public BriteviaSendMessageSupport.Argument onPressArg;
+	public string onPressAction;
 
 	// The player's tap on this button, routed as the input system routes it.
 	public InputRouter.InputResponse Press()
@@ -21,6 +23,11 @@ public class BriteviaButton : BriteviaWidget, IInputHandler
 	public void HandleInput(InputCrawl inputCrawl, out InputRouter.InputResponse response)
 	{
 		response = InputRouter.InputResponse.Unhandled;
+		if (Enabled && !string.IsNullOrEmpty(onPressAction))
+		{
+			BriteviaActionSender.SendBriteviaAction(onPressAction, gameObject);
+			response = InputRouter.InputResponse.Handled;
+		}
 		if (!Enabled || string.IsNullOrEmpty(onPress))
 		{
 			return;

@@ -55,6 +55,7 @@ public class BriteviaScrollList : BriteviaWidget
 	public void SnapTo(int index, SelectionSnap snap)
 	{
 		SetOffset(new Vector2(-index * (iconSize.x + iconSpacing.x), m_offset.y));
+		Debug.Log("Britevia: " + name + " snapped to item " + index);
 	}
 
 	public void Reframe()
