@@ -1,11 +1,13 @@
 using UnityEngine;
 
-// Switches between the fight's HUD and its menus: the revive screen when the hero falls, the HUD again when he rises.
+// Switches between the fight's HUD and its menus: the revive screen when the hero falls, the HUD again when he rises;
+// from the win screen to the scavenging, and after the last round to the gauntlet complete screen.
 public class InGameMenuHelper : MonoBehaviour
 {
 	public static InGameMenuHelper instance = null;
 
 	public GameObject reviveScreen;
+	public GauntletCompleteMenuScript gauntletCompleteScreen;
 
 	void Awake()
 	{
@@ -30,6 +32,27 @@ public class InGameMenuHelper : MonoBehaviour
 	{
 		reviveScreen.SetActiveRecursively(false);
 		ShowHUD(true);
+	}
+
+	// The win screen's continue: the camera's loot clip plays, then the scavenging.
+	public void ContinueAfterVictory()
+	{
+		GetComponent<InCombatScreenManager>().summaryScreen.SetActiveRecursively(false);
+		CameraController.Get().PlayScavangeIntro();
+	}
+
+	// The menu camera moves to the gauntlet complete screen, which shows what was gathered; while the daily bonus
+	// lasts, the fight spends one of its fights and its popup tells how many are left.
+	public void DisplayGauntletCompleteScreen()
+	{
+		gauntletCompleteScreen.gameObject.SetActiveRecursively(true);
+		gauntletCompleteScreen.m_transitionManager.Transition(gauntletCompleteScreen.gameObject, gauntletCompleteScreen.m_transitionTime);
+		gauntletCompleteScreen.StartCoroutine(gauntletCompleteScreen.SetupGauntletCompletedMenu());
+		if (DeathDomeDailyData.Instance.DidAwardToday && DeathDomeDailyData.Instance.DailyBonusFightsLeft > 0)
+		{
+			DeathDomeDailyData.Instance.DailyBonusFightsLeft--;
+			PaperDollUtility.InstantiateChild(gauntletCompleteScreen.m_DDD_FightSuccessfull_Popup_pf, gauntletCompleteScreen.transform, true);
+		}
 	}
 
 	private void ShowHUD(bool show)

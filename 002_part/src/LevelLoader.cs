@@ -29,8 +29,10 @@ public class LevelLoader : MonoBehaviour
 	// The enemy's record, its prefabs loaded, held until the fight no longer needs it.
 	private DataBundleRecordHandle<EnemyData> m_enemyRecord = null;
 
+	// A gauntlet begins with nothing gathered.
 	public void BeginGauntlet(Gauntlet gauntlet)
 	{
+		GatheredLoot.instance.ClearAllGatheredLoot();
 		CurrentGauntlet.instance.gauntlet = gauntlet;
 		gauntlet.currentRound = 0;
 		StartCoroutine(LoadRound(gauntlet.levelData[0]));
@@ -109,6 +111,22 @@ public class LevelLoader : MonoBehaviour
 		unlock.Tier = tier;
 		unlock.Gauntlet = gauntlet;
 		PlayerStats.instance.GauntletUnlocks.Add(unlock);
+	}
+
+	// The round's fight is won and scavenged: the next round's fight loads, or the gauntlet complete screen shows.
+	// The combat tutorial was the player's first fight, so the daily bonus may come from now on.
+	public void OnRoundWon()
+	{
+		DeathDomeDailyData.Instance.m_After2ndFight = true;
+		Gauntlet gauntlet = CurrentGauntlet.instance.gauntlet;
+		if(gauntlet.currentRound + 1 < gauntlet.levelData.Count)
+		{
+			StartCoroutine(LoadRound(gauntlet.levelData[++gauntlet.currentRound]));
+		}
+		else
+		{
+			InGameMenuHelper.instance.DisplayGauntletCompleteScreen();
+		}
 	}
 
 	public void FreeEnemy()

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // The scavenging after a won fight: it starts when the camera's loot clip ends, and points may be grabbed for
-// Scavenge_GrabLength seconds.
+// Scavenge_GrabLength seconds; then the round is over.
 public class ScavengeGrabManager : MonoBehaviour
 {
 	private static ScavengeGrabManager mInstance = null;
@@ -46,6 +46,10 @@ public class ScavengeGrabManager : MonoBehaviour
 		if (grabTimeLeft > 0.0f)
 		{
 			grabTimeLeft -= Time.deltaTime;
+			if (grabTimeLeft <= 0.0f)
+			{
+				LevelLoader.instance.OnRoundWon();
+			}
 		}
 	}
 }
