@@ -55,9 +55,9 @@ public class LevelLoader : MonoBehaviour
 		LoadingScreen.instance.Close();
 	}
 
-	// The gauntlet was won: it counts as played, its enemies' classes are known, the key piece found in it is the tier's, the next gauntlet of the
-	// tier opens (after the behemoth, which takes the keys back, the next tier) and becomes the current one. The
-	// gauntlet menu is told what to show.
+	// The gauntlet was won: it counts as played, its enemies' classes are known, the key piece found in it is the
+	// tier's, the next gauntlet of the tier opens (after the behemoth, which takes the keys back, the next tier) and
+	// becomes the current one. The gauntlet menu is told what to show.
 	public void LoadNextGauntlet()
 	{
 		Gauntlet won = CurrentGauntlet.instance.gauntlet;
