@@ -39,8 +39,9 @@ public static class Program
 					case "show": Show(w[1]); break;
 					case "sleep": Sleep(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 					case "load": Application.LoadLevel(w[1]); Frames(1); break;
+					case "background": Engine.Pause(true); Frames(1); Engine.Pause(false); Frames(1); break;
 					case "quit": Quit(); return 0;
-					default: Say("unknown command: " + w[0] + " (frames N, touch X Y, swipe X1 Y1 X2 Y2, hold NAME N, tap [NAME] [N], wait TEXT, press BUTTON, press NAME METHOD [ARG], action NAME, show NAME, sleep SECONDS, load LEVEL, quit)"); break;
+					default: Say("unknown command: " + w[0] + " (frames N, touch X Y, swipe X1 Y1 X2 Y2, hold NAME N, tap [NAME] [N], wait TEXT, press BUTTON, press NAME METHOD [ARG], action NAME, show NAME, sleep SECONDS, load LEVEL, background, quit)"); break;
 				}
 			}
 			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Say("bad arguments: " + line); }
