@@ -79,11 +79,12 @@ public static class Program
 		string move = combat.IsEnemyInAttackState() && attack.GetCurrentMove() != null
 			? string.Format(CultureInfo.InvariantCulture, " {0}{1}{2}", attack.GetCurrentMove().animName, attack.IsDoingComboMove() ? (attack.IsMoreLeftInAttackList() ? " (combo)" : " (combo end)") : "", attack.IsAttackResolved() ? "" : string.Format(CultureInfo.InvariantCulture, " lands in {0:F2}s", attack.GetTimeTillNextAttackLands())) : "";
 		if (combat.IsEnemyCurrentlyInAttackOpening()) move += " (open)";
+		if (combat.enemy.IsPaused() || combat.enemy.animPlayer.currAnimSpeed == 0) move += " (held)";
 		GameObject prompt = combat.hero.mInputPrompter.GetCurrentPrompt();
 		if (combat.IsHeroInRageState()) move += " (hero " + combat.hero.heroFSM.getRageState().GetCurrentRageState() + ")";
 		if (prompt) move += ", prompt " + (prompt.name == "StabIndicator" ? "stab" : "swipe " + (combat.IsHeroInRageState() ? combat.hero.heroFSM.getRageState().GetSwipeArrowDirection() : combat.hero.mInputPrompter.GetCurrentSwipeDirection()));
 		return string.Format(CultureInfo.InvariantCulture, "fight: {0}, hero {1} {2}/{3} rage {4}/{5} block {6}/{7}, enemy {8}{12} {9}/{10}, time scale {11:F2}",
-			combat.mCurrentCombatState, ((HeroStateEnum)combat.hero.heroFSM.GetCurrentStateID()).ToString().Replace("eHS_", ""),
+			combat.mCurrentCombatState, ((HeroStateEnum)combat.hero.heroFSM.GetCurrentStateID()).ToString().Replace("eHS_", "") + (combat.hero.IsPaused() ? " (held)" : ""),
 			player.Health, player.MaxHealth, (int)player.Rage, (int)player.MaxRage, player.Block, player.MaxBlock,
 			((EnemyStateEnum)combat.enemy.enemyFSM.GetCurrentStateID()).ToString().Replace("eES_", ""), EnemyStats.instance.Health, EnemyStats.instance.MaxHealth, Time.timeScale, move);
 	}

@@ -80,16 +80,24 @@ public class EnemyController : MonoBehaviour
 	// The enemies without a brain of their own fight with the base brain.
 	private EnemyBrainBase CreateBrain(EnemyBrainTypes brainType)
 	{
+		switch (brainType)
+		{
+		case EnemyBrainTypes.IronGiantTutorial:
+			return new IronGiantTutorialBrain();
+		case EnemyBrainTypes.AdvancedTutorial:
+			return new AdvancedTutorialBrain();
+		}
 		return new EnemyBrainBase();
 	}
 
+	// The brain thinks on while the enemy is paused (a tutorial's lesson holds the fight still and waits for the player).
 	void Update()
 	{
+		brain.Update();
 		if (mPaused)
 		{
 			return;
 		}
-		brain.Update();
 		enemyFSM.Update();
 		UpdateFade();
 	}

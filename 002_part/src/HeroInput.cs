@@ -59,6 +59,11 @@ public class HeroInput
 		if (touch.phase == TouchPhase.Began)
 		{
 			mTouchType = GetHudButtonAt(touch.position);
+			// A lockout keeps a new touch of its kind from counting; one already held goes on.
+			if (mTouchType == OnTouchHitTypeEnum.BlockButton && blockLockout || (mTouchType == OnTouchHitTypeEnum.DodgeLeftButton || mTouchType == OnTouchHitTypeEnum.DodgeRightButton) && dodgeLockout)
+			{
+				mTouchType = OnTouchHitTypeEnum.HitMiscHud;
+			}
 			mSwipeStart = touch.position;
 			mSwipeUsed = false;
 			mWaitForActionLockout = false;
@@ -158,12 +163,12 @@ public class HeroInput
 
 	public bool IsDodgeRequested()
 	{
-		return !dodgeLockout && (mTouchType == OnTouchHitTypeEnum.DodgeLeftButton || mTouchType == OnTouchHitTypeEnum.DodgeRightButton);
+		return (mTouchType == OnTouchHitTypeEnum.DodgeLeftButton || mTouchType == OnTouchHitTypeEnum.DodgeRightButton);
 	}
 
 	public bool IsBlockRequested()
 	{
-		return !blockLockout && mTouchType == OnTouchHitTypeEnum.BlockButton;
+		return mTouchType == OnTouchHitTypeEnum.BlockButton;
 	}
 
 	// What the finger being held pressed.

@@ -2,7 +2,8 @@ using System.Collections;
 using System.IO;
 using UnityEngine;
 
-// Sits in the first scene: sets the game up once (data, save, the player's state), then loads the menu.
+// Sits in the first scene: sets the game up once (data, save, the player's state), then loads the menu (or, on a
+// new player's first run, the combat tutorial).
 public class InitialGameSetup : MonoBehaviour
 {
 	public static bool m_Initialized = false;
@@ -13,10 +14,18 @@ public class InitialGameSetup : MonoBehaviour
 
 	private static bool m_SettingUp = false;
 
+	// A new player starts with the combat tutorial, whose outro leads to the menu.
 	IEnumerator Start()
 	{
 		yield return StartCoroutine(SetupGame());
-		Application.LoadLevel(GetMenuSceneName());
+		if(!ApplicationSettings.instance.CombatTutorialComplete)
+		{
+			BuildAndStartTutorial();
+		}
+		else
+		{
+			Application.LoadLevel(GetMenuSceneName());
+		}
 	}
 
 	public static string GetMenuSceneName()

@@ -109,7 +109,7 @@ public class IronGiantTutorialStateDodge : IronGiantTutorialState
 		CombatManager.Get().hero.heroInput.Update();
 		if (CombatManager.Get().hero.heroInput.IsDodgeRequested())
 		{
-			HeroActionDodgeEnum dodgeDirection = HeroStateDodge.DetermineDodgeDirectionFromInput();
+			EHeroDodgeDirection dodgeDirection = HeroStateDodge.DetermineDodgeDirectionFromInput();
 			if (CombatManager.Get().WillHeroDodgeAvoidAttack(dodgeDirection))
 			{
 				this.StartWaitingForResolution();

@@ -23,11 +23,22 @@ static class Game
 		Engine.LevelContent = Levels.Build;
 	}
 
-	// Starts the game in its first scene and runs it until the menu is up.
-	public static void Boot(string saveFolder = null)
+	// Sets the game up as its first scene does (data, save, player), without going on to a scene.
+	public static void Setup(string saveFolder = null)
 	{
 		Open(saveFolder);
 		InitialGameSetup.m_Initialized = false;
+		for (System.Collections.IEnumerator setup = InitialGameSetup.SetupGame(); setup.MoveNext(); )
+		{
+			Engine.Frame();
+		}
+	}
+
+	// Starts the game in its first scene and runs it until the menu is up, the combat tutorial counted as played.
+	public static void Boot(string saveFolder = null)
+	{
+		Setup(saveFolder);
+		ApplicationSettings.instance.CombatTutorialComplete = true;
 		Engine.Start("Init");
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == InitialGameSetup.GetMenuSceneName(), 300));
 	}

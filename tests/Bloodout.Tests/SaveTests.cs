@@ -78,7 +78,7 @@ public class SaveTests
 		button.AddComponent<ResetTutorialsButton>();
 		button.SendMessage("ResetTutorials");
 
-		Game.Boot(folder);
+		Game.Setup(folder);
 		settings = ApplicationSettings.instance;
 		Assert.False(settings.CombatTutorialComplete || settings.AdvancedCombatTutorialComplete || settings.GauntletSelectTutorialComplete
 			|| settings.ScavengingTutorialComplete || settings.StoreTutorialComplete || settings.UpgradingItemsTutorialComplete);

@@ -1,0 +1,39 @@
+// The first combat tutorial's enemy: once the fight starts its lessons run in turn, each choosing the enemy's attacks,
+// and the enemy stands idle between them.
+public class IronGiantTutorialBrain : EnemyBrainBase
+{
+	public IronGiantTutorialBrainData mTutorialData;
+	private IronGiantTutorialFSM mTutorialFSM;
+
+	public override void Start()
+	{
+		mTutorialData = mController.GetComponent<IronGiantTutorialBrainData>();
+		mTutorialFSM = new IronGiantTutorialFSM(this);
+		base.Start();
+	}
+
+	public override void Update()
+	{
+		if (mTutorialFSM.GetCurrentStateID() != SimpleFSM.kNoState)
+		{
+			mTutorialFSM.Update();
+		}
+		else if (CombatManager.Get().mCurrentCombatState == CombatStateEnum.Combat)
+		{
+			mTutorialFSM.ForceStateChangeImmediate(0, true);
+		}
+		base.Update();
+	}
+
+	public override EnemyMoveCombo generateCombo()
+	{
+		IronGiantTutorialState state = mTutorialFSM.GetCurrentTutorialState();
+		EnemyMoveCombo combo = state != null ? state.generateCombo() : null;
+		return combo ?? base.generateCombo();
+	}
+
+	public override int GoToStateAfterComboFinished()
+	{
+		return EnemyStateID.Idle;
+	}
+}

@@ -1,0 +1,28 @@
+// After the parry lesson: the tutorial is marked done and saved, input stays locked, and once the enemy's attack has
+// played out and the hero stands idle the outro starts.
+public class IronGiantTutorialStateWaitForOutro : IronGiantTutorialState
+{
+	public IronGiantTutorialStateWaitForOutro(IronGiantTutorialFSM parent) : base(parent, 3)
+	{
+	}
+
+	public override void OnEnter(int previousState)
+	{
+		HeroInput heroInput = CombatManager.Get().hero.heroInput;
+		heroInput.attackLockout = true;
+		heroInput.dodgeLockout = true;
+		heroInput.rageLockout = true;
+		heroInput.blockLockout = true;
+		ApplicationSettings.instance.CombatTutorialComplete = true;
+		SaveManager.Save(GlobalData.kSaveName, SaveTarget.Local | SaveTarget.Cloud);
+	}
+
+	public override int Update()
+	{
+		if (parentBrain.mController.enemyFSM.GetCurrentStateID() != EnemyStateID.Attack && CombatManager.Get().hero.heroFSM.GetCurrentStateID() == HeroStateID.Idle)
+		{
+			return 4;
+		}
+		return -1;
+	}
+}
