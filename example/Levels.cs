@@ -22,8 +22,8 @@ public static class Levels
 		}
 	}
 
-	// A fight's level: the scene's camera (the combat camera carries it), the fatality marker, the pause manager, and the
-	// fight's UI (HUD, menus and their camera).
+	// A fight's level: the scene's camera (the combat camera carries it), the fatality marker, the pause manager, the
+	// scavenging after a win, and the fight's UI (HUD, menus and their camera).
 	static void Fight()
 	{
 		new GameObject("Environment");
@@ -32,7 +32,9 @@ public static class Levels
 		mainCamera.AddComponent<Camera>().fieldOfView = 45;
 		new GameObject("defaultFatalityMarker");
 		new GameObject("ScenePauseManager").AddComponent<ScenePauseManager>();
+		new GameObject("ScavengeGrabManager").AddComponent<ScavengeGrabManager>();
 		Object.Instantiate(Resources.Load("Combat/CombatUI"));
+		Object.Instantiate(Resources.Load("Combat/ScavengePoints"));
 	}
 
 	static void MainMenu()

@@ -30,7 +30,7 @@ public static class Program
 				{
 					case "frames": Frames(int.Parse(w[1])); break;
 					case "touch": Touch(P(w, 1)); break;
-					case "swipe": Swipe(P(w, 1), P(w, 3)); break;
+					case "swipe": Swipe(P(w, 1), P(w, 3), w.Length > 5 ? int.Parse(w[5]) : 4); break;
 					case "press": Press(w); break;
 					case "hold": Hold(w[1], int.Parse(w[2])); break;
 					case "tap": Tap(w); break;
@@ -85,10 +85,22 @@ public static class Program
 		GameObject prompt = combat.hero.mInputPrompter.GetCurrentPrompt();
 		if (combat.IsHeroInRageState()) move += " (hero " + combat.hero.heroFSM.getRageState().GetCurrentRageState() + ")";
 		if (prompt) move += ", prompt " + (prompt.name == "StabIndicator" ? "stab" : "swipe " + (combat.IsHeroInRageState() ? combat.hero.heroFSM.getRageState().GetSwipeArrowDirection() : combat.hero.mInputPrompter.GetCurrentSwipeDirection()));
-		return string.Format(CultureInfo.InvariantCulture, "fight: {0}, hero {1} {2}/{3} rage {4}/{5} block {6}/{7}, enemy {8}{12} {9}/{10}, time scale {11:F2}",
+		return string.Format(CultureInfo.InvariantCulture, "fight: {0}, hero {1} {2}/{3} rage {4}/{5} block {6}/{7}, enemy {8}{12} {9}/{10}, time scale {11:F2}{13}",
 			combat.mCurrentCombatState, ((HeroStateEnum)combat.hero.heroFSM.GetCurrentStateID()).ToString().Replace("eHS_", "") + (combat.hero.IsPaused() ? " (held)" : ""),
 			player.Health, player.MaxHealth, (int)player.Rage, (int)player.MaxRage, player.Block, player.MaxBlock,
-			((EnemyStateEnum)combat.enemy.enemyFSM.GetCurrentStateID()).ToString().Replace("eES_", ""), EnemyStats.instance.Health, EnemyStats.instance.MaxHealth, Time.timeScale, move);
+			((EnemyStateEnum)combat.enemy.enemyFSM.GetCurrentStateID()).ToString().Replace("eES_", ""), EnemyStats.instance.Health, EnemyStats.instance.MaxHealth, Time.timeScale, move, ScavengeStatus());
+	}
+
+	// While scavenging: the time left, where the camera looks, the points taken (and whether they can be taken now), the pointers.
+	static string ScavengeStatus()
+	{
+		ScavengeGrabManager grab = ScavengeGrabManager.Get();
+		if (grab == null || !grab.IsScavenging()) return "";
+		Vector3 look = CameraController.Get().transform.rotation.eulerAngles;
+		ScavengingPOIPointer pointer = ScavengingPOIPointer.Get();
+		return string.Format(CultureInfo.InvariantCulture, ", scavenging {0:F1}s left, camera turned {1:F1} {2:F1}, {3} points taken{4}{5}{6}", grab.grabTimeLeft,
+			(look.y + 540) % 360 - 180, (look.x + 540) % 360 - 180, CurrentGauntlet.instance.usedPOIs.Count, POIManager.instance.poiClickDisabled ? " (points closed)" : "",
+			pointer && pointer.leftPointer.active ? ", pointer left" : "", pointer && pointer.rightPointer.active ? ", pointer right" : "");
 	}
 
 	// Runs frames until the fight's status line holds the text (at most 30 s of frames).
@@ -147,9 +159,8 @@ public static class Program
 		Frames(1);
 	}
 
-	static void Swipe(Vector2 from, Vector2 to)
+	static void Swipe(Vector2 from, Vector2 to, int steps)
 	{
-		const int steps = 4;
 		Engine.Touch(from, TouchPhase.Began);
 		Engine.Frame();
 		for (int i = 1; i < steps; i++)

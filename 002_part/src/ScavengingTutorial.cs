@@ -30,6 +30,7 @@ public class ScavengingTutorial : MonoBehaviour
 		//if a POI was used
 		if ( CurrentGauntlet.instance.usedPOIs.Count > startingUsedPOIs )
 		{
+			ApplicationSettings.instance.ScavengingTutorialComplete = true;
 			Destroy( gameObject );	
 		}
 	}
