@@ -78,6 +78,33 @@ public static class Levels
 		equipment.m_scrollList = Child("EquipmentList", inventory).AddComponent<BriteviaScrollList>();
 		equipment.m_cardPrefab = (GameObject)Resources.Load("Cards/EquipmentCard");
 		Child("Menu_EquipmentSelect_Weapon", inventory);
+		// The inventory's body: a button for each kind of equipment opening its list (holding the purchase tutorial), and
+		// the new-item hints.
+		GameObject select = Child("Menu_EquipmentSelect", frontEnd, false);
+		EquipmentSelectMenuScript selectList = select.AddComponent<EquipmentSelectMenuScript>();
+		selectList.m_scrollList = Child("EquipmentList", select).AddComponent<BriteviaScrollList>();
+		selectList.m_cardPrefab = equipment.m_cardPrefab;
+		GameObject body = Child("Body", frontEnd);
+		foreach (EItemType type in new[] { EItemType.eIT_WeaponBase, EItemType.eIT_Shield })
+		{
+			GameObject part = Child(type == EItemType.eIT_Shield ? "ShieldBodyButton" : "WeaponBodyButton", body);
+			InventoryBodyButtonScript bodyButton = part.AddComponent<InventoryBodyButtonScript>();
+			bodyButton.m_itemType = type;
+			bodyButton.m_inventoryPurchaseTutorial = Prefab("Tutorials/InventoryPurchaseTutorial");
+			Button(part, part, "OnBodyButtonPressed");
+		}
+		GameObject hints = Child("NewItemHints", body);
+		MenuTutorialNewItemScript hint = hints.AddComponent<MenuTutorialNewItemScript>();
+		Button(Child("NextHint", hints), hints, "OnTutorialButtonReleased");
+		GameObject[] hinted = new GameObject[8];
+		string[] parts = { "Weapon", "Shield", "Charm", "Shoulders", "Torso", "Legs", "Boots", "Arms" };
+		for (int i = 0; i < parts.Length; i++)
+		{
+			hinted[i] = Child("New" + parts[i], hints);
+			Text(hinted[i]).Text = "New " + parts[i].ToLower() + "! Tap it to have a look";
+		}
+		hint.m_tutorialWeapon = hinted[0]; hint.m_tutorialShield = hinted[1]; hint.m_tutorialTrinket = hinted[2]; hint.m_tutorialShoulders = hinted[3];
+		hint.m_tutorialTorso = hinted[4]; hint.m_tutorialLegs = hinted[5]; hint.m_tutorialBoots = hinted[6]; hint.m_tutorialArms = hinted[7];
 		GauntletSelect(Child("Menu_GauntletSelect", frontEnd, false));
 		WeaponUpsell(Child("Menu_WeaponUpsell", frontEnd, false));
 		new GameObject("GauntletSelect2").AddComponent<GauntletSelect2Script>();

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 // The inventory list of one kind of equipment: a card for each item the player has or can buy. Showing it
-// marks the player's level as seen for that kind, so the items unlocked up to that level lose their NEW badge.
-public class EquipmentSelectMenuScript : MonoBehaviour
+// marks the player's level as seen for that kind, so the items unlocked up to that level lose their NEW badge. An item
+// bought or chosen here is put on.
+public class EquipmentSelectMenuScript : MonoBehaviour, IBriteviaActionHandler
 {
 	public static EItemType MENU_ITEMTYPE = EItemType.eIT_WeaponBase;
 
@@ -34,5 +35,33 @@ public class EquipmentSelectMenuScript : MonoBehaviour
 		}
 		m_scrollList.Reframe();
 		StoreData.Instance.SetEquipmentSelectIAPLevel((int)PlayerStats.instance.CurrentLevel, MENU_ITEMTYPE);
+		if (InventoryPurchaseTutorial.Exists())
+		{
+			InventoryPurchaseTutorial.Get().OnEquipmentSelectMenuBuildFinishes(this);
+		}
+	}
+
+	// An item bought here, or whose equip button is pressed, is put on; the inventory purchase tutorial is told.
+	bool IBriteviaActionHandler.HandleAction(string action, GameObject sender, object data)
+	{
+		if (action != "TRY_IAP_EQUIPMENTCARD_SUCCESS" && action != "ItemCardEquipPressed")
+		{
+			return false;
+		}
+		BaseEquipmentCard card = PaperDollUtility.GetComponentAncestor<BaseEquipmentCard>(sender.transform);
+		PlayerEquipped.instance.SetCurrentlyEquipped(card.Equipment);
+		card.Equipment.isNew = false;
+		card.EnablePurchasing(false);
+		card.EnableEquipping(true);
+		foreach (BaseEquipmentCard shown in m_scrollList.GetComponentsInChildren<BaseEquipmentCard>())
+		{
+			shown.TagEquipped();
+		}
+		Debug.Log("Equipped " + card.Equipment.FullName());
+		if (InventoryPurchaseTutorial.Exists())
+		{
+			InventoryPurchaseTutorial.Get().OnEquipmentPurchasedAndEquipped();
+		}
+		return true;
 	}
 }

@@ -1,12 +1,14 @@
 using UnityEngine;
 
-// The inventory screen's body buttons; the menu's one holds the inventory purchase tutorial that the daily bonus
-// popup opens when it closes.
+// The inventory screen's body buttons, each opening the equipment select menu on its kind of equipment; the menu's
+// one holds the inventory purchase tutorial that the daily bonus popup opens when it closes.
 public class InventoryBodyButtonScript : MonoBehaviour
 {
 	public static InventoryBodyButtonScript instance = null;
 
 	public GameObject m_inventoryPurchaseTutorial;
+	// The kind of equipment this body part wears.
+	public EItemType m_itemType = EItemType.eIT_WeaponBase;
 
 	public static bool Exists()
 	{
@@ -24,5 +26,23 @@ public class InventoryBodyButtonScript : MonoBehaviour
 		{
 			instance = null;
 		}
+	}
+
+	// Opens the equipment select menu on this body part's kind of equipment; the inventory purchase tutorial is told.
+	public void OnBodyButtonPressed()
+	{
+		EquipmentSelectMenuScript.MENU_ITEMTYPE = m_itemType;
+		if(InventoryPurchaseTutorial.Exists())
+		{
+			if(m_itemType == EItemType.eIT_WeaponBase)
+			{
+				InventoryPurchaseTutorial.Get().OnWeaponsMenuSelected();
+			}
+			else if(m_itemType == EItemType.eIT_Shield)
+			{
+				InventoryPurchaseTutorial.Get().OnShieldMenuSelected();
+			}
+		}
+		BriteviaActionSender.SendBriteviaAction("MENU_EQUIPMENTSELECT", gameObject, null);
 	}
 }

@@ -288,7 +288,7 @@ public class InventoryPurchaseTutorial : MonoBehaviour
             else
             {
                 Debug.Log("save InventoryPurchaseTutorialComplete false");
-                ApplicationSettings.instance.InventoryPurchaseTutorialComplete = false;
+                ApplicationSettings.instance.InventoryPurchaseTutorialComplete = true;
                 return false;
             }
         }

@@ -82,6 +82,12 @@ public class PlayerInventory : MonoBehaviour, ISaveable
 		return equipment.FindAll(item => item.baseType != null && item.baseType.type == type);
 	}
 
+	// Whether the player has an item of the type not yet looked at.
+	public bool IsNewEquipment(EItemType type)
+	{
+		return GetEquipmentOfType(type).Exists(item => item.isNew);
+	}
+
 	// Every item of the type the player has or could buy: the owned ones, and a new one of each other in the tables.
 	public List<EquipmentInstance> GetAvailableGear(EItemType type)
 	{

@@ -129,6 +129,7 @@ public class ScavengeGrabManager : MonoBehaviour
 			charm.rarity = EquipmentInstance.kCommonStart;
 			charm.level = EquipmentInstance.ItemLevelForRarity(ERarity.Common);
 			charm.SetupComponents(ERarity.Common);
+			charm.isNew = true;
 			GatheredLoot.instance.equipment.Add(charm);
 			return charm.FullName();
 		}
