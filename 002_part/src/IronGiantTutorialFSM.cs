@@ -10,7 +10,7 @@ public class IronGiantTutorialFSM : SimpleFSM
 		AddState(new IronGiantTutorialStateDodge(this));
 		AddState(new IronGiantTutorialStateParry(this));
 		AddState(new IronGiantTutorialStateWaitForOutro(this));
-		//OUTRO AddState(new IronGiantTutorialStateOutro(this));
+		AddState(new IronGiantTutorialStateOutro(this));
 	}
 
 	public IronGiantTutorialState GetCurrentTutorialState()
