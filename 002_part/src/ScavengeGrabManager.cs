@@ -3,7 +3,8 @@ using UnityEngine;
 
 // The scavenging after a won fight: it starts when the camera's loot clip ends, and points may be grabbed for
 // Scavenge_GrabLength seconds (longer the first time, while the scavenging tutorial shows), with pointers to the
-// points off screen. A grabbed point's loot goes to the gathered loot, and its reward text rises from it.
+// points off screen; then the round is over. A grabbed point's loot goes to the gathered loot, and its reward text
+// rises from it.
 public class ScavengeGrabManager : MonoBehaviour
 {
 	private static ScavengeGrabManager mInstance = null;
@@ -152,6 +153,10 @@ public class ScavengeGrabManager : MonoBehaviour
 		if (grabTimeLeft > 0.0f)
 		{
 			grabTimeLeft -= Time.deltaTime;
+			if (grabTimeLeft <= 0.0f)
+			{
+				LevelLoader.instance.OnRoundWon();
+			}
 		}
 	}
 }

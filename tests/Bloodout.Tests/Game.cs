@@ -34,11 +34,13 @@ static class Game
 		}
 	}
 
-	// Starts the game in its first scene and runs it until the menu is up, the combat tutorial counted as played.
+	// Starts the game in its first scene and runs it until the menu is up, the combat and scavenging tutorials counted
+	// as played.
 	public static void Boot(string saveFolder = null)
 	{
 		Setup(saveFolder);
 		ApplicationSettings.instance.CombatTutorialComplete = true;
+		ApplicationSettings.instance.ScavengingTutorialComplete = true;
 		Engine.Start("Init");
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == InitialGameSetup.GetMenuSceneName(), 300));
 	}
