@@ -17,7 +17,7 @@ public class GauntletCompleteTests
 	}
 
 	// The enemy, at its last hit point and broken, falls to a swipe; the win screen shows.
-	static void Win()
+	internal static void Win()
 	{
 		ScriptedBrain.Take(Fight.Enemy).idleTime = 60;
 		EnemyStats.instance.Health = 1;

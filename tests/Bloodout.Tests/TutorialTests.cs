@@ -107,4 +107,42 @@ public class TutorialTests
 			Assert.Contains("Dashboard_TutorialStepCompleted \"CombatTutorial" + steps[i] + "Completed\" " + (i + 3), log.ToString());
 		}
 	}
+
+	[Fact]
+	public void ABlockLetGoTooEarlyIsTaughtAgainAndADodgeToTheUnsafeSideIsNotTaken()
+	{
+		Game.Boot();
+		InitialGameSetup.BuildAndStartTutorial();
+		StartTutorialFight();
+		WaitForLesson();
+		Fight.Hold(HUDVisible.HudIconsEnum.Block_Button, 2);
+		Fight.RunUntil(() => Fight.Results(EnemyAttackResult.Type.PlayerHit) == 1);
+		WaitForLesson();
+		Assert.Equal("attack_tr_to_bl", Fight.Combat.getCurrentEnemyMove().animName);
+		Hold(HUDVisible.HudIconsEnum.Block_Button);
+
+		WaitForLesson();
+		Hold(HUDVisible.HudIconsEnum.Left_Dodge_Button);
+		WaitForLesson();
+		Assert.Equal("attack_l_to_r", Fight.Combat.getCurrentEnemyMove().animName);
+		Hold(HUDVisible.HudIconsEnum.Left_Dodge_Button);
+		Assert.True(Fight.Enemy.IsPaused());
+		Assert.True(GameObject.Find("DodgeDirectionBump(Clone)"));
+	}
+
+	[Fact]
+	public void ABlockHeldWhenALockoutComesGoesOn()
+	{
+		Fight.Start();
+		ScriptedBrain.Take(Fight.Enemy).idleTime = 60;
+		HeroInput input = Fight.Hero.heroInput;
+		Vector2 block = Fight.OnScreen(HUDVisible.instance.hudIcons[(int)HUDVisible.HudIconsEnum.Block_Button]);
+		Engine.Touch(block, TouchPhase.Began);
+		Engine.Frame();
+		input.blockLockout = true;
+		Engine.Touch(block, TouchPhase.Stationary);
+		Engine.Frame();
+		Assert.True(input.IsBlockRequested());
+		Assert.Equal(HeroStateID.Block, Fight.Hero.heroFSM.GetCurrentStateID());
+	}
 }
