@@ -88,17 +88,22 @@ public class EnemyController : MonoBehaviour
 			return new JuicerBrain();
 		case EnemyBrainTypes.Behemoth2:
 			return new Behemoth2Brain();
+		case EnemyBrainTypes.IronGiantTutorial:
+			return new IronGiantTutorialBrain();
+		case EnemyBrainTypes.AdvancedTutorial:
+			return new AdvancedTutorialBrain();
 		}
 		return new EnemyBrainBase();
 	}
 
+	// The brain thinks on while the enemy is paused (a tutorial's lesson holds the fight still and waits for the player).
 	void Update()
 	{
+		brain.Update();
 		if (mPaused)
 		{
 			return;
 		}
-		brain.Update();
 		enemyFSM.Update();
 		UpdateFade();
 	}

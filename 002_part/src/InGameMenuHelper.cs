@@ -7,8 +7,8 @@ public class InGameMenuHelper : MonoBehaviour
 	public static InGameMenuHelper instance = null;
 
 	public GameObject reviveScreen;
-	public GauntletCompleteMenuScript gauntletCompleteScreen;
 	private GameObject mReviveScreen;
+	public GauntletCompleteMenuScript gauntletCompleteScreen;
 
 	void Awake()
 	{

@@ -17,7 +17,7 @@ public class GauntletCompleteTests
 	}
 
 	// The enemy, at its last hit point and broken, falls to a swipe; the win screen shows.
-	static void Win()
+	internal static void Win()
 	{
 		ScriptedBrain.Take(Fight.Enemy).idleTime = 60;
 		EnemyStats.instance.Health = 1;
@@ -84,15 +84,15 @@ public class GauntletCompleteTests
 	public void GivingUpShowsWhatIsLostThenLeavingClearsTheLootAndTheSecondTiersFirstGauntletLeadsToTheStore()
 	{
 		StartGauntlet(1, 0);
-		GatheredLoot.instance.equipment.Add(Game.Item(101, EquipmentInstance.kCommonStart));
 		ApplicationSettings.instance.Tutorial_Combat_ReviveComplete = true;
+		GatheredLoot.instance.equipment.Add(Game.Item(101, EquipmentInstance.kCommonStart));
 		PlayerStats.instance.Health = 0;
 		Fight.Combat.TriggerWinLossCinematic();
 		Fight.RunUntil(() => Fight.Combat.mCurrentCombatState == CombatStateEnum.Revive, 600);
 
 		Engine.Run(1);
 		Game.Press("ReviveMenu/GiveUpButton");
-		Game.Press("ReviveMenu/LostSet/ContinueButton");
+		Game.Press("LostSet/LeaveButton");
 		Transform lootLost = GameObject.Find("LootLostMenu").transform;
 		Assert.Equal("0", lootLost.Find("RoundCurrent").GetComponent<BriteviaText>().Text);
 		Assert.Equal("2", lootLost.Find("RoundTotal").GetComponent<BriteviaText>().Text);
