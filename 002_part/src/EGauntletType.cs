@@ -1,8 +1,5 @@
-// The missions of a tier: three gauntlets, then the behemoth.
+// The missions of a tier: three gauntlets (0 to 2), then the behemoth.
 public enum EGauntletType
 {
-	Gauntlet1,
-	Gauntlet2,
-	Gauntlet3,
 	Behemoth = GauntletList.kBehemothMission,
 }

@@ -18,20 +18,9 @@ public class LevelList
 
 	public DataBundleRecordTable levelTable = "Levels";
 
-	private List<LevelData> m_levels = null;
-	private DataBundleRuntime m_loadedFrom = null;
-
 	public List<LevelData> levels
 	{
-		get
-		{
-			if(m_levels == null || m_loadedFrom != DataBundleRuntime.Instance)
-			{
-				m_levels = new List<LevelData>(levelTable.EnumerateRecords<LevelData>());
-				m_loadedFrom = DataBundleRuntime.Instance;
-			}
-			return m_levels;
-		}
+		get { return new List<LevelData>(levelTable.EnumerateRecords<LevelData>()); }
 	}
 
 	public LevelData GetLevel(ELevelName name)
