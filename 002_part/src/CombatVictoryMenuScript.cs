@@ -28,6 +28,7 @@ public class CombatVictoryMenuScript : MonoBehaviour
 
 	public IEnumerator SetupMenu()
 	{
+		GiveFightReward();
 		CombatStats.FightEvents fight = CombatStats.instance.lastFightEvents;
 		int seconds = Mathf.FloorToInt(CombatManager.Get().fightTimer);
 		xpText.Text = string.Format(StringUtils.GetStringFromStringTag("Victory_XP"), GatheredLoot.instance.XP);
@@ -38,5 +39,19 @@ public class CombatVictoryMenuScript : MonoBehaviour
 
 		GameObject.Find("OrthoCamera").GetComponent<TransitionManager>().Transition(gameObject, transitionTime);
 		yield return new WaitForSeconds(transitionTime);
+	}
+
+	// A won fight gives the enemy's experience; the last fight of one of a tier's first three gauntlets gives its key
+	// piece while the tier lacks it.
+	private void GiveFightReward()
+	{
+		Gauntlet gauntlet = CurrentGauntlet.instance.gauntlet;
+		GatheredLoot.instance.GiveXP((uint)PlayerStats.instance.XpForEnemy(gauntlet.levelData[gauntlet.currentRound].gauntletEnemy.level));
+		PlayerTierData tierData = PlayerStats.instance.TierData[gauntlet.tier, 0];
+		bool[] held = { tierData.Key1, tierData.Key2, tierData.Key3 };
+		if(gauntlet.currentRound == gauntlet.levelData.Count - 1 && gauntlet.mission < held.Length && !held[gauntlet.mission])
+		{
+			GatheredLoot.instance.key = (EKeyPiece)(gauntlet.mission + 1);
+		}
 	}
 }

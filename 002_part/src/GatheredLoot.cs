@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 // What the player gathered in the gauntlet being played: experience, currencies, a boss key piece, equipment and consumables.
 public class GatheredLoot
@@ -23,9 +24,13 @@ public class GatheredLoot
 	public List<EquipmentInstance> equipment = new List<EquipmentInstance>();
 	public List<int> consumables = new List<int>();
 
-	// Experience counts for the player at once; the gauntlet's tally shows it later.
+	// Experience counts for the player at once, more with the XP doubler; the gauntlet's tally shows it later.
 	public void GiveXP(uint xp)
 	{
+		if(StoreData.Instance.m_DidPurchaseExperiencePointsDoubler)
+		{
+			xp = (uint)Mathf.RoundToInt(xp * CombatNumbersTable.instance.GetValue(ECombatNumber.Doubler_ExperiencePoints));
+		}
 		XP += xp;
 		PlayerStats.instance.AddXP(xp);
 	}

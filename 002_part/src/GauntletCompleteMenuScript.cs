@@ -192,6 +192,7 @@ public class GauntletCompleteMenuScript : MonoBehaviour
 			PlayerInventory.instance.GetAllGatheredEquipment();
 
             GauntletCard.fightStarted = false;
+            SaveManager.Save(GlobalData.kSaveName);
             InitialGameSetup.m_Initialized = false;
 			
 			LevelLoader.instance.FreeEnemy();

@@ -29,10 +29,11 @@ public class LevelLoader : MonoBehaviour
 	// The enemy's record, its prefabs loaded, held until the fight no longer needs it.
 	private DataBundleRecordHandle<EnemyData> m_enemyRecord = null;
 
-	// A gauntlet begins with nothing gathered.
+	// A gauntlet begins with nothing gathered, at full health and shield.
 	public void BeginGauntlet(Gauntlet gauntlet)
 	{
 		GatheredLoot.instance.ClearAllGatheredLoot();
+		PlayerStats.instance.initializeStats(true);
 		CurrentGauntlet.instance.gauntlet = gauntlet;
 		gauntlet.currentRound = 0;
 		StartCoroutine(LoadRound(gauntlet.levelData[0]));

@@ -107,11 +107,20 @@ public class PlayerInventory : MonoBehaviour, ISaveable
 		return gear;
 	}
 
-	// The equipment gathered in the gauntlet becomes the player's.
+	// The loot gathered in the gauntlet becomes the player's: its equipment, currencies and consumables.
 	public void GetAllGatheredEquipment()
 	{
-		equipment.AddRange(GatheredLoot.instance.equipment);
-		GatheredLoot.instance.equipment.Clear();
+		GatheredLoot loot = GatheredLoot.instance;
+		equipment.AddRange(loot.equipment);
+		currencySoft += loot.SoftCurrency;
+		if(!GWalletHelper.AddCurrency(loot.HardCurrency, "CREDIT_IN_GAME_AWARD", "Scavenged"))
+		{
+			currencyHard += loot.HardCurrency;
+		}
+		loot.consumables.ForEach(AddConsumable);
+		loot.equipment.Clear();
+		loot.consumables.Clear();
+		loot.SoftCurrency = loot.HardCurrency = 0;
 	}
 
 	public bool OwnsEquipment(int uid)

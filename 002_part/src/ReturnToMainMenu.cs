@@ -32,8 +32,10 @@ public class ReturnToMainMenu : MonoBehaviour {
 		   CurrentGauntlet.instance.gauntlet.playthrough == 0 && ApplicationSettings.instance.StoreTutorialComplete == false)
 		{
 			returnLevel = "blankStore";
+			ApplicationSettings.instance.StoreTutorialComplete = true;
 		}
 		
+		SaveManager.Save(GlobalData.kSaveName);
 		InitialGameSetup.m_Initialized = false;
 		
 		LevelLoader.instance.FreeEnemy();

@@ -33,11 +33,13 @@ public class GauntletCompleteTests
 		StartGauntlet(0, 0);
 		Assert.Equal(0u, GatheredLoot.instance.XP);
 		Win();
+		Assert.Equal(EKeyPiece.First, GatheredLoot.instance.key);
 		int healthBefore = PlayerStats.instance.MaxHealth;
 		GatheredLoot.instance.GiveXP(PlayerStats.instance.GetXPToLevel() + 10);
-		GatheredLoot.instance.key = EKeyPiece.First;
 		GatheredLoot.instance.equipment.Add(Game.Item(101, EquipmentInstance.kCommonStart));
 		GatheredLoot.instance.consumables.Add(PlayerInventory.kReviveID);
+		GatheredLoot.instance.SoftCurrency = 21;
+		int soft = PlayerInventory.instance.currencySoft, revives = PlayerInventory.instance.GetReviveCount();
 
 		Game.Press("VictoryMenu/ContinueButton");
 		Fight.RunUntil(() => GameObject.Find("GauntletCompleteMenu") != null, 600);
@@ -57,11 +59,32 @@ public class GauntletCompleteTests
 		Game.Press("OKButton");
 
 		Game.Press("GauntletCompleteMenu/ContinueButton");
+		Fight.RunUntil(() => Application.loadedLevelName == "blankInventory", 300);
+		Assert.Equal(soft + 21, PlayerInventory.instance.currencySoft);
 		Fight.RunUntil(() => Application.loadedLevelName == InitialGameSetup.GetMenuSceneName(), 300);
+		Assert.False(GauntletCard.fightStarted);
+		// The store sets the game up again from the save: what the gauntlet gave was saved.
+		Assert.False(InitialGameSetup.m_Initialized);
+		for (System.Collections.IEnumerator setup = InitialGameSetup.SetupGame(); setup.MoveNext(); ) Engine.Frame();
 		Assert.Equal(4, PlayerInventory.instance.equipment.Count);
+		Assert.Equal(revives + 1, PlayerInventory.instance.GetReviveCount());
 		Assert.True(PlayerStats.instance.TierData[0, 0].Key1);
 		Assert.Equal(2, PlayerStats.instance.TierData[0, 0].GauntletUnlocked);
-		Assert.False(GauntletCard.fightStarted);
+	}
+
+	[Fact]
+	public void AWonFightGivesTheEnemysExperienceDoubledByTheXPDoublerAndTheNextGauntletStartsAtFullHealth()
+	{
+		StartGauntlet(0, 1);
+		StoreData.Instance.m_DidPurchaseExperiencePointsDoubler = true;
+		Win();
+		Assert.False(CombatStats.instance.lastFightEvents.fatality);
+		Assert.Equal(2 * (uint)PlayerStats.instance.XpForEnemy(CurrentGauntlet.instance.GetCurrentLevelData().Value.gauntletEnemy.level), GatheredLoot.instance.XP);
+		Assert.Equal(EKeyPiece.None, GatheredLoot.instance.key);
+
+		PlayerStats.instance.Health = -9;
+		LevelLoader.instance.BeginGauntlet(CurrentGauntlet.instance.gauntlet);
+		Assert.Equal(PlayerStats.instance.MaxHealth, PlayerStats.instance.Health);
 	}
 
 	[Fact]
@@ -102,6 +125,9 @@ public class GauntletCompleteTests
 		Game.Press("LootLostMenu/ContinueButton");
 		Fight.RunUntil(() => Application.loadedLevelName == "Store", 60);
 		Assert.Empty(GatheredLoot.instance.equipment);
+		Engine.Run(60);
 		Assert.Equal(3, PlayerInventory.instance.equipment.Count);
+		// The store set the game up again from the save, which holds it shown.
+		Assert.True(ApplicationSettings.instance.StoreTutorialComplete);
 	}
 }
