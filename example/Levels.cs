@@ -200,6 +200,8 @@ public static class Levels
 		foreach (string[] b in new[] { new[] { "Notifications", "ToggleNotifications" }, new[] { "About", "ShowAboutPopup" }, new[] { "Cloud", "ShowCloudSavePopup" },
 			new[] { "Achievements", "ShowAchievementsUI" }, new[] { "Leaderboard", "ShowLeaderboardUI" } })
 			Button(Child(b[0], options), options, b[1]);
+		GameObject reset = Child("ResetTutorials", options);
+		Button(reset, reset.AddComponent<ResetTutorialsButton>().gameObject, "ResetTutorials");
 		GameObject popups = new GameObject("Popups");
 		Child("Popup_ICloud_Disabled", popups, false);
 		GameObject credits = Child("Popup_Credits", popups, false);
@@ -288,6 +290,7 @@ public static class Levels
 		Button(Child("TapJoyButton", store.popupHCurrencyShortage_Ref.gameObject), null, "HC_Suggestion_TapJoyButtonPressed").gameObject.AddComponent<TapJoyButton_HCSuggestionScript>();
 		Child("Popup_StoreItemData", popups, false);
 		Child("Popup_StoreItemData_MultiTypeConsumable", popups, false);
+		Child("Popup_Purchase_Equipment", popups, false);
 		store.popupStoreItemData_IAP_Blocked_Ref = Child("Popup_StoreItemData_IAP_Blocked", popups, false).transform;
 		store.popupStoreItemData_IAP_Cancelled_Ref = Child("Popup_StoreItemData_IAP_Cancelled", popups, false).transform;
 		store.popupStoreItemData_IAP_Failed_Ref = Child("Popup_StoreItemData_IAP_Failed", popups, false).transform;

@@ -36,7 +36,7 @@ public static class Program
 					case "tap": Tap(w); break;
 					case "wait": Wait(string.Join(" ", w.Skip(1))); break;
 					case "action": Action(w[1]); break;
-					case "show": Show(w[1]); break;
+					case "show": Show(string.Join(" ", w.Skip(1))); break;
 					case "sleep": Sleep(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 					case "load": Application.LoadLevel(w[1]); Frames(1); break;
 					case "background": Engine.Pause(true); Frames(1); Engine.Pause(false); Frames(1); break;

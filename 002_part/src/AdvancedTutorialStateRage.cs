@@ -183,6 +183,10 @@ public class AdvancedTutorialStateRage : AdvancedTutorialState
 	    {
 	        StartWaitForRageEnd();
 	    }
+	    else
+	    {
+	        CombatManager.Get().hero.heroInput.ClearAttackInput();
+	    }
 	}
 
 	private void StartWaitForRageEnd()

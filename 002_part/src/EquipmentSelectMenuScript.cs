@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 // The inventory list of one kind of equipment: a card for each item the player has or can buy. Showing it
@@ -19,12 +21,27 @@ public class EquipmentSelectMenuScript : MonoBehaviour, IBriteviaActionHandler
 
 	void OnEnable()
 	{
+		StartCoroutine(BuildCards());
+	}
+
+	// The cards are set up the frame after they are made, once they have started.
+	IEnumerator BuildCards()
+	{
 		m_scrollList.Clear();
-		foreach(EquipmentInstance item in PlayerInventory.instance.GetAvailableGear(MENU_ITEMTYPE))
+		List<EquipmentInstance> gear = PlayerInventory.instance.GetAvailableGear(MENU_ITEMTYPE);
+		List<GameObject> cardObjects = new List<GameObject>();
+		foreach(EquipmentInstance item in gear)
 		{
 			GameObject cardObject = Instantiate(m_cardPrefab) as GameObject;
 			cardObject.name = item.FullName();
 			m_scrollList.AddObject(cardObject);
+			cardObjects.Add(cardObject);
+		}
+		yield return null;
+		for(int i = 0; i < gear.Count; ++i)
+		{
+			EquipmentInstance item = gear[i];
+			GameObject cardObject = cardObjects[i];
 			cardObject.GetComponent<DataAdaptorBase>().SetData(item);
 			bool owned = PlayerInventory.instance.equipment.Contains(item);
 			foreach(BaseEquipmentCard card in cardObject.GetComponentsInChildren<BaseEquipmentCard>())

@@ -196,6 +196,7 @@ public class HeroStateRage : HeroState
     void DoRageAttack(EHeroAttackDirections direction)
     {
         mAttackDirection = direction;
+        this.parentController.actionLockout = true;
         string attackAnimationFromAttackDirection = HeroStateAttack.GetAttackAnimationFromAttackDirection(direction);
         this.parentController.animPlayer.PlayAnim(attackAnimationFromAttackDirection, 0f, this.parentController.GetAnimSpeedMultiplier() * this.AttackAnimSpeedScale());
     }

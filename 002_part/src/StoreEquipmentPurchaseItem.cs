@@ -95,6 +95,12 @@ public class StoreEquipmentPurchaseItem : MonoBehaviour
 	
 	public void GetButtonPressed()
 	{
+		// The Elite pack's popup also shows the multi-type consumable packs, bought as the other consumables are.
+		if ( StoreUtilities.Instance.currentMainMenuStoreCard != null && StoreUtilities.Instance.currentMainMenuStoreCard.CardData.cardType == EStoreCardType.StoreCard_ConsumableMultiType )
+		{
+			StoreUtilities.Instance.currentMainMenuStoreCard.GetComponent<StoreNotEquipmentBuyButton>().BuyButtonPressed();
+			return;
+		}
 		StoreUtilities.Instance.previousMenuRef = gameObject;
 		StoreUtilities.Instance.m_scrollList = m_scrollList;
 		if ( StoreUtilities.Instance.currentMainMenuStoreCard != null )

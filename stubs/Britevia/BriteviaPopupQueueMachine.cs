@@ -25,7 +25,7 @@ public class BriteviaPopupQueueMachine : MonoBehaviour
 	{
 		m_queue.RemoveAll(s => s.statePrefab == popup);
 		m_queue.Add(new BriteviaState_Prefab(popup));
-		popup.SetActiveRecursively(true);
+		BriteviaActionSender.Show(popup);
 	}
 
 	public void Pop()
@@ -33,16 +33,16 @@ public class BriteviaPopupQueueMachine : MonoBehaviour
 		BriteviaState_Prefab top = GetCurrentState();
 		if (!top.HasStatePrefab()) return;
 		m_queue.Remove(top);
-		top.statePrefab.SetActiveRecursively(false);
+		BriteviaActionSender.Hide(top.statePrefab);
 		BriteviaState_Prefab below = GetCurrentState();
-		if (below.HasStatePrefab()) below.statePrefab.SetActiveRecursively(true);
+		if (below.HasStatePrefab()) BriteviaActionSender.Show(below.statePrefab);
 	}
 
 	public void Clear()
 	{
 		foreach (BriteviaState_Prefab state in m_queue)
 		{
-			if (state.statePrefab != null) state.statePrefab.SetActiveRecursively(false);
+			if (state.statePrefab != null) BriteviaActionSender.Hide(state.statePrefab);
 		}
 		m_queue.Clear();
 	}

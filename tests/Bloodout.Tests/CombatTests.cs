@@ -151,11 +151,17 @@ public class CombatTests
 		HeroStateRage rage = Fight.Hero.heroFSM.getRageState();
 		Fight.RunUntil(() => rage.GetCurrentRageState() == HeroStateRage.EHeroRageState.freeAttackSection);
 
+		// Swipes 12 frames apart each land, raising the combo multiplier.
 		int health = EnemyStats.instance.Health;
-		Fight.Swipe(Right);
-		Fight.RunUntil(() => EnemyStats.instance.Health < health, 60);
-		Fight.Swipe(Left);
-		Fight.RunUntil(() => rage.GetComboMultiplier() > 1, 60);
+		for (int i = 0; i < 4; i++)
+		{
+			Fight.Swipe(i % 2 == 0 ? Right : Left);
+			Engine.Run(9);
+		}
+		CombatNumbersTable numbers = CombatNumbersTable.instance;
+		float combo = numbers.GetValue(ECombatNumber.RageStartingComboMultiplier) + 4 * numbers.GetValue(ECombatNumber.RageComboMultiplierIncriment);
+		Fight.RunUntil(() => Mathf.Approximately(rage.GetComboMultiplier(), combo), 60);
+		Assert.True(EnemyStats.instance.Health < health);
 		Assert.False(HUDVisible.instance.IsButtonVisible(HUDVisible.HudIconsEnum.Block_Button));
 
 		Fight.RunUntil(() => rage.GetCurrentRageState() == HeroStateRage.EHeroRageState.outroInput, 600);

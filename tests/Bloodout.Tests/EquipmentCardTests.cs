@@ -59,6 +59,28 @@ public class EquipmentCardTests
 	}
 
 	[Fact]
+	public void TheInventoryShowsEachCardsOwnBadgesAndButtonsOnly()
+	{
+		Game.Boot();
+		PlayerStats.instance.TierData[0, 0].GauntletUnlocked = 3;
+		Engine.Run(1);
+		BriteviaActionSender.SendBriteviaAction("MENU_GAUNTLETSELECT", GameObject.Find("Tabs"));
+		BriteviaActionSender.SendBriteviaAction("MENU_INVENTORY", GameObject.Find("Tabs"));
+		Engine.Run(2);
+		// The Rusty Machete is owned, worn and weaker than the open gauntlets ask; the Scorcher is neither owned nor new.
+		foreach (string part in new[] { "EquipButton", "EquippedTag", "WeakBadge" })
+		{
+			Assert.True(GameObject.Find("Rusty Machete/ArmamentCard/" + part).active);
+		}
+		Assert.Null(GameObject.Find("Rusty Machete/ArmamentCard/PurchaseButton"));
+		Assert.True(GameObject.Find("Scorcher/ArmamentCard/PurchaseButton").active);
+		foreach (string part in new[] { "EquipButton", "EquippedTag", "NewTag", "WeakBadge" })
+		{
+			Assert.Null(GameObject.Find("Scorcher/ArmamentCard/" + part));
+		}
+	}
+
+	[Fact]
 	public void TheUpgradePopupShowsTheItemOneUpgradeOn()
 	{
 		Game.Boot();

@@ -42,6 +42,7 @@ public class MenuTutorialTests
 		Assert.False(InventoryPurchaseTutorial.DoesTutorialNeedToBeDone());
 		Assert.True(ApplicationSettings.instance.InventoryPurchaseTutorialComplete);
 
+		Engine.Run(1);
 		Game.Press("WeaponBodyButton");
 		Game.Press("Pipe Cleaver/ArmamentCard/EquipButton");
 		Assert.Equal(101, PlayerEquipped.instance.GetCurrentlyEquipped(EItemType.eIT_WeaponBase).baseType.UID);

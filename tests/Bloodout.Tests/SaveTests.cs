@@ -74,9 +74,9 @@ public class SaveTests
 		settings.CombatTutorialComplete = settings.AdvancedCombatTutorialComplete = settings.GauntletSelectTutorialComplete = true;
 		settings.ScavengingTutorialComplete = settings.StoreTutorialComplete = settings.UpgradingItemsTutorialComplete = true;
 		settings.InventoryPurchaseTutorialComplete = true;
-		GameObject button = new GameObject("ResetTutorials");
-		button.AddComponent<ResetTutorialsButton>();
-		button.SendMessage("ResetTutorials");
+		Application.LoadLevel("Options");
+		Engine.Run(1);
+		Game.Press("ResetTutorials");
 
 		Game.Setup(folder);
 		settings = ApplicationSettings.instance;

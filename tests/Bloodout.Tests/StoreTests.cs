@@ -146,18 +146,47 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void TheMultiTypeConsumablePackListsItsConsumablesAndPriceAndCancelCloses()
+	public void TheMultiTypeConsumablePackListsItsConsumablesAndPriceIsBoughtAndTooPoorOffersDiamonds()
 	{
-		OpenStore();
+		string save = Game.NewSaveFolder();
+		OpenStore(save);
 		Game.Press("Vial Sampler Pack");
 		Engine.Run(3);
 		BriteviaScrollList list = StoreUtilities.Instance.elitePackScrollList;
 		Assert.Equal(new[] { "2 Health Vial", "2 Flux Vial" }, list.Items.Select(i => i.gameObject.GetComponent<ConsumableCard>().m_itemName.Text));
 		Assert.Equal("8▼ ", StoreUtilities.Instance.eliteRevealBuyButtonLabel.Text);
+		int consumables = Inventory.consumables.Sum(c => c.Count);
+		Game.Press("PopupEliteScratchToReveal/GetButton");
+		Assert.Equal(2, Inventory.currencyHard);
+		Assert.Equal(consumables + 4, Inventory.consumables.Sum(c => c.Count));
+		Game.Press("PopupPurchaseAffirmation/OKButton");
+
+		Game.Press("Vial Sampler Pack");
+		Engine.Run(3);
+		Game.Press("PopupEliteScratchToReveal/GetButton");
+		Assert.NotNull(GameObject.Find("Popup_StoreItemData_HC"));
+		Assert.Equal(2, Inventory.currencyHard);
+		Send("QUEUEMACHINE_POP");
 		Game.Press("PopupEliteScratchToReveal/BackButton");
 		Engine.Run(10);
 		Assert.Equal(Vector3.zero, GameObject.Find("OrthoCamera").transform.position);
 		Assert.Null(StoreUtilities.Instance.currentMainMenuStoreCard);
+		Game.Boot(save);
+		Assert.Equal(consumables + 4, Inventory.consumables.Sum(c => c.Count));
+	}
+
+	[Fact]
+	public void ASingleEquipmentCardOpensThePurchasePopupAtTheItemsPriceWhichBuysIt()
+	{
+		OpenStore();
+		Inventory.currencyHard = 100;
+		Assert.Equal("90▼", Card("Volt Axe").CardPriceText.Text);
+		Game.Press("Volt Axe");
+		Assert.Equal(90, Game.Cached("EQUIPMENTINSTANCE_IAP_COST"));
+		Assert.Equal(ERarity.Epic, ((EquipmentInstance)Game.Cached("EQUIPMENTINSTANCE_IAP")).Rarity());
+		BriteviaActionSender.SendBriteviaAction("TRY_IAP_EQUIPMENTCARD", GameObject.Find("Popup_Purchase_Equipment"));
+		Assert.Equal(10, Inventory.currencyHard);
+		Assert.True(Inventory.OwnsEquipment(103));
 	}
 
 	[Fact]
@@ -301,8 +330,6 @@ public class StoreTests
 	{
 		OpenStore();
 		Assert.Equal(ERarity.Epic, StoreUtilities.Instance.CreateEquipmentInstanceFromUIDandRarity(103, ERarity.Epic).Rarity());
-		BriteviaActionSender.SendBriteviaAction("EQUIPMENTCARD_IAP_PRESSED", Card("Volt Axe").transform.Find("3dModel").gameObject);
-		Assert.Equal(ERarity.Epic, ((EquipmentInstance)Game.Cached("EQUIPMENTINSTANCE_IAP")).Rarity());
 	}
 
 	[Fact]

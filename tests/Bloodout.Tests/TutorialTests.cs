@@ -93,7 +93,10 @@ public class TutorialTests
 			Engine.Run(60);
 			Fight.Swipe(Fight.Direction(EHeroAttackDirections.Right));
 			Fight.RunUntil(() => GameObject.Find("RageFinishBump(Clone)"));
-			Fight.Swipe(Fight.Direction(Fight.Hero.heroFSM.getRageState().GetSwipeArrowDirection()));
+			// A swipe the wrong way, then along the arrow.
+			Vector2 arrow = Fight.Direction(Fight.Hero.heroFSM.getRageState().GetSwipeArrowDirection());
+			Fight.Swipe(-arrow);
+			Fight.Swipe(arrow);
 			Fight.RunUntil(() => GameObject.Find("FreeFightBump(Clone)"));
 			Fight.RunUntil(() => !Fight.Hero.heroInput.attackLockout && !Fight.Hero.heroInput.blockLockout);
 		}
