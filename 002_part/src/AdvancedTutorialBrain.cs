@@ -1,6 +1,3 @@
-// The advanced combat tutorial's enemy: once the fight starts its lessons run in turn, each choosing the enemy's
-// attacks, with the enemy idle between them; the attack opening lesson decides when the enemy opens up, and the free
-// fight leaves the enemy to itself.
 public class AdvancedTutorialBrain : EnemyBrainBase
 {
 	public enum AdvancedTutorialStates

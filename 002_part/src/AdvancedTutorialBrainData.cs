@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The advanced combat tutorial's prompts, on the tutorial enemy: one bump for each lesson and each step of the rage lesson.
 public class AdvancedTutorialBrainData : MonoBehaviour
 {
 	public GameObject dodgeBump;

@@ -1,4 +1,3 @@
-// The advanced combat tutorial's lessons in order: dodge, parry, attack opening, rage, then the free fight.
 public class AdvancedTutorialFSM : SimpleFSM
 {
 	public AdvancedTutorialBrain parentBrain;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The player's saved tutorial progress.
 public class ApplicationSettings : MonoBehaviour, ISaveable
 {
 	private static ApplicationSettings m_instance = null;

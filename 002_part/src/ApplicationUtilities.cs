@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-// The game's view of the device it runs on.
 public class ApplicationUtilities : MonoBehaviour
 {
 	private const string kUserIDKey = "UserID";

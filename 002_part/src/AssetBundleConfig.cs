@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Where the data files live: shipped under streamingAssetsPath/AssetBundles/<language>/, used from BundleDataPath/<language>/.
 public static class AssetBundleConfig
 {
 	public const string DataBundleName = "DataBundle.json";

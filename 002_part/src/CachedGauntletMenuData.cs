@@ -1,4 +1,3 @@
-// What the gauntlet menu shows of one gauntlet.
 public class CachedGauntletMenuData
 {
 	public int NumFights;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// A clash: the hero's taps push the blades one way while the enemy pushes back steadily; whoever pushes them all the
-// way wins, and its callback is called. Progress runs from -1 (the enemy wins) to 1 (the hero wins).
 public class ClashManager
 {
 	public delegate void ClashFinishedCallback();

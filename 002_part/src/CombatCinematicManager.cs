@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The fight's cinematics: the intro, the fatality, the hero's or the enemy's victory and the revive put the hero, the enemy
-// and the camera in their clips, and when the hero and the enemy have played theirs the finish callback is called. The
-// outro break ("finish him") lasts OutroBreakLength (real time) and then hands over to the CombatManager.
 public class CombatCinematicManager
 {
 	public delegate void OnCinematicFinishesCallback();

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Damage over time from the hero's fire, poison and shock: a proc deals its damage to the enemy in DOT_ProcTicks even
-// ticks over DOT_DotLength seconds; a new proc of a kind replaces the one running. It cannot kill outside the fight.
 public class CombatDOTManager
 {
 	private class Proc

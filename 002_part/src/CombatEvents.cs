@@ -1,4 +1,3 @@
-// The hero's feats in a fight, as the fight's statistics count them.
 public class CombatEvents
 {
 	public enum Type

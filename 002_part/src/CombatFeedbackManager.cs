@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The fight's floating texts: the hero's feedback ("Dodge", "Block", the damage he takes) over the hero, the damage
-// dealt over the enemy, sized by its kind (critical hits and stabs larger, scratches smaller).
 public class CombatFeedbackManager : MonoBehaviour
 {
 	public enum EFeedbackType

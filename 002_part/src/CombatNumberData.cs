@@ -1,4 +1,3 @@
-// One tuning number of the combat numbers table, keyed by its ECombatNumber name.
 [DataBundleClass]
 public class CombatNumberData
 {

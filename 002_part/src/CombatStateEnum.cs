@@ -1,4 +1,3 @@
-// Where the fight stands, from the intro to the win screen.
 public enum CombatStateEnum
 {
 	Intro,

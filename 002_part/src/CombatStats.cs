@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// What happened in the fight being fought: how the enemy's attacks ended, the hero's feats, the attacks that landed
-// and why, the best hit and whether it ended in a fatality. At a fight's end it becomes the last fight's record. The
-// enemy's animation speed follows how well the hero avoids its attacks.
 public class CombatStats
 {
 	public class FightEvents

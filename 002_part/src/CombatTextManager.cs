@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The fight's popup line in the middle of the screen ("Clash!", "Hero wins!"), shown for a moment.
 public class CombatTextManager : MonoBehaviour
 {
 	public static CombatTextManager instance = null;

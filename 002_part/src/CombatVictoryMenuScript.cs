@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-// The win screen: the experience gathered, the fight's time, its best hit and whether it ended in a fatality; the menu
-// camera moves over to it.
 public class CombatVictoryMenuScript : MonoBehaviour
 {
 	public static CombatVictoryMenuScript instance = null;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The card of a consumable: its count and name, and the button that uses one.
 public class ConsumableCard : ItemCard
 {
 	public BriteviaButton m_useButton;

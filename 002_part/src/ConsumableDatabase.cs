@@ -1,4 +1,3 @@
-// Consumables are component records kept in their own table.
 public static class ConsumableDatabase
 {
 	public static DataBundleRecordTable consumableTable = "Consumables";

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// One line of a consumable pack: which consumable and how many.
 [DataBundleClass]
 public class ConsumablePackDatabase
 {

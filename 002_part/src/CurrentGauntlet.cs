@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The gauntlet being played, with what the player used of its scavenge points.
 public class CurrentGauntlet
 {
 	private static CurrentGauntlet m_instance = null;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Floats a line of text up from its object for a moment (card unlocks, rewards).
 public class DamageTextSpawner : MonoBehaviour
 {
 	public float riseSpeed = 40.0f;

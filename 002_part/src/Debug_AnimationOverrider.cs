@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A debug tool on a character: plays the listed clips (all of its clips when none are listed) one after another, over
-// and over, in place of whatever drives it in the game.
 public class Debug_AnimationOverrider : MonoBehaviour
 {
 	public string[] animations = new string[0];

@@ -1,6 +1,5 @@
 using System;
 
-// When and on which device a save was last written.
 public class DeviceDataEntry
 {
 	public string ID;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The clips loaded only for the fights that need them (Resources/DynamicAnims/<name>), such as the hero's victory and
-// fatality moves.
 public class DynamicAnimationDatabase
 {
 	public const string kClipFolder = "DynamicAnims/";

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Keeps the clips loaded into its object's animation for a fight, so they can be taken out again.
 public class DynamicAnimationLoader : MonoBehaviour
 {
 	private List<string> mLoadedAnims = new List<string>();

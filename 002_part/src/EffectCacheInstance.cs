@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// A pooled effect: destroying it hands it back to its pool; one that returns when finished goes back once its
-// particles die out, or after its lifetime when it has none.
 public class EffectCacheInstance : MonoBehaviour
 {
 	public EffectInstanceCache cache;

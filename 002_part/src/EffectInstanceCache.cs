@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A pool of copies of one effect prefab, made ahead so an effect is only switched on when needed; when the pool is used
-// up another copy is made.
 public class EffectInstanceCache
 {
 	public GameObject mBasePrefab;

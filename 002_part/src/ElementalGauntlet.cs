@@ -1,4 +1,3 @@
-// A gauntlet whose enemies share an elemental weakness (the ElementalGauntlets table).
 [DataBundleClass]
 public class ElementalGauntlet
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// An enemy's cinematics: its intro, its victories over the hero, and the fatalities the hero can finish it with (each for
-// some enemy types), with the hero clips they need loaded for the fight.
 public class EnemyAnimSets : MonoBehaviour
 {
 	public CinematicInfo introCinematic;

@@ -1,4 +1,3 @@
-// How an enemy attack ended, as the fight's statistics count it.
 public class EnemyAttackResult
 {
 	public enum Type

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The enemy's card before a fight: its name and level, and a continue button, shown once the fight is loaded, that
-// starts the intro.
 public class EnemyCardMenu : MonoBehaviour
 {
 	public static EnemyCardMenu instance = null;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The enemy's hub, on its prefab: it registers with the CombatManager, takes its brain from its record (EnemyData.enemyBrain),
-// runs its state machine from its animation player's callbacks and events, and holds its moves, effects and numbers.
 [RequireComponent(typeof(TaggedAnimPlayer))]
 public class EnemyController : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Every move an enemy of this kind can make, its premade combos (move ids) and the moves and combos each difficulty
-// uses; on the enemy prefab.
 public class EnemyMasterMoveList : MonoBehaviour
 {
 	public EnemyMove[] moveList = new EnemyMove[0];

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The moves and premade combos an enemy uses in this fight (ids into its master move list), and the attacks built from
-// them. A premade combo is played whole, or, built up, one move longer each time it is used (from two moves).
 public class EnemyMoveList
 {
 	public EnemyMasterMoveList masterMoveList;

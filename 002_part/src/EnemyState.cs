@@ -1,6 +1,5 @@
 using System;
 
-// A state of the enemy's state machine, with the enemy's controller at hand and its animation callbacks.
 public class EnemyState : SFState
 {
 	public EnemyFSM parentEnemyFSM;

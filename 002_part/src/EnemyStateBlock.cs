@@ -1,6 +1,3 @@
-// The enemy's guard against attacks made while it idles: each blow jolts its shield; held while the hero keeps attacking,
-// dropped when he stops, and after enough blows in a row the enemy bashes him back with its shield (its clip's
-// OnEnemyShieldBashLands event is the hit).
 public class EnemyStateBlock : EnemyState
 {
 	private string mCurrentBlockAnim = string.Empty;

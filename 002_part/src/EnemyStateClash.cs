@@ -1,5 +1,3 @@
-// The enemy's side of a clash: its clash clip follows the clash's progress; losing, it reels into a break; winning, it
-// strikes back once its win clip ends.
 public class EnemyStateClash : EnemyState
 {
 	private string mResultAnimName = string.Empty;

@@ -1,4 +1,3 @@
-// The enemy's state ids as ints, in the EnemyStateEnum numbering.
 public class EnemyStateID
 {
 	public const int NONE = -1;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The enemy's numbers for the fight: health, the damage of its blows, armour, how much rage it gives and how its body
-// takes fire, poison and shock; from its gauntlet entry (scaled to its level) and its record.
 public class EnemyStats : MonoBehaviour
 {
 	public static EnemyStats instance = null;

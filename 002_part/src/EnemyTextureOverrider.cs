@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-// Texture overrides chosen by the enemy's difficulty personality.
 public class EnemyTextureOverrider
 {
 	[System.Serializable]

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Sits on a store card or popup that shows an item's 3D model: the place for each kind of item.
 public class Equipment3DModelTransform_Script : MonoBehaviour
 {
 	public Transform weaponTransform;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// One item a pack can drop: from which enemy level, how often, and how often at each rarity.
 [DataBundleClass]
 public class EquipmentGroup
 {

@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// The inventory list of one kind of equipment: a card for each item the player has or can buy. Showing it
-// marks the player's level as seen for that kind, so the items unlocked up to that level lose their NEW badge. An item
-// bought or chosen here is put on.
 public class EquipmentSelectMenuScript : MonoBehaviour, IBriteviaActionHandler
 {
 	public static EItemType MENU_ITEMTYPE = EItemType.eIT_WeaponBase;

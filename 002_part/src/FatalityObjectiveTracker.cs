@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The fatality's condition for the fight: avoid the enemy's attacks in one way a number of times (the count drawn from
-// the combat numbers' range for that way). Met, the fight ends in the enemy's fatality.
 public class FatalityObjectiveTracker
 {
 	public FatalityObjectiveType objective = FatalityObjectiveType.FATALITY_OBJECTIVE_COUNT;

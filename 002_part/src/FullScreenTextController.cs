@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The fight's big calls across the screen ("Finish him", "Fatality", "Tap now", "Attack now", "Parry" and the fatality's
-// experience bonus), each shown for the time asked (real time, as the fight may be slowed down).
 public class FullScreenTextController : MonoBehaviour
 {
 	public static FullScreenTextController instance = null;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The game's side of the hard currency wallet server. When the device has no wallet,
-// AddCurrency and SubtractCurrency return false and the caller changes PlayerInventory itself.
 public static class GWalletHelper
 {
 	public static bool AddCurrency(int amount, string type, string reason)

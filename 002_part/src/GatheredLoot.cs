@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// What the player gathered in the gauntlet being played: experience, currencies, a boss key piece, equipment and consumables.
 public class GatheredLoot
 {
 	private static GatheredLoot m_instance = null;

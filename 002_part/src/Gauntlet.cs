@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-// A run of fights: where it stands in the tiers, its fights and the one being fought.
 public class Gauntlet
 {
 	public int tier;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-// The gauntlets of every tier: 3 gauntlets and the behemoth (boss) mission, with the menu's view of each built from the tier table.
 public class GauntletList
 {
 	public const int kTiers = 4;

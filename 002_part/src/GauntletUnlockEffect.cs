@@ -1,4 +1,3 @@
-// A change the gauntlet menu has yet to show on a gauntlet's card (PlayerStats.GauntletUnlocks, played in turn).
 [System.Serializable]
 public class GauntletUnlockEffect
 {

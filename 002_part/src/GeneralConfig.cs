@@ -1,4 +1,3 @@
-// Settings of this build of the game.
 public static class GeneralConfig
 {
 	public static bool LogOutput = true;

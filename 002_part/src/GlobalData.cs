@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Lives on the "Immortal" object: names the game's save and writes the player's saved state to it.
 public class GlobalData : MonoBehaviour, ISaveHandler
 {
 	public const string kSaveName = "BloodoutSave";

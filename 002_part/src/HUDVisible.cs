@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The fight's HUD: its camera and buttons (dodge left and right, block, rage, pause, gun), which can be shown or hidden
-// one by one, made unusable together (pause), and the rage button lit while there is rage enough to use it.
 public class HUDVisible : MonoBehaviour
 {
 	public enum HudIconsEnum

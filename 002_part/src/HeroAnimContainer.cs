@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The hero's clip for each dodge, recoil and block move (HeroAnimEnum order), and whether boss fights use the camera's
-// alternate clips.
 public class HeroAnimContainer : MonoBehaviour
 {
 	public string[] animNames = new string[(int)HeroAnimEnum.HERO_ANIM_COUNT];

@@ -1,4 +1,3 @@
-// One hero hit's damage: the blow itself and what its weapon's fire, poison and shock add over time.
 public class HeroDamageOutput
 {
 	public int baseDamage;

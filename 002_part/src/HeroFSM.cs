@@ -1,5 +1,3 @@
-// The hero's state machine: the hero states and the three openings (dodge, parry, block) in the HeroStateEnum numbering,
-// driven by HeroController each frame and by its animation player's callbacks.
 public class HeroFSM : SimpleFSM
 {
 	public HeroController parentController;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The player's hands as the hero's actions, read once a frame: a swipe is an attack in one of eight directions, queued for
-// the hero states; a touch off the HUD counts as a tap (clashes); holding a HUD dodge or block button asks for that action
-// while held; the rage button triggers rage. Each lockout shuts out its kind of input.
 public class HeroInput
 {
 	public const int kMaxQueuedAttacks = 2;

@@ -1,4 +1,3 @@
-// A perfectly timed block: the shield meets the enemy's blow and pushes it back, and a tap on the stab prompt stabs.
 public class HeroStateBlockOpening : HeroStateOpening
 {
 	private string mBlockAnimation;

@@ -1,4 +1,3 @@
-// A perfectly timed dodge: the hero dodges, the enemy's blow passes by, and a swipe against the dodge's side ripostes.
 public class HeroStateDodgeOpening : HeroStateOpening
 {
 	private EHeroDodgeDirection mDodgeDirection = EHeroDodgeDirection.HERO_DODGE_DIRECTION_COUNT;

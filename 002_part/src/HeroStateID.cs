@@ -1,4 +1,3 @@
-// The hero's state ids as ints, in the HeroStateEnum numbering; the windups are the parry, dodge and block openings.
 public class HeroStateID
 {
 	public const int NONE = -1;

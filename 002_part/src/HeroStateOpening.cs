@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// An opening the hero made with perfect timing: once the enemy's blow is turned aside a prompt shows, and the riposte
-// must come before the opening closes (AttackOpeningDuration, real time); a wrong answer or none ends the opening.
 public abstract class HeroStateOpening : HeroState
 {
 	// Real seconds left to answer the prompt; below zero while the blow has not been turned aside yet.

@@ -1,4 +1,3 @@
-// A perfectly timed parry: the hero's swing meets the enemy's blow, then a swipe the other way ripostes.
 public class HeroStateParryOpening : HeroStateOpening
 {
 	private EHeroAttackDirections mParryDirection = EHeroAttackDirections.HERO_ATTACK_DIRECTION_COUNT;

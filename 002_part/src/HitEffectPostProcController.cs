@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The combat camera's hit flashes: a red one when the hero is hit, a white one when he wins a clash and a golden one
-// when the enemy breaks; each fades out over its time (real time).
 public class HitEffectPostProcController : MonoBehaviour
 {
 	public static HitEffectPostProcController instance = null;

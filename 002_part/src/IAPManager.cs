@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-// Lives on the "Immortal" object: buys a store card's product with real money through ProcessIAP and the billing plug-in.
 public class IAPManager : MonoBehaviour
 {
 	public delegate void IAPResultDelegate(ProcessIAP.TransactionStatus status, StoreItemData storeItemData);

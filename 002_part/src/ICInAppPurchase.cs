@@ -1,4 +1,3 @@
-// The game's billing adapter: the platform's purchase plug-in as ProcessIAP drives it.
 public abstract class ICInAppPurchase
 {
 	// ProcessIAP reads the states as numbers: 0 none, 2 complete, 3 failed, 4 and 5 cancelled; anything else is still running.

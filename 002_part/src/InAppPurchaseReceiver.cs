@@ -1,8 +1,5 @@
 using UnityEngine;
 
-// Lives on the object the billing adapter listens on ("Immortal"): hears the billing plug-in's answers and sets the
-// adapter's transaction state, which ProcessIAP reads. A paid currency pack is credited to the wallet, or to the
-// player's own currency when the device has no wallet.
 public class InAppPurchaseReceiver : MonoBehaviour
 {
 	private CInAppPurchase_Android Adapter

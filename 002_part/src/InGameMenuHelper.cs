@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Switches between the fight's HUD and its menus: the revive screen when the hero falls, the HUD again when he rises;
-// from the win screen to the scavenging, and after the last round to the gauntlet complete screen.
 public class InGameMenuHelper : MonoBehaviour
 {
 	public static InGameMenuHelper instance = null;

@@ -2,8 +2,6 @@ using System.Collections;
 using System.IO;
 using UnityEngine;
 
-// Sits in the first scene: sets the game up once (data, save, the player's state), then loads the menu (or, on a
-// new player's first run, the combat tutorial).
 public class InitialGameSetup : MonoBehaviour
 {
 	public static bool m_Initialized = false;

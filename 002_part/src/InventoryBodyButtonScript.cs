@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The inventory screen's body buttons, each opening the equipment select menu on its kind of equipment; the menu's
-// one holds the inventory purchase tutorial that the daily bonus popup opens when it closes.
 public class InventoryBodyButtonScript : MonoBehaviour
 {
 	public static InventoryBodyButtonScript instance = null;

@@ -1,5 +1,3 @@
-// The first combat tutorial's enemy: once the fight starts its lessons run in turn, each choosing the enemy's attacks,
-// and the enemy stands idle between them.
 public class IronGiantTutorialBrain : EnemyBrainBase
 {
 	public IronGiantTutorialBrainData mTutorialData;

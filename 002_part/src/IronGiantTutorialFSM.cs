@@ -1,4 +1,3 @@
-// The first combat tutorial's lessons in order: block (0), dodge (1), parry (2), waiting for the outro (3), the outro (4).
 public class IronGiantTutorialFSM : SimpleFSM
 {
 	public IronGiantTutorialBrain parentBrain;

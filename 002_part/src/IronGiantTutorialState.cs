@@ -1,5 +1,3 @@
-// A lesson of the first combat tutorial: a state of the tutorial brain's machine that also picks the enemy's attacks
-// while it runs (null leaves them to the enemy's own moves).
 public class IronGiantTutorialState : SFState
 {
 	public IronGiantTutorialFSM parentTutorialFSM;

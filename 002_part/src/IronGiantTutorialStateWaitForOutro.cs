@@ -1,5 +1,3 @@
-// After the parry lesson: the tutorial is marked done and saved, input stays locked, and once the enemy's attack has
-// played out and the hero stands idle the outro starts.
 public class IronGiantTutorialStateWaitForOutro : IronGiantTutorialState
 {
 	public IronGiantTutorialStateWaitForOutro(IronGiantTutorialFSM parent) : base(parent, 3)

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-// Makes the card that shows an equipment item: the charm card for a trinket, else the armament card.
 public class ItemCardHelper
 {
 	// The equipment card: an armament card and a charm card behind a DataAdaptor_EquipmentCard.

@@ -1,4 +1,3 @@
-// The stats an equipment or component record gives, by EStatType.
 public class ItemStats
 {
 	public float hp;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// How an item's worth grows: the stat boost each item level gives (read from the ItemWorth record).
 [DataBundleClass]
 public class ItemWorth
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The Juicer's tuning, on its prefab: the juice-up and power-down effects and clips, when it juices up, and how many
-// moves it makes juiced before it powers down (by difficulty, more as its health falls).
 public class JuicerBrainData : MonoBehaviour
 {
 	public GameObject headChargeEffect = null;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The languages the game ships (one folder of data files each) and the one in use.
 public static class LanguageConfig
 {
 	public static string[] SupportedLanguages = { "English" };

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The black bars cinematics are framed by: they slide in from the top and bottom edges and back out.
 public class LetterboxController : MonoBehaviour
 {
 	public static LetterboxController instance = null;

@@ -1,4 +1,3 @@
-// A fight's environment: the level and the scene that holds it.
 [DataBundleClass]
 public class LevelData
 {

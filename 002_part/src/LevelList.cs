@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-// The environments fights take place in (the Levels table).
 public class LevelList
 {
 	private static LevelList m_instance = null;

@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-// Loads a gauntlet's fights: the fight's level, then the hero (Resources/Characters/Hero_<EHeroType>) and the
-// enemy prefab of its record. Lives on its own object through every scene.
 public class LevelLoader : MonoBehaviour
 {
 	public const string kHeroPrefabPath = "Characters/Hero_";

@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-// The screen shown while a scene loads: one of the loading pictures (Resources/LoadingScreens/LoadingScreen_<n>),
-// kept over scene loads until closed.
 public class LoadingScreen : MonoBehaviour
 {
 	public const string kPicturePath = "LoadingScreens/LoadingScreen_";

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Plays a full-screen movie from the streaming assets, then loads the scene that follows it.
 public class MoviePlayer
 {
 	private static MoviePlayer m_instance = null;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// A line of text floating over the fight (the rage combo's "+N%"): it drifts by its movement each second and is gone
-// after its time to live.
 public class MultiplierText : MonoBehaviour
 {
 	public string text = string.Empty;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The level's points of interest, the spots that can be scavenged after a won fight. A point already taken in this
-// gauntlet stays spent; clicks on the points can be held off (the scavenging tutorial does until it has been read).
 public class POIManager : MonoBehaviour
 {
 	public static POIManager instance = null;

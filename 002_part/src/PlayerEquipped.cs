@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The items from the inventory that the player has on.
 public class PlayerEquipped : MonoBehaviour, ISaveable
 {
 	private static PlayerEquipped m_instance = null;

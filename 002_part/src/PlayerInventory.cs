@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// What the player owns: currencies, equipment and consumables.
 public class PlayerInventory : MonoBehaviour, ISaveable
 {
 	private static PlayerInventory m_instance = null;

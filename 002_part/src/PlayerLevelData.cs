@@ -1,4 +1,3 @@
-// The experience it takes to go from a player level to the next (the PlayerLevels table, one record per level).
 [DataBundleClass]
 public class PlayerLevelData
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The player's level, experience, health, rage, block and gauntlet progress.
 public class PlayerStats : MonoBehaviour, ISaveable
 {
 	public const int kSeasons = 1;

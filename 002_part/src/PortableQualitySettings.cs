@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The device's quality level under the game's names: the engine's levels, lowest first, from Low up.
 public class PortableQualitySettings
 {
 	public static EPortableQualitySetting GetQuality()

@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-// The combat camera's rage and finisher looks: each fades in or out over its time (real time); a blow landed in the
-// finisher flashes it.
 public class RagePostProcController : MonoBehaviour
 {
 	public static RagePostProcController instance = null;

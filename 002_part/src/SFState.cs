@@ -1,4 +1,3 @@
-// A state of a SimpleFSM: entered, updated each frame (returning the next state's id, or -1 to stay) and exited.
 public class SFState
 {
 	public SimpleFSM parent;

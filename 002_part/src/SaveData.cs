@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Checksum;
 using UnityEngine;
 
-// A save: the targets it is kept on, where it lives on each, and its bytes.
-// The bytes are a tag, a CRC-32 of the rest, the header (version, devices that saved it),
-// then one block per save handler, in the order the handler wrote its values.
 public class SaveData
 {
 	public static readonly float kCurrentVersion = 2.15f;

@@ -1,10 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-// The scavenging after a won fight: it starts when the camera's loot clip ends, and points may be grabbed for
-// Scavenge_GrabLength seconds (longer the first time, while the scavenging tutorial shows), with pointers to the
-// points off screen; then the round is over. A grabbed point's loot goes to the gathered loot, and its reward text
-// rises from it.
 public class ScavengeGrabManager : MonoBehaviour
 {
 	private static ScavengeGrabManager mInstance = null;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Brings a scene object (Resources/SceneObjects/<ESceneObjects name>) into the level, then goes.
 public class SceneObjectsSpawner : MonoBehaviour
 {
 	public const string kPrefabFolder = "SceneObjects/";

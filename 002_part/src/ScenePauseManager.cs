@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Pauses the level's own animations with the fight (the fighters and the camera pause themselves).
 public class ScenePauseManager : MonoBehaviour
 {
 	public static ScenePauseManager instance = null;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-// A state machine of numbered states: one is current; a queued change happens on the next update, a forced one at once.
 public class SimpleFSM
 {
 	public const int kNoState = -1;

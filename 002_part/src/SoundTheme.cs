@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A set of named sound events ("CombatBegin", "Parry", ...) and the clips each plays (audio is played by the device).
 public class SoundTheme : MonoBehaviour
 {
 	[System.Serializable]

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The sound themes table, and the menu theme's music and stingers (victory, boss victory, defeat, level up), played on
-// an object that lives through every scene.
 public class SoundThemeDatabase : MonoBehaviour
 {
 	public const string kMenuTheme = "SoundTheme_Menu";

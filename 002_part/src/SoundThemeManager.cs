@@ -1,4 +1,3 @@
-// The game's sound settings: the music's volume and the volume of every sound, 0 to 1.
 public class SoundThemeManager
 {
 	private static SoundThemeManager m_instance = null;

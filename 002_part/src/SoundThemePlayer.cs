@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Plays the events of its sound theme: one of the event's clips, chosen at random; the last event played is kept.
 public class SoundThemePlayer : MonoBehaviour
 {
 	public SoundTheme baseTheme;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A sound theme of the SoundThemes table: the prefab holding its SoundTheme.
 [DataBundleClass]
 public class SoundThemeRecord
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A card in the store's list: shows its StoreItemData's name and price.
 public class StoreCard : MonoBehaviour
 {
 	public BriteviaText CardNameText;

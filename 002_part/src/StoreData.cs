@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-// The player's store state: what was bought, the equipment packs' timers and the cards on show.
 public class StoreData : MonoBehaviour, ISaveable
 {
 	public const int kEquipmentPacks = 2;

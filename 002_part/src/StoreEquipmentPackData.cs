@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// An equipment pack of the store: how many cards it holds and the groups its cards are drawn from.
 [DataBundleClass]
 public class StoreEquipmentPackData
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A card of the store: what it sells, for how much, and how it looks.
 [DataBundleClass]
 public class StoreItemData
 {

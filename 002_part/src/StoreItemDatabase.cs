@@ -1,4 +1,3 @@
-// The table of the store's cards.
 public class StoreItemDatabase
 {
 	private static StoreItemDatabase m_instance = null;

@@ -1,4 +1,3 @@
-// The localized strings: TaggedString records named "Table.Key"; the game's text lives in the LocalizedStrings table.
 public static class StringUtils
 {
 	public const string kStringTable = "LocalizedStrings";

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The front end's tab bar ("Tabs"): shows which of the inventory and gauntlet select tabs is selected.
 public class TabsFrontEndScript : MonoBehaviour
 {
 	public BriteviaButton inventoryTab;

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-// Plays one named clip at a time on the joint's Animation and tells its owner when a clip starts and when a clip that
-// doesn't loop reaches its end (a clip cut short by the next one is not reported). Events in the clips reach the owner's
-// object as the clip passes them.
 public class TaggedAnimPlayer : MonoBehaviour
 {
 	public delegate void TaggedAnimCallback(string animName);

@@ -1,4 +1,3 @@
-// The table of textures that texture overrides load by name.
 public class TextureDatabase
 {
 	private static TextureDatabase m_instance = null;

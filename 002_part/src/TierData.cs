@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// One gauntlet (mission) of a tier: its power and the enemies fought in it, with their levels.
 [DataBundleClass]
 public class TierData
 {

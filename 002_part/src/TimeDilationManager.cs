@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The fight's slow motion: rage, breaks, attack openings and the outro break each slow time down while they last; the
-// slowest one entered sets the time scale, which eases there at the end of each frame.
 public class TimeDilationManager
 {
 	public float[] timeScales = { 0.6f, 0.8f, 0.25f, 0.5f, 1.0f };

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Sits on a consumable's vial model: gives the vial's material the consumable's liquid (tint, fill, glow, bubbles).
 public class VialVariantScript : MonoBehaviour
 {
 	public Color tint = Color.white;

@@ -1,4 +1,3 @@
-// A weapon's impact sounds: its sound theme has one event per material struck ("Hit_Flesh", "Hit_Metal", "Hit_Wood").
 public class WeaponSFXManager : SoundThemePlayer
 {
 	public EWeaponSFXMaterialType m_weaponSFXMaterial = EWeaponSFXMaterialType.Metal;

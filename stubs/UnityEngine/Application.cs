@@ -158,13 +158,11 @@ namespace UnityEngine
 		LeftShift = 304, LeftControl = 306, Menu = 319, Mouse0 = 323
 	}
 
-	// What the host set for the coming frame; touches drive the emulated mouse as on a phone.
+	// What the host set for the coming frame.
 	public static class Input
 	{
 		static List<Touch> next = new List<Touch>(), cur = new List<Touch>();
 		static HashSet<KeyCode> held = new HashSet<KeyCode>(), now = new HashSet<KeyCode>();
-		static bool mouseNext, mouseSet, mouseNow;
-		static Vector3 mousePos;
 
 		public static int touchCount { get { return cur.Count; } }
 		public static Touch[] touches { get { return cur.ToArray(); } }
@@ -175,31 +173,19 @@ namespace UnityEngine
 		{
 			next.Add(new Touch { position = position, phase = phase, deltaPosition = delta });
 		}
-		internal static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
-		internal static void SetMouse(Vector3 position, bool button0) { mousePos = position; mouseNext = button0; mouseSet = true; }
 		internal static void BeginFrame()
 		{
 			cur = next;
 			next = new List<Touch>();
 			now = new HashSet<KeyCode>(held);
-			if (mouseSet) mouseNow = mouseNext;
-			else if (cur.Count > 0)
-			{
-				mousePos = cur[0].position;
-				mouseNow = cur[0].phase != TouchPhase.Ended && cur[0].phase != TouchPhase.Canceled;
-			}
-			else mouseNow = false;
 		}
 		internal static void EndFrame()
 		{
 			cur = new List<Touch>();
-			mouseSet = false;
 		}
 		internal static void Reset()
 		{
 			next.Clear(); cur.Clear(); held.Clear(); now.Clear();
-			mouseNext = mouseSet = mouseNow = false;
-			mousePos = Vector3.zero;
 		}
 	}
 }

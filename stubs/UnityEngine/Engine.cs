@@ -46,8 +46,6 @@ namespace UnityEngine
 			finally { inFrame = was; }
 			if (!inFrame) DrainLoads();
 		}
-		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
-		public static void Mouse(Vector3 position, bool button0) { Input.SetMouse(position, button0); }
 		public static void Pause(bool paused) { Message(Live().ToList(), "OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver); }
 		public static void Quit() { Message(Live().ToList(), "OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver); }
 
