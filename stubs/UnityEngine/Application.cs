@@ -162,12 +162,12 @@ namespace UnityEngine
 	public static class Input
 	{
 		static List<Touch> next = new List<Touch>(), cur = new List<Touch>();
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), now = new HashSet<KeyCode>();
 
 		public static int touchCount { get { return cur.Count; } }
 		public static Touch[] touches { get { return cur.ToArray(); } }
 		public static Touch GetTouch(int index) { return cur[index]; }
-		public static bool GetKey(KeyCode key) { return now.Contains(key); }
+		// A phone has no keys.
+		public static bool GetKey(KeyCode key) { return false; }
 
 		internal static void AddTouch(Vector2 position, TouchPhase phase, int fingerId, Vector2 delta)
 		{
@@ -177,7 +177,6 @@ namespace UnityEngine
 		{
 			cur = next;
 			next = new List<Touch>();
-			now = new HashSet<KeyCode>(held);
 		}
 		internal static void EndFrame()
 		{
@@ -185,7 +184,7 @@ namespace UnityEngine
 		}
 		internal static void Reset()
 		{
-			next.Clear(); cur.Clear(); held.Clear(); now.Clear();
+			next.Clear(); cur.Clear();
 		}
 	}
 }
