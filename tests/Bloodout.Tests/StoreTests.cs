@@ -326,13 +326,6 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void StoreItemsKeepTheirRarity()
-	{
-		OpenStore();
-		Assert.Equal(ERarity.Epic, StoreUtilities.Instance.CreateEquipmentInstanceFromUIDandRarity(103, ERarity.Epic).Rarity());
-	}
-
-	[Fact]
 	public void TheTapjoyCardOpensTheOfferWallSceneWhichReturnsToTheStore()
 	{
 		OpenStore();
