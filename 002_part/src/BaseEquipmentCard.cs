@@ -292,6 +292,7 @@ public class BaseEquipmentCard : ItemCard
 		if(equipmentRecord.Data.modelArt == null)
 		{
 			Debug.LogWarning("Equipment with ID: " + m_equipment.baseType.UID + " contains no model art.  Please assign 3Dmodel or it won't be displayed.");
+			equipmentRecord.Dispose();
 			
 			yield break;
 		}

@@ -56,7 +56,7 @@ public class BasicAnimPlayer : MonoBehaviour
 	
 	void Update () 
 	{
-        if (destroyOnAnimsFinished && !animPlayer.isPlaying)
+        if (destroyOnAnimsFinished && (animPlayer == null || !animPlayer.isPlaying))
         {
             Destroy(gameObject);
         }
@@ -78,7 +78,7 @@ public class BasicAnimPlayer : MonoBehaviour
 			while(animsToPlay.Count > 0)
 			{
 				string animName = animsToPlay[0];
-				if(animName != null && animName.Length > 0 && animPlayer[animName] != null)
+				if(animName != null && animName.Length > 0 && animPlayer != null && animPlayer[animName] != null)
 				{
 					//Play first
 					if(first )

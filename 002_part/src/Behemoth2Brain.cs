@@ -236,6 +236,13 @@ public class Behemoth2Brain : EnemyBrainBase
 		else //If AI doesn't land a hit, we're no longer overriding the camera.
 		{
 			EndCameraOverride();
+			//A dodged breakable move is over: only blocking or parrying it breaks.
+			if ((result == EnemyAttackResults.Dodged || result == EnemyAttackResults.PerfectDodge) && mDoingBreakableMove)
+			{
+				mCurrentBreakableCombo = -1;
+				mDoingBreakableMove = false;
+				EnableOrbEffects(false);
+			}
 		}
 		
 		base.EnemyMoveResolved(result, move);	

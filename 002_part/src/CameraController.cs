@@ -236,6 +236,9 @@ public class CameraController : MonoBehaviour
 				mCinematicAnims.RemoveAt(0);
 				return true;
 			}
+			// An entry with no clip is passed over so the rest still play.
+			mCinematicAnims.RemoveAt(0);
+			return PlayNextCinematicAnim();
 		}
 		return false;
 	}
@@ -347,7 +350,7 @@ public class CameraController : MonoBehaviour
 		{
 			anim = GetAnimFromPlayerAction(action);
 		}
-		if(isEnder)
+		if(isEnder && anim != null)
 		{
 			anim += "_ender";
 		}

@@ -615,6 +615,7 @@ public class CheatMenuMain : MonoBehaviour {
     void PopulateLevelSelectMenu()
     {
         ClearButtons();
+        mSelectionIndex = 0;
 
         Vector3 buttonPos = new Vector3(-340, 305, 1);
         Vector3 downOffset = new Vector3(0, -50, 0);

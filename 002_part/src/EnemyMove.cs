@@ -57,6 +57,7 @@ public class EnemyMove
     {
         return (dodgeSafeZone != EEnemyAttackDodgeSafeZones.Center)
             && (dodgeSafeZone != EEnemyAttackDodgeSafeZones.None)
+            && (dodgeSafeZone != EEnemyAttackDodgeSafeZones.Left)
             && (dodgeSafeZone != EEnemyAttackDodgeSafeZones.Right);
     }
 

@@ -29,6 +29,7 @@ public class EnemyStateAnimPlay : EnemyState
     {
         animIndex = 0;
         previousAnim = null;
+        currentAnim = string.Empty;
 
         if (finishAnimFirst)
         {
@@ -38,6 +39,7 @@ public class EnemyStateAnimPlay : EnemyState
             if (finishAnimFirst)
             {
                 animFinished = false;
+                currentAnim = previousAnim;
             }
         }
         if (!finishAnimFirst)
@@ -101,6 +103,9 @@ public class EnemyStateAnimPlay : EnemyState
 
                 return true;
             }
+            // An entry with no clip is passed over so the rest of the queue still plays.
+            animQueue.RemoveAt(0);
+            return PlayFirstAnimInQueue();
         }
         return false;
     }
@@ -177,7 +182,7 @@ public class EnemyStateAnimPlay : EnemyState
             }
         }
         
-        if (parentController.animPlayer.jointAnimation[currentAnim].wrapMode != WrapMode.Loop)
+        if (parentController.animPlayer[currentAnim] != null && parentController.animPlayer.jointAnimation[currentAnim].wrapMode != WrapMode.Loop)
         {
             timeLeft += parentController.animPlayer[currentAnim].length - parentController.animPlayer[currentAnim].time;
         }

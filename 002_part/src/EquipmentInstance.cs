@@ -442,7 +442,7 @@ public class EquipmentInstance : System.ICloneable
     public int GetSellAmount()
     {
         float amountBase = (GetItemWorth()) * 2f * RarityMultiplier(rarity);
-        return (int)amountBase + (5 - ((int)amountBase % 5));
+        return (int)amountBase + (5 - ((int)amountBase % 5)) % 5;
     }
 
     public int GetUpgradeCost()

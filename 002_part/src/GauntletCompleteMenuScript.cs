@@ -68,7 +68,7 @@ public class GauntletCompleteMenuScript : MonoBehaviour
 			SingletonSpawningMonoBehaviour<BriteviaPersistentDataCache>.Instance.Save("LEVELUP_LEVEL_TEXT",
 			Mathf.FloorToInt(endLevel).ToString());
         	SingletonSpawningMonoBehaviour<BriteviaPersistentDataCache>.Instance.Save("LEVELUP_HITPOINTS_GAINED_TEXT",
-			Mathf.FloorToInt(endLevel).ToString());
+			(PlayerStats.instance.BasePlayerHPAtLevel(Mathf.FloorToInt(endLevel)) - PlayerStats.instance.BasePlayerHPAtLevel(Mathf.FloorToInt(startLevel))).ToString());
 			
 			GameObject levelUpPopup = Instantiate(m_levelUpPopUpPrefab) as GameObject;
 			PaperDollUtility.AttachChild(levelUpPopup, transform, true);

@@ -136,7 +136,7 @@ public class GauntletSelectScript : MonoBehaviour
         }
 
         BriteviaTweener scrollListTweener = this.gameObject.GetComponent<BriteviaTweener>();
-        if (scrollListTweener != null)
+        if (scrollListTweener != null && this.autoScrollToNextMap)
             scrollListTweener.time = this.previousTweenerTime;
     }
 }

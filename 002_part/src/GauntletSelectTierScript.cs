@@ -155,42 +155,42 @@ public class GauntletSelectTierScript : MonoBehaviour {
                 {
                     if (tierData.Enemy0Level < minEnemyLV || minEnemyLV == -1)
                         minEnemyLV = tierData.Enemy0Level;
-                    else if (tierData.Enemy0Level > maxEnemyLV)
+                    if (tierData.Enemy0Level > maxEnemyLV)
                         maxEnemyLV = tierData.Enemy0Level;
                 }
                 if (tierData.Enemy1 != EEnemyType.None && PlayerStats.instance.EnemyClassUnlocked[(int)EnemyDatabase.instance.ClassForType(tierData.Enemy1)])
                 {
                     if (tierData.Enemy1Level < minEnemyLV || minEnemyLV == -1)
                         minEnemyLV = tierData.Enemy1Level;
-                    else if (tierData.Enemy1Level > maxEnemyLV)
+                    if (tierData.Enemy1Level > maxEnemyLV)
                         maxEnemyLV = tierData.Enemy1Level;
                 }
                 if (tierData.Enemy2 != EEnemyType.None && PlayerStats.instance.EnemyClassUnlocked[(int)EnemyDatabase.instance.ClassForType(tierData.Enemy2)])
                 {
                     if (tierData.Enemy2Level < minEnemyLV || minEnemyLV == -1)
                         minEnemyLV = tierData.Enemy2Level;
-                    else if (tierData.Enemy2Level > maxEnemyLV)
+                    if (tierData.Enemy2Level > maxEnemyLV)
                         maxEnemyLV = tierData.Enemy2Level;
                 }
                 if (tierData.Enemy3 != EEnemyType.None && PlayerStats.instance.EnemyClassUnlocked[(int)EnemyDatabase.instance.ClassForType(tierData.Enemy3)])
                 {
                     if (tierData.Enemy3Level < minEnemyLV || minEnemyLV == -1)
                         minEnemyLV = tierData.Enemy3Level;
-                    else if (tierData.Enemy3Level > maxEnemyLV)
+                    if (tierData.Enemy3Level > maxEnemyLV)
                         maxEnemyLV = tierData.Enemy3Level;
                 }
                 if (tierData.Enemy4 != EEnemyType.None && PlayerStats.instance.EnemyClassUnlocked[(int)EnemyDatabase.instance.ClassForType(tierData.Enemy4)])
                 {
                     if (tierData.Enemy4Level < minEnemyLV || minEnemyLV == -1)
                         minEnemyLV = tierData.Enemy4Level;
-                    else if (tierData.Enemy4Level > maxEnemyLV)
+                    if (tierData.Enemy4Level > maxEnemyLV)
                         maxEnemyLV = tierData.Enemy4Level;
                 }
             }
 			
 			if (isTierUnlocked)
 			{
-				if (PlayerStats.instance.CurrentLevel < minEnemyLV)
+				if (PlayerStats.instance.CurrentLevel < minEnemyLV + tierLoop)
 				{
 					tintSubTitle = true;
 				}

@@ -52,7 +52,10 @@ public class InventoryPurchaseTutorial : MonoBehaviour
 
     void OnDestroy()
     {
-        mInstance = null;
+        if (mInstance == this)
+        {
+            mInstance = null;
+        }
     }
 
     public static bool Exists()

@@ -324,6 +324,7 @@ public class JuicerBrain : EnemyBrainBase
 			}
 			if (this.mCurrentJuicerState == JuicerBrain.EJuicerState.DoStandardMoves || this.mCurrentJuicerState == JuicerBrain.EJuicerState.JuicingUp)
 			{
+				this.mHPFractionOnWeakStart = (float)EnemyStats.instance.Health / (float)EnemyStats.instance.MaxHealth;
 				this.mCurrentJuicerState = JuicerBrain.EJuicerState.Weak;
 				return this.mData.powerDownAnimName;
 			}

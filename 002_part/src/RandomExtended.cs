@@ -12,7 +12,7 @@ public static class RandomExtended
 	public static int RandomCurve( this UnityEngine.Random rnd, int Rolls, int MaxValue )
 	{
 		//distribute seed
-		UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks;
+		UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks + UnityEngine.Random.Range( 0, int.MaxValue );
 
 		int finalNum = 0;
 		for( int index = 0; index < Rolls; ++index )
@@ -28,7 +28,7 @@ public static class RandomExtended
 	public static float RandomCurve( this UnityEngine.Random rnd, int Rolls, float MaxValue )
 	{
 		//distribute seed
-		UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks;
+		UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks + UnityEngine.Random.Range( 0, int.MaxValue );
 		
 		float finalNum = 0.0f;
 		for( int index = 0; index < Rolls; ++index )
@@ -54,7 +54,7 @@ public static class RandomExtended
 		UnityEngine.Random rand = new UnityEngine.Random();
 
 		//distribute seed
-		UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks;
+		UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks + UnityEngine.Random.Range( 0, int.MaxValue );
 		
 		//number to be always from 0.0 to 1.0;
 		float finalNum = RandomCurve( rand, 5, 1.0f );

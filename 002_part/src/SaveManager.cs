@@ -98,6 +98,7 @@ public class SaveManager : MonoBehaviour
 	}
 
 	public static readonly string kBackupFileExtension = ".bak";
+	private const int kHeaderLoadAttempts = 3;
 	
 	public static string DefaultSaveDirectory
 	{
@@ -476,6 +477,7 @@ public class SaveManager : MonoBehaviour
 								}
 								
 								fileBuffer = jarFile.bytes;
+								jarFile.Dispose();
 								
 							}
 							else
@@ -523,6 +525,11 @@ public class SaveManager : MonoBehaviour
 							filePath += kBackupFileExtension;
 						}
 					}
+				// Cloud, with no cloud storage to load from
+				else
+				{
+					sd.Result = SaveResult.NotFound;
+				}
 				
 					if(GeneralConfig.LogOutput)
 					{
@@ -786,7 +793,7 @@ public class SaveManager : MonoBehaviour
 
 		sd.DeviceData.Clear();
 
-		while( true )
+		for( int attempt = 0; attempt < kHeaderLoadAttempts; ++attempt )
 		{
 			IEnumerator load = SaveManager.Load(saveName, targetA, true);
 			while(load.MoveNext())
@@ -807,7 +814,7 @@ public class SaveManager : MonoBehaviour
 
 		sd.DeviceData.Clear();
 
-		while( true )
+		for( int attempt = 0; attempt < kHeaderLoadAttempts; ++attempt )
 		{
 			IEnumerator load = SaveManager.Load(saveName, targetB, true);
 			while(load.MoveNext())

@@ -283,7 +283,7 @@ public class StoreEquipmentPackMenu : MonoBehaviour
 		}
 
 		GameObject thisItem = m_scrollList.GetItem(0).gameObject as GameObject;
-		if( thisItem != null )
+		if( thisItem != null && equipmentCardInstance != null )
 		{
 			PaperDollUtility.AttachChild( equipmentCardInstance.gameObject, thisItem.transform, false );//attach card prefab holding the item to the scroll list obj
 			Transform thisCover = thisItem.transform.FindChild( StoreUtilities.Instance.coverName );//find the CARD COVER child of our scroll list item (the CardCover_gob instantiated above)
@@ -295,8 +295,11 @@ public class StoreEquipmentPackMenu : MonoBehaviour
 		}
 		
 		m_scrollList.Reframe();
-		StoreData.Instance.m_VisibleEquipmentCards[ whichPack, 0 ] = m_visibleEquipment.baseType.UID;
-		StoreData.Instance.m_VisibleEquipmentCards[ whichPack, 1 ] = m_visibleEquipment.rarity;
+		if ( m_visibleEquipment != null )
+		{
+			StoreData.Instance.m_VisibleEquipmentCards[ whichPack, 0 ] = m_visibleEquipment.baseType.UID;
+			StoreData.Instance.m_VisibleEquipmentCards[ whichPack, 1 ] = m_visibleEquipment.rarity;
+		}
 	}
 
 	public void CancelButtonPressed()

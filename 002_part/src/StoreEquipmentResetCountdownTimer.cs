@@ -54,7 +54,7 @@ public class StoreEquipmentResetCountdownTimer : MonoBehaviour
 	// Update is called once per frame
 	void Update() 
 	{
-		if ( this.GetTimeRemaining() > TimeSpan.Zero ) 
+		if ( whichPack >= 0 && this.GetTimeRemaining() > TimeSpan.Zero ) 
 		{
 			BriteviaText timerText = base.gameObject.GetComponentInChildren<BriteviaText>();
 			if ( timerText != null ) 

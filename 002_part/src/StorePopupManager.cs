@@ -259,6 +259,16 @@ public class StorePopupManager : MonoBehaviour
 				{
 					if( popupMenu[index] != null )
 					{
+						//	clear its spawned models, as HideAllPopups does, since it no longer counts as displayed
+						Transform models = popupMenu[index].transform.FindChild("3dModelPositions");
+						if( models != null )
+						{
+							foreach( Transform child in models )
+							{
+								PaperDollUtility.DestroyChildren( child );
+							}
+						}
+
 						popupMenu[index].SetActiveRecursively( false );
 					}
 

@@ -1317,6 +1317,10 @@ public class StoreUtilities : MonoBehaviour, IBriteviaActionHandler {
                         PaperDollUtility.AttachChild(singleEquipmentCardModel, modelGoesHere, false);
                         PaperDollUtility.ScaleParticleSystems(singleEquipmentCardModel.transform, modelGoesHere.localScale.x);
                     }
+                    else
+                    {
+                        Destroy(singleEquipmentCardModel);
+                    }
 
                     isLoadingEquipmentModel = false;
                 }

@@ -76,6 +76,53 @@ public class EnemyBrainTests
 	}
 
 	[Fact]
+	public void AJuicerPoweredDownByRageStartsWeakFromItsHealthThenSoALightHitDoesNotJuiceItUp()
+	{
+		Fight.Start(EEnemyType.Juicer_Easy);
+		StabAnOpening();
+		Fight.RunUntil(() => Playing("juice_up"), 120);
+		Fight.RunUntil(() => Fight.Hero.heroFSM.GetCurrentStateID() == HeroStateID.Idle && !Playing("juice_up"), 300);
+		PlayerStats.instance.Rage = PlayerStats.instance.MaxRage;
+		Fight.Hold(HUDVisible.HudIconsEnum.Rage_button, 1);
+		Assert.Equal(HeroStateID.Rage, Fight.Hero.heroFSM.GetCurrentStateID());
+		HeroStateRage rage = Fight.Hero.heroFSM.getRageState();
+		Fight.RunUntil(() => rage.GetCurrentRageState() == HeroStateRage.EHeroRageState.outroInput, 600);
+		Fight.Swipe(Fight.Direction(rage.GetSwipeArrowDirection()));
+		Fight.RunUntil(() => Playing("power_down"), 600);
+		Assert.Equal("idle_weak", Fight.Enemy.brain.GetIdleAnimName());
+
+		Fight.WaitForBlow(0.3f);
+		HeroDamageOutput lightHit = new HeroDamageOutput();
+		lightHit.baseDamage = 1;
+		Fight.Combat.ApplyDamageToEnemy(lightHit, EDamageTextTypes.standardDamage);
+		Engine.Run(120);
+		Assert.Equal("idle_weak", Fight.Enemy.brain.GetIdleAnimName());
+	}
+
+	[Fact]
+	public void TheBehemothsBreakableMoveDodgedIsOverSoItsNextMovesNeitherBreakOnABlockNorHitWithItsOrbs()
+	{
+		Fight.Start(EEnemyType.Behemoth_Hard);
+		for (int i = 0; i < 2; i++)
+		{
+			Fight.Enemy.brain.mEnemyExhaustion = 10;
+			Fight.RunUntil(() => Fight.Combat.IsEnemyInAttackState() && Fight.Combat.getCurrentEnemyMove().animName == "attack_orbs");
+			Fight.WaitForBlow(0.3f);
+			Fight.Hold(HUDVisible.HudIconsEnum.Left_Dodge_Button, 20);
+			Assert.Equal(i + 1, Fight.Results(EnemyAttackResult.Type.Dodge));
+			Assert.Equal("attack_l_to_r", Fight.WaitForBlow(0.3f).animName);
+			if (i == 0)
+			{
+				Fight.Hold(HUDVisible.HudIconsEnum.Block_Button, 20);
+				Assert.NotEqual(EnemyStateID.Break, Fight.Enemy.enemyFSM.GetCurrentStateID());
+			}
+		}
+		Fight.RunUntil(() => Fight.Results(EnemyAttackResult.Type.PlayerHit) == 1, 60);
+		Engine.Run(1);
+		Assert.Null(GameObject.Find("OrbHit(Clone)"));
+	}
+
+	[Fact]
 	public void AJuicerWithoutAChestEffectStillPowersDownWithItsOwnEffect()
 	{
 		Fight.Load(EEnemyType.Juicer_Easy);

@@ -54,6 +54,8 @@ public class GauntletCompleteTests
 		Engine.Run(1);
 		Assert.Equal("1", levelUp.m_levelText.Text);
 		Assert.Equal("+" + (PlayerStats.instance.MaxHealth - healthBefore), levelUp.m_hpText.Text);
+		Assert.Equal("1", Game.Cached("LEVELUP_LEVEL_TEXT"));
+		Assert.Equal((PlayerStats.instance.MaxHealth - healthBefore).ToString(), Game.Cached("LEVELUP_HITPOINTS_GAINED_TEXT"));
 		Assert.Equal("LevelUpStinger", SoundThemeDatabase.instance.GetComponent<SoundThemePlayer>().lastSoundEvent);
 		Fight.RunUntil(() => levelUp.m_totalHpText.Text == PlayerStats.instance.MaxHealth.ToString(), 150);
 		Game.Press("OKButton");

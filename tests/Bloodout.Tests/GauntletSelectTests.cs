@@ -33,12 +33,25 @@ public class GauntletSelectTests
 		Assert.Null(GameObject.Find("Gauntlet2Button"));
 		Assert.Equal("1-2", Text(GameObject.Find("GauntletCard_1_2"), "EnemyLevel"));
 		Assert.False(GameObject.Find("GauntletCard_1_2").transform.Find("NormalSet/FightButton").gameObject.active);
+		// The menu's slide keeps its time for the next showing.
+		Assert.Equal(0.5f, GameObject.Find("Maps").transform.parent.GetComponent<BriteviaTweener>().time);
 
 		Game.Press("Gauntlet1Button");
 		Assert.True(GauntletCard.fightStarted);
 		Assert.True(Engine.RunUntil(() => GameObject.Find("Hero_Normal(Clone)") != null, 30));
 		Assert.Equal("Ruins", Application.loadedLevelName);
 		Assert.Equal(0, CurrentGauntlet.instance.gauntlet.mission);
+	}
+
+	[Fact]
+	public void ATierPageShowsTheLevelRangeOfItsUnlockedEnemiesRaisedByEachPlaythrough()
+	{
+		GauntletSelectTierScript page = OpenGauntletSelect(() =>
+		{
+			PlayerStats.instance.EnemyClassUnlocked[(int)EEnemyClass.Robot] = true;
+			PlayerStats.instance.PlaythroughNum[0] = 1;
+		});
+		Assert.Equal("Enemy Lvl 4 - 4", page.subTitle.Text);
 	}
 
 	[Fact]

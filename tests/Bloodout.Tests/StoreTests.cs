@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -306,6 +307,28 @@ public class StoreTests
 		Assert.NotEqual(5, cards.GetItem(0).gameObject.GetComponentInChildren<BaseEquipmentCard>().Equipment.rarity);
 		Assert.Equal(StoreData.Instance.m_VisibleEquipmentCards[0, 1], cards.GetItem(0).gameObject.GetComponentInChildren<BaseEquipmentCard>().Equipment.rarity);
 		Assert.StartsWith("04:59:", Card("Super Pack").transform.Find("PackTimer(Clone)").GetComponent<BriteviaText>().Text);
+	}
+
+	[Fact]
+	public void UnderTheCheatsTestLocalizationThePackTimersNameNoPackAndRunWithoutFault()
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Game.Boot();
+		StringUtils.m_TestLoc = true;
+		Console.SetOut(log);
+		try
+		{
+			Application.LoadLevel("Store");
+			Assert.True(Engine.RunUntil(() => StoreProcess.StoreOpen, 300));
+			Engine.Run(10);
+		}
+		finally
+		{
+			Console.SetOut(console);
+			StringUtils.m_TestLoc = false;
+		}
+		Assert.DoesNotContain("[Exception]", log.ToString());
 	}
 
 	[Fact]
