@@ -38,7 +38,7 @@ public class DoctorBrain : EnemyBrainBase
 			attackCountNeededForOpening = 4;
 		}
 		
-		if(playerAttackDelay > 0f && mController.enemyFSM.GetCurrentStateID() == 0)
+		if(playerAttackDelay > 0f && mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Idle)
 		{
 			playerAttackDelay -= Time.deltaTime;
 			if(playerAttackDelay <= 0)

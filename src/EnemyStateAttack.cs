@@ -52,7 +52,7 @@ public class EnemyStateAttack : EnemyState
 	private bool mInterruptingStabOpen = true;
 
 	public EnemyStateAttack(EnemyFSM parent)
-		: base(parent, 1)
+		: base(parent, EnemyStateID.Attack)
 	{
 	}
 
@@ -64,7 +64,7 @@ public class EnemyStateAttack : EnemyState
 		CombatManager.Get().OnEnemyAttackStart();
 		StoreNextMove();
 		float blendInTime = 0f;
-		if (previousState == 1)
+		if (previousState == EnemyStateID.Attack)
 		{
 			if (mCurrentMove.moveType != EEnemyMoveTypes.ComboMove)
 			{
@@ -93,13 +93,13 @@ public class EnemyStateAttack : EnemyState
 
 	private void UpdateAttackSet(int previousState)
 	{
-		if (previousState != 1)
+		if (previousState != EnemyStateID.Attack)
 		{
 			mResolutions.Clear();
 		}
-		if (previousState != 1 || mAttackSet == null || !IsMoreLeftInAttackList())
+		if (previousState != EnemyStateID.Attack || mAttackSet == null || !IsMoreLeftInAttackList())
 		{
-			if (previousState == 4)
+			if (previousState == EnemyStateID.Clash)
 			{
 				mAttackSet = parentController.moveList.generateClashWonCombo();
 			}
@@ -195,7 +195,7 @@ public class EnemyStateAttack : EnemyState
 		{
 			OnAttackResolved();
 		}
-		if (nextState != 1)
+		if (nextState != EnemyStateID.Attack)
 		{
 			mAttackSet = null;
 		}
@@ -867,7 +867,7 @@ public class EnemyStateAttack : EnemyState
 	private void GoToBreak()
 	{
 		CombatStats.instance.AddCombatEvent(CombatEvents.Type.Break);
-		parent.ForceStateChangeImmediate(2, true);
+		parent.ForceStateChangeImmediate(EnemyStateID.Break, true);
 	}
 
 	private void BeginAttackOpeningFx()

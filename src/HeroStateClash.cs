@@ -12,7 +12,7 @@ public class HeroStateClash : HeroState
     private float sineValueWeight = 0.05f;
 
     public HeroStateClash(HeroFSM parent)
-        : base(parent, (int)HeroStateID.Clash)
+        : base(parent, HeroStateID.Clash)
     {
     }
 
@@ -39,7 +39,7 @@ public class HeroStateClash : HeroState
         }
         else if(outroFinished)
         {
-            return (int)HeroStateID.Idle;
+            return HeroStateID.Idle;
         }
         
         return -1;
@@ -129,7 +129,7 @@ public class HeroStateClash : HeroState
     public void OnEnemyWinsClash()
     {
         parentController.animPlayer.PlayAnim("clash_lose");
-        parent.QueueStateChange((int)HeroStateID.Recoil);
+        parent.QueueStateChange(HeroStateID.Recoil);
     }
 
 

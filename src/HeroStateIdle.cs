@@ -3,7 +3,7 @@ using UnityEngine;
 public class HeroStateIdle : HeroState
 {
     public HeroStateIdle(HeroFSM parent)
-        : base(parent, (int)HeroStateID.Idle)
+        : base(parent, HeroStateID.Idle)
     {
     }
 
@@ -21,7 +21,7 @@ public class HeroStateIdle : HeroState
             }
 
         }
-        if (previousState != (int)HeroStateID.Clash)
+        if (previousState != HeroStateID.Clash)
         {
             UpdateCombatCamera();
         }

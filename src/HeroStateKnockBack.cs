@@ -5,7 +5,7 @@ public class HeroStateKnockBack : HeroState
     private bool animFinished = false;
     private string currentAnim = string.Empty;
 
-    public HeroStateKnockBack(HeroFSM parent) : base(parent, (int)HeroStateID.Knockback) { }
+    public HeroStateKnockBack(HeroFSM parent) : base(parent, HeroStateID.Knockback) { }
 
     public override void OnEnter(int previousState)
     {
@@ -22,7 +22,7 @@ public class HeroStateKnockBack : HeroState
     public override int Update()
     {
         if (animFinished == true)
-            return (int)HeroStateID.Idle;
+            return HeroStateID.Idle;
 
         return parentController.CheckForRequestedAction(true);
     }

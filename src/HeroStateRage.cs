@@ -36,7 +36,7 @@ public class HeroStateRage : HeroState
     private float mOutroIdleTime = 3f;
     private float mRageConsumedPerSec = 10f;
 
-    public HeroStateRage(HeroFSM parent) : base(parent, 11)
+    public HeroStateRage(HeroFSM parent) : base(parent, HeroStateID.Rage)
     {
     }
 
@@ -257,7 +257,7 @@ public class HeroStateRage : HeroState
         CameraController.Get().actionAnimLockout = false;
         CameraController.Get().OnHeroIdle();
         DisableRageSound();
-        parentHeroFSM.ForceStateChangeImmediate(0, true);
+        parentHeroFSM.ForceStateChangeImmediate(HeroStateID.Idle, true);
     }
 
     void DisableRageSound()

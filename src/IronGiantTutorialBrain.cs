@@ -18,7 +18,7 @@ public class IronGiantTutorialBrain : EnemyBrainBase
 		}
 		else if (CombatManager.Get().mCurrentCombatState == CombatStateEnum.Combat)
 		{
-			mTutorialFSM.ForceStateChangeImmediate(0, true);
+			mTutorialFSM.ForceStateChangeImmediate((int)IronGiantTutorialStateEnum.Block, true);
 		}
 		base.Update();
 	}

@@ -13,7 +13,7 @@ public class IronGiantTutorialStateBlock : IronGiantTutorialState
 	}
 	IronGiantTutorialStateBlock.BlockState mCurrentState = IronGiantTutorialStateBlock.BlockState.BLOCK_STATE_COUNT;
 	private GameObject mBump;
-	public IronGiantTutorialStateBlock(IronGiantTutorialFSM parent) : base(parent, 0)
+	public IronGiantTutorialStateBlock(IronGiantTutorialFSM parent) : base(parent, (int)IronGiantTutorialStateEnum.Block)
 	{
 	}
 
@@ -43,7 +43,7 @@ public class IronGiantTutorialStateBlock : IronGiantTutorialState
 		}
 		if (this.mCurrentState == IronGiantTutorialStateBlock.BlockState.GoToNextTutorial)
 		{
-			return 1;
+			return (int)IronGiantTutorialStateEnum.Dodge;
 		}
 		return -1;
 	}
@@ -54,7 +54,7 @@ public class IronGiantTutorialStateBlock : IronGiantTutorialState
 
 	private void UpdateWaitForAttackStart()
 	{
-		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == 1 && this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.Unresolved)
+		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Attack && this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.Unresolved)
 		{
 			this.StartAttackActivePrePause();
 		}
@@ -92,7 +92,7 @@ public class IronGiantTutorialStateBlock : IronGiantTutorialState
 
 	private void StartWaitingForResolution()
 	{
-		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate(4, true);
+		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate(HeroStateID.Block, true);
 		this.mCurrentState = IronGiantTutorialStateBlock.BlockState.WaitingForResolution;
 		if (this.mBump != null)
 		{

@@ -15,7 +15,7 @@ public class IronGiantTutorialStateDodge : IronGiantTutorialState
 	IronGiantTutorialStateDodge.DodgeState mCurrentState = IronGiantTutorialStateDodge.DodgeState.DODGE_STATE_COUNT;
 	int mMoveIndex;
 	private GameObject mBump;
-	public IronGiantTutorialStateDodge(IronGiantTutorialFSM parent) : base(parent, 1)
+	public IronGiantTutorialStateDodge(IronGiantTutorialFSM parent) : base(parent, (int)IronGiantTutorialStateEnum.Dodge)
 	{
 	}
 
@@ -45,7 +45,7 @@ public class IronGiantTutorialStateDodge : IronGiantTutorialState
 		}
 		if (this.mCurrentState == IronGiantTutorialStateDodge.DodgeState.GoToNextTutorialState)
 		{
-			return 2;
+			return (int)IronGiantTutorialStateEnum.Parry;
 		}
 		return -1;
 	}
@@ -68,7 +68,7 @@ public class IronGiantTutorialStateDodge : IronGiantTutorialState
 
 	private void UpdateWaitForAttackStart()
 	{
-		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == 1)
+		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Attack)
 		{
 			if (this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.Unresolved)
 			{
@@ -119,7 +119,7 @@ public class IronGiantTutorialStateDodge : IronGiantTutorialState
 
 	private void StartWaitingForResolution()
 	{
-		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate(2, true);
+		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate(HeroStateID.Dodge, true);
 		CombatManager.Get().hero.SetPaused(false);
 		CombatManager.Get().enemy.SetPaused(false);
 		if (this.mBump != null)

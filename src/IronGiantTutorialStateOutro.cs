@@ -3,7 +3,7 @@ using UnityEngine;
 public class IronGiantTutorialStateOutro : IronGiantTutorialState
 {
 	private bool movieStarted;
-	public IronGiantTutorialStateOutro(IronGiantTutorialFSM parent) : base(parent, 4)
+	public IronGiantTutorialStateOutro(IronGiantTutorialFSM parent) : base(parent, (int)IronGiantTutorialStateEnum.Outro)
 	{
 	}
 

@@ -14,7 +14,7 @@ public class IronGiantTutorialStateParry : IronGiantTutorialState
 	}
 	IronGiantTutorialStateParry.ParryState mCurrentState = IronGiantTutorialStateParry.ParryState.PARRY_STATE_COUNT;
 	private GameObject mBump;
-	public IronGiantTutorialStateParry(IronGiantTutorialFSM parent) : base(parent, 2)
+	public IronGiantTutorialStateParry(IronGiantTutorialFSM parent) : base(parent, (int)IronGiantTutorialStateEnum.Parry)
 	{
 	}
 
@@ -42,7 +42,7 @@ public class IronGiantTutorialStateParry : IronGiantTutorialState
 		}
 		if (this.mCurrentState == IronGiantTutorialStateParry.ParryState.GoToNextTutorialState)
 		{
-			return 3;
+			return (int)IronGiantTutorialStateEnum.WaitForOutro;
 		}
 		return -1;
 	}
@@ -70,7 +70,7 @@ public class IronGiantTutorialStateParry : IronGiantTutorialState
 
 	private void UpdateWaitForAttackStart()
 	{
-		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == 1)
+		if (this.parentBrain.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Attack)
 		{
 			if (this.parentBrain.mController.enemyFSM.getAttackState().GetEnemyAttackResolution() == EnemyAttackResults.Unresolved)
 			{
@@ -121,7 +121,7 @@ public class IronGiantTutorialStateParry : IronGiantTutorialState
 
 	private void StartWaitingForResolution()
 	{
-		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate(1, true);
+		CombatManager.Get().hero.heroFSM.ForceStateChangeImmediate(HeroStateID.Attack, true);
 		if (this.mBump != null)
 		{
 			UnityEngine.Object.Destroy(this.mBump);

@@ -1,6 +1,6 @@
 public class IronGiantTutorialStateWaitForOutro : IronGiantTutorialState
 {
-	public IronGiantTutorialStateWaitForOutro(IronGiantTutorialFSM parent) : base(parent, 3)
+	public IronGiantTutorialStateWaitForOutro(IronGiantTutorialFSM parent) : base(parent, (int)IronGiantTutorialStateEnum.WaitForOutro)
 	{
 	}
 
@@ -19,7 +19,7 @@ public class IronGiantTutorialStateWaitForOutro : IronGiantTutorialState
 	{
 		if (parentBrain.mController.enemyFSM.GetCurrentStateID() != EnemyStateID.Attack && CombatManager.Get().hero.heroFSM.GetCurrentStateID() == HeroStateID.Idle)
 		{
-			return 4;
+			return (int)IronGiantTutorialStateEnum.Outro;
 		}
 		return -1;
 	}

@@ -42,26 +42,26 @@ public class JuicerBrain : EnemyBrainBase
 
 	private void InitJuicingEffects()
 	{
-		this.mJuicedEffects = new List<GameObject>(new GameObject[3]);
+		this.mJuicedEffects = new List<GameObject>(new GameObject[(int)JuicerBrain.EJuiceEffects.JUICER_EFFECTS_COUNT]);
 		if (this.mData.headChargeEffect != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.mData.headChargeEffect) as GameObject;
-			PaperDollUtility.AttachChild(gameObject, this.mData.headEffectBone.transform, false);
-			this.mJuicedEffects[(int)JuicerBrain.EJuiceEffects.EHeadCharge] = gameObject;
+			GameObject effect = UnityEngine.Object.Instantiate(this.mData.headChargeEffect) as GameObject;
+			PaperDollUtility.AttachChild(effect, this.mData.headEffectBone.transform, false);
+			this.mJuicedEffects[(int)JuicerBrain.EJuiceEffects.EHeadCharge] = effect;
 		}
 		if (this.mData.chestChargeEffect != null)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(this.mData.chestChargeEffect) as GameObject;
-			PaperDollUtility.AttachChild(gameObject2, this.mData.chestEffectBone.transform, false);
-			this.mJuicedEffects[(int)JuicerBrain.EJuiceEffects.EChestCharge] = gameObject2;
+			GameObject effect = UnityEngine.Object.Instantiate(this.mData.chestChargeEffect) as GameObject;
+			PaperDollUtility.AttachChild(effect, this.mData.chestEffectBone.transform, false);
+			this.mJuicedEffects[(int)JuicerBrain.EJuiceEffects.EChestCharge] = effect;
 		}
 		if (this.mData.powerdownEffect != null)
 		{
-			GameObject gameObject3 = UnityEngine.Object.Instantiate(this.mData.powerdownEffect) as GameObject;
-			PaperDollUtility.AttachChild(gameObject3, this.mData.headEffectBone.transform, false);
-			this.mJuicedEffects[(int)JuicerBrain.EJuiceEffects.EHeadCaugh] = gameObject3;
+			GameObject effect = UnityEngine.Object.Instantiate(this.mData.powerdownEffect) as GameObject;
+			PaperDollUtility.AttachChild(effect, this.mData.headEffectBone.transform, false);
+			this.mJuicedEffects[(int)JuicerBrain.EJuiceEffects.EHeadCaugh] = effect;
 		}
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)JuicerBrain.EJuiceEffects.JUICER_EFFECTS_COUNT; i++)
 		{
 			this.SetEffectStopOrPlay((JuicerBrain.EJuiceEffects)i, false);
 		}
@@ -84,14 +84,13 @@ public class JuicerBrain : EnemyBrainBase
 
 	private void SetEffectStopOrPlay(JuicerBrain.EJuiceEffects effectType, bool play)
 	{
-		GameObject gameObject = this.mJuicedEffects[(int)effectType];
-		if (gameObject != null)
+		GameObject effect = this.mJuicedEffects[(int)effectType];
+		if (effect != null)
 		{
-			ParticleSystem[] componentsInChildren = gameObject.GetComponentsInChildren<ParticleSystem>();
-			ParticleSystem[] array = componentsInChildren;
-			for (int i = 0; i < array.Length; i++)
+			ParticleSystem[] componentsInChildren = effect.GetComponentsInChildren<ParticleSystem>();
+			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
-				ParticleSystem particleSystem = array[i];
+				ParticleSystem particleSystem = componentsInChildren[i];
 				if (play)
 				{
 					particleSystem.Play();
@@ -111,7 +110,7 @@ public class JuicerBrain : EnemyBrainBase
 		this.mController.animPlayer.PlayAnim(this.mData.juiceUpAnimName, 0f);
 		this.mController.enemyFSM.getIdleState().dontOverrideAnim = true;
 		this.mCurrentJuicerState = JuicerBrain.EJuicerState.JuicingUp;
-		return 0;
+		return EnemyStateID.Idle;
 	}
 
 	private int PlayPowerDownAndIdle()
@@ -119,9 +118,9 @@ public class JuicerBrain : EnemyBrainBase
 		this.OnTransitionTriggered();
 		this.mController.animPlayer.PlayAnim(this.mData.powerDownAnimName, 0f);
 		this.mController.enemyFSM.getIdleState().dontOverrideAnim = true;
-		this.mHPFractionOnWeakStart = (float)EnemyStats.instance.Health / (float)EnemyStats.instance.MaxHealth;
+		this.mHPFractionOnWeakStart = (float)EnemyStats.instance.Health / EnemyStats.instance.MaxHealth;
 		this.mCurrentJuicerState = JuicerBrain.EJuicerState.Weak;
-		return 0;
+		return EnemyStateID.Idle;
 	}
 
 	private void ForceTransitionImmediately()
@@ -151,9 +150,9 @@ public class JuicerBrain : EnemyBrainBase
 	private void ResetMoveCounterAndFindMoveCount()
 	{
 		this.mJuicedMovesDone = 0;
-		float num = (float)EnemyStats.instance.Health / (float)EnemyStats.instance.MaxHealth;
-		float num2 = Mathf.Min(1f, (1f - num) / this.mData.hpForFullAdditionalAttacks);
-		this.mAttacksTillPowerDown = (int)((float)this.mData.attacksTillPowerDownByDifficulty[(int)this.personality] + (float)this.mData.additionalAttacksTillPowerDownByDifficulty[(int)this.personality] * num2);
+		float hpFraction = (float)EnemyStats.instance.Health / EnemyStats.instance.MaxHealth;
+		float additionalAttacksFraction = Mathf.Min(1f, (1f - hpFraction) / this.mData.hpForFullAdditionalAttacks);
+		this.mAttacksTillPowerDown = (int)(this.mData.attacksTillPowerDownByDifficulty[(int)this.personality] + this.mData.additionalAttacksTillPowerDownByDifficulty[(int)this.personality] * additionalAttacksFraction);
 	}
 
 	private bool IsLastStandardAttack()
@@ -324,7 +323,7 @@ public class JuicerBrain : EnemyBrainBase
 			}
 			if (this.mCurrentJuicerState == JuicerBrain.EJuicerState.DoStandardMoves || this.mCurrentJuicerState == JuicerBrain.EJuicerState.JuicingUp)
 			{
-				this.mHPFractionOnWeakStart = (float)EnemyStats.instance.Health / (float)EnemyStats.instance.MaxHealth;
+				this.mHPFractionOnWeakStart = (float)EnemyStats.instance.Health / EnemyStats.instance.MaxHealth;
 				this.mCurrentJuicerState = JuicerBrain.EJuicerState.Weak;
 				return this.mData.powerDownAnimName;
 			}
@@ -339,12 +338,12 @@ public class JuicerBrain : EnemyBrainBase
 
 	public override string OverrideBreakRecoilAnims(EHeroAttackDirections direction)
 	{
-		string text = EnemyStateBreak.findRecoilAnimForAttack(direction);
+		string animName = EnemyStateBreak.findRecoilAnimForAttack(direction);
 		if (this.mCurrentJuicerState == JuicerBrain.EJuicerState.Weak)
 		{
-			text += "_weak";
+			animName += "_weak";
 		}
-		return text;
+		return animName;
 	}
 
 	public override string OpeningAttackedRecoilAnimOverride(bool goingToBreak)
@@ -355,12 +354,12 @@ public class JuicerBrain : EnemyBrainBase
 
 	public override string StabRecoilAnimOverride(bool goingToBreak)
 	{
-		string text = "stab_react";
+		string animName = "stab_react";
 		if (this.mCurrentJuicerState == JuicerBrain.EJuicerState.Weak)
 		{
-			text += "_weak";
+			animName += "_weak";
 		}
-		return text;
+		return animName;
 	}
 
 	public override void OnEnemyTakesDamage(float enemyHPFraction, int damageDone)
@@ -369,11 +368,11 @@ public class JuicerBrain : EnemyBrainBase
 		{
 			if (this.mHPFractionOnWeakStart - enemyHPFraction >= this.mData.damageToTriggerJuicing)
 			{
-				if (this.mController.enemyFSM.GetCurrentStateID() == 1)
+				if (this.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Attack)
 				{
 					this.ForceTransitionImmediately();
 				}
-				else if (this.mController.enemyFSM.GetCurrentStateID() == 2)
+				else if (this.mController.enemyFSM.GetCurrentStateID() == EnemyStateID.Break)
 				{
 					this.DoJuiceUpOnBreakEnd();
 				}
@@ -423,7 +422,7 @@ public class JuicerBrain : EnemyBrainBase
 
 	public override void OnEnemyStateChange(int previousState, int nextState)
 	{
-		if (nextState == 2)
+		if (nextState == EnemyStateID.Break)
 		{
 			if (CombatManager.Get().mCurrentCombatState == CombatStateEnum.OutroBreak)
 			{
