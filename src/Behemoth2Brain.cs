@@ -301,11 +301,11 @@ public class Behemoth2Brain : EnemyBrainBase
 		return true;
 	}
 	
-	public override int GoToStateAfterComboFinished() { return 0; }
+	public override int GoToStateAfterComboFinished() { return EnemyStateID.Idle; }
 	
 	public override bool DoesParryCauseClash() { return false; }
 	
-	public override int  GoToStateAfterBreak() { return 0; }
+	public override int  GoToStateAfterBreak() { return EnemyStateID.Idle; }
 	
 	public override float GetDefaultBreakLength() { return 5f; }
 	

@@ -105,7 +105,7 @@ public class CheatMenuMain : MonoBehaviour {
 
     void UnlockGauntelets()
     {
-        for (int tier = 0; tier < 4; ++tier )
+        for (int tier = 0; tier < GauntletList.kTiers; ++tier )
         {
             for (int index = 0; index <= 0; ++index )
             {
@@ -125,7 +125,7 @@ public class CheatMenuMain : MonoBehaviour {
     }
     void LockGauntlets()
     {
-        for (int tier = 0; tier < 4; ++tier)
+        for (int tier = 0; tier < GauntletList.kTiers; ++tier)
         {
             for (int index = 0; index <= 0; ++index)
             {
@@ -143,7 +143,7 @@ public class CheatMenuMain : MonoBehaviour {
 
     void GetBossKeys()
     {
-         for (int tier = 0; tier < 4; ++tier )
+         for (int tier = 0; tier < GauntletList.kTiers; ++tier )
          {
              if (PlayerStats.instance.TierData[tier, 0] == null)
                  continue;

@@ -120,7 +120,7 @@ public class DoctorBrain : EnemyBrainBase
 	
 	public override int GoToStateAfterComboFinished()
 	{
-		return 0;	
+		return EnemyStateID.Idle;	
 	}
 	
 	public override bool ShouldTauntPlayer()

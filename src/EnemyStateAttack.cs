@@ -182,7 +182,7 @@ public class EnemyStateAttack : EnemyState
 		{
 			if (IsMoreLeftInAttackList())
 			{
-				return 1;
+				return EnemyStateID.Attack;
 			}
 			return parentController.brain.GoToStateAfterComboFinished();
 		}
@@ -817,7 +817,7 @@ public class EnemyStateAttack : EnemyState
 		if (parentController.brain.GoToBreakOnStandardParry())
 		{
 			LineNextAnimUpWithPrevious(parentController.brain.GoToBreakOnStandardParryAnim(), 0f);
-			parentEnemyFSM.QueueStateChange(2);
+			parentEnemyFSM.QueueStateChange(EnemyStateID.Break);
 			return;
 		}
 		PlayAttackParriedAnim();
@@ -835,7 +835,7 @@ public class EnemyStateAttack : EnemyState
 		if (parentController.brain.GoToBreakOnStandardDodge())
 		{
 			LineNextAnimUpWithPrevious(parentController.brain.GoToBreakOnStandardDodgeAnim(), 0f);
-			parentEnemyFSM.QueueStateChange(2);
+			parentEnemyFSM.QueueStateChange(EnemyStateID.Break);
 		}
 		else if (mCurrentMove != null && mCurrentMove.allowOpenings && parentController.brain.DoAttackOpeningOnMoveResolution())
 		{
@@ -851,7 +851,7 @@ public class EnemyStateAttack : EnemyState
 		if (parentController.brain.GoToBreakOnStandardBlock())
 		{
 			LineNextAnimUpWithPrevious(parentController.brain.GoToBreakOnStandardBlockAnim(), 0f);
-			parentEnemyFSM.QueueStateChange(2);
+			parentEnemyFSM.QueueStateChange(EnemyStateID.Break);
 			return;
 		}
 		if (parentController.brain.DoRecoilAnimOnBlock())

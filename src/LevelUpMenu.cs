@@ -25,7 +25,7 @@ public class LevelUpMenu : MonoBehaviour
 		maxHealth = currentMaxHealth;
 		healthGained = PlayerStats.instance.MaxHealth - maxHealth;
 
-		if (CurrentGauntlet.instance.gauntlet.mission == 3)
+		if (CurrentGauntlet.instance.gauntlet.mission == GauntletList.kBehemothMission)
 		{
 			maxHealth /= 10;
 		}	
