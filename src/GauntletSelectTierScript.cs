@@ -794,11 +794,11 @@ public class GauntletSelectTierScript : MonoBehaviour {
         // In some cases, the data tables don't have valid data for certain values. Just set up a bare minimum if nothing has been found
         if (gauntletPower == 0)
         {
-            gauntletPower = (int)1;
+            gauntletPower = 1;
         }
         if (powerScalar == 0)
         {
-            powerScalar = (int)1;
+            powerScalar = 1;
         }
 
         // Adjust power level by tier scalar
