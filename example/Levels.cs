@@ -92,9 +92,9 @@ public static class Levels
 		// The inventory's body: a button for each kind of equipment opening its list (holding the purchase tutorial), and
 		// the new-item hints.
 		GameObject select = Child("Menu_EquipmentSelect", frontEnd, false);
-		EquipmentSelectMenuScript selectList = select.AddComponent<EquipmentSelectMenuScript>();
-		selectList.m_scrollList = Child("EquipmentList", select).AddComponent<BriteviaScrollList>();
-		selectList.m_cardPrefab = equipment.m_cardPrefab;
+		EquipmentSelectMenuScript selectMenu = select.AddComponent<EquipmentSelectMenuScript>();
+		selectMenu.m_scrollList = Child("EquipmentList", select).AddComponent<BriteviaScrollList>();
+		selectMenu.m_cardPrefab = equipment.m_cardPrefab;
 		GameObject body = Child("Body", frontEnd);
 		foreach (EItemType type in new[] { EItemType.eIT_WeaponBase, EItemType.eIT_Shield })
 		{

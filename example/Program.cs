@@ -29,8 +29,8 @@ public static class Program
 				switch (w[0])
 				{
 					case "frames": Frames(int.Parse(w[1])); break;
-					case "touch": Touch(P(w, 1)); break;
-					case "swipe": Swipe(P(w, 1), P(w, 3), w.Length > 5 ? int.Parse(w[5]) : 4); break;
+					case "touch": Touch(Point(w, 1)); break;
+					case "swipe": Swipe(Point(w, 1), Point(w, 3), w.Length > 5 ? int.Parse(w[5]) : 4); break;
 					case "press": Press(w); break;
 					case "hold": Hold(w[1], int.Parse(w[2])); break;
 					case "tap": Tap(w); break;
@@ -52,7 +52,7 @@ public static class Program
 	}
 
 	static void Say(string s) { Console.WriteLine("[host] " + s); }
-	static Vector2 P(string[] w, int i) { return new Vector2(float.Parse(w[i], CultureInfo.InvariantCulture), float.Parse(w[i + 1], CultureInfo.InvariantCulture)); }
+	static Vector2 Point(string[] w, int i) { return new Vector2(float.Parse(w[i], CultureInfo.InvariantCulture), float.Parse(w[i + 1], CultureInfo.InvariantCulture)); }
 
 	// Runs frames, telling when the set of root objects changes (a level load), then where things stand.
 	static void Frames(int n)

@@ -138,7 +138,7 @@ namespace UnityEngine
 			if (playAutomatically && m_clip != null) Play();
 		}
 
-		WrapMode Effective(AnimationState s)
+		WrapMode EffectiveWrapMode(AnimationState s)
 		{
 			if (s.wrapMode != WrapMode.Default) return s.wrapMode;
 			return wrapMode != WrapMode.Default ? wrapMode : WrapMode.Once;
@@ -152,7 +152,7 @@ namespace UnityEngine
 				if (!s.enabled) continue;
 				float prev = s.time, next = prev + dt * s.speed, len = s.length;
 				s.time = next;
-				WrapMode wm = Effective(s);
+				WrapMode wm = EffectiveWrapMode(s);
 				if (wm == WrapMode.Loop || wm == WrapMode.PingPong)
 				{
 					if (len <= 0f) continue;

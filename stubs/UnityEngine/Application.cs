@@ -79,14 +79,14 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string[]> data;
-		static string File_ { get { return Path.Combine(Engine.PersistentDataPath, "PlayerPrefs.json"); } }
+		static string PrefsFilePath { get { return Path.Combine(Engine.PersistentDataPath, "PlayerPrefs.json"); } }
 		internal static void Invalidate() { data = null; }
 		static Dictionary<string, string[]> Data
 		{
 			get
 			{
 				if (data != null) return data;
-				try { data = File.Exists(File_) ? JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(File_)) : null; }
+				try { data = File.Exists(PrefsFilePath) ? JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(PrefsFilePath)) : null; }
 				catch (Exception e) { Debug.LogWarning("PlayerPrefs file unreadable: " + e.Message); }
 				return data ?? (data = new Dictionary<string, string[]>());
 			}
@@ -106,8 +106,8 @@ namespace UnityEngine
 		public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
 		public static void Save()
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(File_));
-			File.WriteAllText(File_, JsonSerializer.Serialize(Data));
+			Directory.CreateDirectory(Path.GetDirectoryName(PrefsFilePath));
+			File.WriteAllText(PrefsFilePath, JsonSerializer.Serialize(Data));
 		}
 	}
 

@@ -54,10 +54,10 @@ namespace UnityEngine
 		}
 		static T Template<T>(Func<T> make)
 		{
-			bool was = Engine.creatingTemplate;
+			bool wasCreatingTemplate = Engine.creatingTemplate;
 			Engine.creatingTemplate = true;
 			try { return make(); }
-			finally { Engine.creatingTemplate = was; }
+			finally { Engine.creatingTemplate = wasCreatingTemplate; }
 		}
 
 		static Object Parse(JsonElement root)

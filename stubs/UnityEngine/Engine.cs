@@ -40,10 +40,10 @@ namespace UnityEngine
 		// The player's hands between frames, handled as input is in a frame: a level they load replaces the scene after them.
 		public static void Hands(Action hands)
 		{
-			bool was = inFrame;
+			bool wasInFrame = inFrame;
 			inFrame = true;
 			try { hands(); }
-			finally { inFrame = was; }
+			finally { inFrame = wasInFrame; }
 			if (!inFrame) DrainLoads();
 		}
 		public static void Pause(bool paused) { Message(Live().ToList(), "OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver); }
@@ -70,8 +70,8 @@ namespace UnityEngine
 		// ---- Scene ----
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		class Pending { public Object obj; public double due; }
-		static readonly List<Pending> destroys = new List<Pending>();
+		class PendingDestroy { public Object obj; public double due; }
+		static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
 		class Load { public string level; public bool additive; public AsyncOperation op; }
 		static readonly List<Load> loads = new List<Load>();
 		static readonly List<Component> pendingAwake = new List<Component>();
@@ -195,7 +195,7 @@ namespace UnityEngine
 			{
 				var due = destroys.Where(d => d.due <= Time.t + 1e-6).ToList();
 				if (due.Count == 0) break;
-				foreach (Pending d in due) { destroys.Remove(d); DestroyNow(d.obj); }
+				foreach (PendingDestroy d in due) { destroys.Remove(d); DestroyNow(d.obj); }
 			}
 			DrainLoads();
 		}
@@ -208,7 +208,7 @@ namespace UnityEngine
 		}
 		internal static void Destroy(Object obj, float delay)
 		{
-			if (!Object.IsNull(obj)) destroys.Add(new Pending { obj = obj, due = Time.t + delay });
+			if (!Object.IsNull(obj)) destroys.Add(new PendingDestroy { obj = obj, due = Time.t + delay });
 		}
 		internal static void DestroyNow(Object obj)
 		{

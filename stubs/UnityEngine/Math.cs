@@ -238,12 +238,12 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		Vector3 o, d;
-		public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
-		public Vector3 origin { get { return o; } set { o = value; } }
-		public Vector3 direction { get { return d; } set { d = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return o + d * distance; }
-		public override string ToString() { return "Origin: " + o + ", Dir: " + d; }
+		Vector3 m_origin, m_direction;
+		public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
+		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
+		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
+		public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
+		public override string ToString() { return "Origin: " + m_origin + ", Dir: " + m_direction; }
 	}
 
 	public struct RaycastHit
@@ -258,9 +258,9 @@ namespace UnityEngine
 	// Not static: the game writes `new UnityEngine.Random()` and extends it.
 	public sealed class Random
 	{
-		static int s;
+		static int m_seed;
 		static System.Random rng = new System.Random(0);
-		public static int seed { get { return s; } set { s = value; rng = new System.Random(value); } }
+		public static int seed { get { return m_seed; } set { m_seed = value; rng = new System.Random(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }

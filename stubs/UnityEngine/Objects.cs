@@ -208,26 +208,26 @@ namespace UnityEngine
 
 	public class Transform : Component, IEnumerable
 	{
-		Vector3 lp, ls = Vector3.one;
-		Quaternion lr = Quaternion.identity;
+		Vector3 m_localPosition, m_localScale = Vector3.one;
+		Quaternion m_localRotation = Quaternion.identity;
 		Transform m_parent;
 		internal readonly List<Transform> children = new List<Transform>();
 
-		public Vector3 localPosition { get { return lp; } set { lp = value; } }
-		public Quaternion localRotation { get { return lr; } set { lr = value; } }
-		public Vector3 localScale { get { return ls; } set { ls = value; } }
+		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
+		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
+		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
 		public Vector3 position
 		{
-			get { return m_parent == null ? lp : m_parent.TransformPoint(lp); }
-			set { lp = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+			get { return m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
+			set { m_localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation
 		{
-			get { return m_parent == null ? lr : m_parent.rotation * lr; }
-			set { lr = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
+			set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return m_parent == null ? ls : Vector3.Scale(m_parent.lossyScale, ls); } }
+		public Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -254,7 +254,7 @@ namespace UnityEngine
 				position = wp;
 				rotation = wr;
 				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
-				ls = new Vector3(ps.x == 0 ? wsc.x : wsc.x / ps.x, ps.y == 0 ? wsc.y : wsc.y / ps.y, ps.z == 0 ? wsc.z : wsc.z / ps.z);
+				m_localScale = new Vector3(ps.x == 0 ? wsc.x : wsc.x / ps.x, ps.y == 0 ? wsc.y : wsc.y / ps.y, ps.z == 0 ? wsc.z : wsc.z / ps.z);
 			}
 		}
 		// Used by the engine when cloning and destroying: no world-space bookkeeping.

@@ -199,7 +199,7 @@ namespace UnityEngine
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
-	// No GUI is drawn: buttons are never pressed.
+	// No GUI is drawn; a button reads as pressed when a touch ends on it.
 	public static class GUI
 	{
 		public static int depth;
