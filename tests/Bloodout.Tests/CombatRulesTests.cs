@@ -122,11 +122,11 @@ public class CombatRulesTests
 		Fight.Start(EEnemyType.Robot_Easy, 5);
 		PlayerStats player = PlayerStats.instance;
 		EnemyStats enemy = EnemyStats.instance;
-		float weapon = player.GetEquippedStat(EStatType.BaseDamage);
-		Assert.Equal(Mathf.RoundToInt(weapon * (1 - 4.0f / 24)), player.CalculateDamage(enemy, 1.0f, false, false).baseDamage);
+		float weaponDamage = player.GetEquippedStat(EStatType.BaseDamage);
+		Assert.Equal(Mathf.RoundToInt(weaponDamage * (1 - 4.0f / 24)), player.CalculateDamage(enemy, 1.0f, false, false).baseDamage);
 		Assert.True(player.CalculateDamage(enemy, 1.0f, true, true).isCrit);
-		Assert.Equal(PlayerStats.ApplyArmor(weapon * 1.5f, enemy.Armor), player.CalculateDamage(enemy, 1.0f, true, true).baseDamage);
-		Assert.Equal(PlayerStats.ApplyArmor(weapon * 2 * 1.5f * 1.5f, enemy.Armor), player.CalculateDamage(enemy, 2.0f, true, true, false, false, false, true).baseDamage);
+		Assert.Equal(PlayerStats.ApplyArmor(weaponDamage * 1.5f, enemy.Armor), player.CalculateDamage(enemy, 1.0f, true, true).baseDamage);
+		Assert.Equal(PlayerStats.ApplyArmor(weaponDamage * 2 * 1.5f * 1.5f, enemy.Armor), player.CalculateDamage(enemy, 2.0f, true, true, false, false, false, true).baseDamage);
 		Assert.Equal(1, player.CalculateDamage(enemy, 0.01f, false, false).baseDamage);
 
 		EquipmentInstance voltAxe = Game.Item(103, 3);

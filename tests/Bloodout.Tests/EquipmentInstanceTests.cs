@@ -33,11 +33,11 @@ public class EquipmentInstanceTests
 		Assert.Equal(ERarity.Rare, Game.Item(100, 999).Rarity());
 		Assert.Equal(ERarity.Uncommon, Game.Item(100, 1000).Rarity());
 		Assert.Equal(ERarity.Common, Game.Item(100, 3100).Rarity());
-		Assert.Equal(Color.white, Game.Item(100, 3100).RarityColor());
-		Assert.Equal(5, Game.Item(100, 0).GetMaxUpgradeLevel());
-		Assert.Equal(1, Game.Item(100, 3100).GetMaxUpgradeLevel());
-		Assert.True(Game.Item(100, 0).GetSellAmount() > Game.Item(100, 3100).GetSellAmount());
-		Assert.Equal(0, Game.Item(100, 3100).GetSellAmount() % 5);
+		Assert.Equal(Color.white, Game.Item(100, EquipmentInstance.kCommonStart).RarityColor());
+		Assert.Equal(5, Game.Item(100, EquipmentInstance.kMythicStart).GetMaxUpgradeLevel());
+		Assert.Equal(1, Game.Item(100, EquipmentInstance.kCommonStart).GetMaxUpgradeLevel());
+		Assert.True(Game.Item(100, EquipmentInstance.kMythicStart).GetSellAmount() > Game.Item(100, EquipmentInstance.kCommonStart).GetSellAmount());
+		Assert.Equal(0, Game.Item(100, EquipmentInstance.kCommonStart).GetSellAmount() % 5);
 	}
 
 	[Fact]

@@ -14,9 +14,9 @@ public class StoreTests
 		void OnBriteviaAction(string action) { seen.Add(action); }
 	}
 
-	static void OpenStore(string save = null)
+	static void OpenStore(string saveFolder = null)
 	{
-		Game.Boot(save);
+		Game.Boot(saveFolder);
 		Application.LoadLevel("Store");
 		Assert.True(Engine.RunUntil(() => StoreProcess.StoreOpen, 300));
 		GameObject listener = new GameObject("Actions");
@@ -65,15 +65,15 @@ public class StoreTests
 
 		Game.Press("GotoEquipment");
 		Engine.Run(30);
-		int packs = list.Items.FindIndex(i => i.gameObject.GetComponent<StoreCard>() == Card("Free Pack"));
-		Assert.Equal(-packs * list.iconSize.x, list.Offset.x);
+		int freePackIndex = list.Items.FindIndex(i => i.gameObject.GetComponent<StoreCard>() == Card("Free Pack"));
+		Assert.Equal(-freePackIndex * list.iconSize.x, list.Offset.x);
 	}
 
 	[Fact]
 	public void AReviveBoughtWithDiamondsIsGrantedSavedAndAffirmedAndTooPoorTheStoreOffersThePackThatCoversIt()
 	{
-		string save = Game.NewSaveFolder();
-		OpenStore(save);
+		string saveFolder = Game.NewSaveFolder();
+		OpenStore(saveFolder);
 		Game.Press("Revive");
 		Assert.Equal(5, Inventory.currencyHard);
 		Assert.Equal(2, Inventory.GetReviveCount());
@@ -87,7 +87,7 @@ public class StoreTests
 		Assert.Equal("You need 15 more Death Diamonds.", Game.Cached("STRING_POPUP_STOREITEMDATA"));
 		Assert.Equal(5, Inventory.currencyHard);
 
-		Game.Boot(save);
+		Game.Boot(saveFolder);
 		Assert.Equal(2, Inventory.GetReviveCount());
 		Assert.Equal(5, Inventory.currencyHard);
 	}
@@ -149,8 +149,8 @@ public class StoreTests
 	[Fact]
 	public void TheMultiTypeConsumablePackListsItsConsumablesAndPriceIsBoughtAndTooPoorOffersDiamonds()
 	{
-		string save = Game.NewSaveFolder();
-		OpenStore(save);
+		string saveFolder = Game.NewSaveFolder();
+		OpenStore(saveFolder);
 		Game.Press("Vial Sampler Pack");
 		Engine.Run(3);
 		BriteviaScrollList list = StoreUtilities.Instance.elitePackScrollList;
@@ -172,7 +172,7 @@ public class StoreTests
 		Engine.Run(10);
 		Assert.Equal(Vector3.zero, GameObject.Find("OrthoCamera").transform.position);
 		Assert.Null(StoreUtilities.Instance.currentMainMenuStoreCard);
-		Game.Boot(save);
+		Game.Boot(saveFolder);
 		Assert.Equal(consumables + 4, Inventory.consumables.Sum(c => c.Count));
 	}
 
